@@ -1,0 +1,12 @@
+namespace Transcripted
+{
+	/// <summary>
+	/// Stages of start-up initialisation, in the order they happen.
+	/// </summary>
+	public enum InitState
+	{
+		BASE_INIT,
+		BUILD_ASSETS,
+		COMPLETED
+	}
+}

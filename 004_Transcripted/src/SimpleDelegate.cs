@@ -1,0 +1,8 @@
+namespace Transcripted
+{
+	/// <summary>
+	/// Callback that takes no arguments and returns nothing.
+	/// </summary>
+	public delegate void SimpleDelegate();
+
+}

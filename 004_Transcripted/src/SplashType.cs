@@ -1,0 +1,11 @@
+namespace Transcripted
+{
+	/// <summary>
+	/// Kind of splash screen that is shown.
+	/// </summary>
+	public enum SplashType
+	{
+		SPLASH,
+		CUTSCENE
+	}
+}

@@ -1,0 +1,11 @@
+namespace Transcripted.config
+{
+	/// <summary>
+	/// Holds no settings; the constructor does nothing.
+	/// </summary>
+	class FXConfig
+	{
+		public FXConfig()
+		{}
+	}
+}

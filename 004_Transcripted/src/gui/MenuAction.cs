@@ -1,0 +1,7 @@
+namespace Transcripted.gui
+{
+	/// <summary>
+	/// Action run when a menu item is chosen.
+	/// </summary>
+	public delegate void menuAction();
+}

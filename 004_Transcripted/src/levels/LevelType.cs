@@ -1,0 +1,11 @@
+namespace Transcripted.levels
+{
+	/// <summary>
+	/// Whether a level belongs to the story or is a challenge.
+	/// </summary>
+	public enum LevelType
+	{
+		STORY,
+		CHALLENGE
+	}
+}

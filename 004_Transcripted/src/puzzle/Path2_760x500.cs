@@ -1,0 +1,12 @@
+namespace Transcripted.puzzle
+{
+	public partial class Path2_760x500 : Path
+	{
+		public Path2_760x500()
+		{
+			// Must be set before init(), which derives wall sizes from it.
+			spaceBetween = 120;
+			init();
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using Vectrosity;
+
+namespace Transcripted.puzzle
+{
+    public class Path3_760x500 : Path
+    {
+        public Path3_760x500()
+        {
+            // Spacing must be set before init, which runs the shared path setup.
+            spaceBetween = 155;
+            init ();
+        }
+    }
+}

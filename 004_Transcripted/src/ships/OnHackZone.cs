@@ -1,0 +1,9 @@
+using Transcripted.gui;
+
+namespace Transcripted.ships
+{
+	/// <summary>
+	/// Called on hack zone events.
+	/// </summary>
+	public delegate void hackZoneDelegate();
+}
