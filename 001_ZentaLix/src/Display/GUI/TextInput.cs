@@ -1,5 +1,3 @@
-using ZentaLix.Input;
-
 namespace ZentaLix.Display.GUI
 {
 public class TextInput : TextField

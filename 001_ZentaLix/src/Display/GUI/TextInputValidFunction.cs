@@ -1,0 +1,4 @@
+namespace ZentaLix.Display.GUI
+{
+	public delegate void TextInputValidFunction();
+}

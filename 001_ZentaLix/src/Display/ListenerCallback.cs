@@ -1,0 +1,4 @@
+namespace ZentaLix.Display
+{
+	public delegate void ListenerCallback( Event e );
+}

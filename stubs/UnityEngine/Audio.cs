@@ -1,0 +1,90 @@
+// Stand-in for the engine's sound (AudioClip, AudioSource): nothing is heard, but a source plays for its clip's
+// length (read from the WAV header of the placeholder file) and each start is printed as an `audio:` line.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object
+	{
+		public float length { get; private set; }
+
+		internal static AudioClip FromFile( string p_file )
+		{
+			AudioClip clip = new AudioClip();
+			byte[] data = File.ReadAllBytes( p_file );
+			if ( data.Length >= 44 )
+			{
+				int byteRate = BitConverter.ToInt32( data, 28 );
+				int dataSize = BitConverter.ToInt32( data, 40 );
+				clip.length = byteRate > 0 ? (float)dataSize / byteRate : 0f;
+			}
+			return clip;
+		}
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		private float _startTime = -1f;
+
+		public AudioClip clip;
+		public float volume = 1f;
+		public bool loop;
+		public bool playOnAwake = true;
+
+		public bool isPlaying
+		{
+			get { return _startTime >= 0f && clip != null && ( loop || Time.time - _startTime < clip.length ); }
+		}
+
+		public void Play()
+		{
+			_startTime = Time.time;
+			Engine.Log( "audio: play " + ( clip == null ? "nothing" : clip.name ) + " volume " + volume.ToString( "0.##", System.Globalization.CultureInfo.InvariantCulture ) );
+		}
+
+		public void Stop()
+		{
+			_startTime = -1f;
+		}
+
+		public void PlayOneShot( AudioClip p_clip, float p_volume )
+		{
+			Engine.Log( "audio: play " + ( p_clip == null ? "nothing" : p_clip.name ) + " volume " + ( volume * p_volume ).ToString( "0.##", System.Globalization.CultureInfo.InvariantCulture ) );
+		}
+	}
+
+	/// <summary>Stand-in for UnityEngine.MovieTexture: a video placeholder that plays for the number of seconds its
+	/// file holds as text (none: zero).</summary>
+	public sealed class MovieTexture : Texture
+	{
+		private float _startTime = -1f;
+
+		public float duration { get; private set; }
+		public bool loop;
+
+		internal static MovieTexture FromFile( string p_file )
+		{
+			MovieTexture movie = new MovieTexture();
+			float seconds;
+			movie.duration = float.TryParse( File.ReadAllText( p_file ).Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds ) ? seconds : 0f;
+			return movie;
+		}
+
+		public bool isPlaying
+		{
+			get { return _startTime >= 0f && ( loop || Time.time - _startTime < duration ); }
+		}
+
+		public void Play()
+		{
+			_startTime = Time.time;
+			Engine.Log( "video: play " + name );
+		}
+
+		public void Stop()
+		{
+			_startTime = -1f;
+		}
+	}
+}

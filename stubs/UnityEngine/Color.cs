@@ -1,0 +1,95 @@
+// Stand-in for UnityEngine.Color (engine maths): an RGBA colour of floats in 0..1, compared approximately
+// like a Vector4 (difference under 1e-5 in length).
+namespace UnityEngine
+{
+	public struct Color
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		public Color(float r, float g, float b)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			a = 1f;
+		}
+
+		public static Color black
+		{
+			get { return new Color(0f, 0f, 0f, 1f); }
+		}
+
+		public static Color white
+		{
+			get { return new Color(1f, 1f, 1f, 1f); }
+		}
+
+		public static Color red
+		{
+			get { return new Color(1f, 0f, 0f, 1f); }
+		}
+
+		public static Color green
+		{
+			get { return new Color(0f, 1f, 0f, 1f); }
+		}
+
+		public static Color Lerp(Color a, Color b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+		}
+
+		public static Color operator +(Color a, Color b)
+		{
+			return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
+		}
+
+		public static Color operator -(Color a, Color b)
+		{
+			return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
+		}
+
+		public static Color operator *(Color a, float b)
+		{
+			return new Color(a.r * b, a.g * b, a.b * b, a.a * b);
+		}
+
+		public static Color operator /(Color a, float b)
+		{
+			return new Color(a.r / b, a.g / b, a.b / b, a.a / b);
+		}
+
+		public static bool operator ==(Color lhs, Color rhs)
+		{
+			float dr = lhs.r - rhs.r, dg = lhs.g - rhs.g, db = lhs.b - rhs.b, da = lhs.a - rhs.a;
+			return dr * dr + dg * dg + db * db + da * da < 9.99999944e-11f;
+		}
+
+		public static bool operator !=(Color lhs, Color rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
+		}
+
+		public override int GetHashCode()
+		{
+			return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
+		}
+	}
+}

@@ -1,0 +1,466 @@
+// The stand-in engine's own loop (not a Unity class): it keeps the scene, calls the scripts' messages in the
+// engine's order each frame, runs coroutines, Invoke, deferred Destroy and level loads, and prints the log. The
+// player program drives it one frame at a time.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Engine
+	{
+		private static readonly List<GameObject> _objects = new List<GameObject>();
+		private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
+		private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
+		private static readonly List<InvokeCall> _invokes = new List<InvokeCall>();
+		private static readonly List<KeyValuePair<Object, float>> _destroys = new List<KeyValuePair<Object, float>>();
+		private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+		private static float _fixedTimeAccumulator;
+		private static string _pendingLevel;
+
+		internal static bool creatingAsset;
+		internal static GameObject constructingFor;
+
+		/// <summary>Where Debug.Log and the engine's own lines go.</summary>
+		public static TextWriter output = Console.Out;
+
+		/// <summary>Builds the named scene; set by the player. Returns false for a scene it doesn't know.</summary>
+		public static Func<string, bool> sceneBuilder;
+
+		public static bool quitRequested { get; internal set; }
+
+		private sealed class InvokeCall
+		{
+			public MonoBehaviour owner;
+			public string method;
+			public float time;
+			public float rate;
+		}
+
+		private sealed class WaitUntilTime
+		{
+			public float time;
+		}
+
+		/// <summary>Forgets the whole scene and the engine's state, so a new run starts clean.</summary>
+		public static void Reset()
+		{
+			_objects.Clear();
+			_behaviours.Clear();
+			_coroutines.Clear();
+			_invokes.Clear();
+			_destroys.Clear();
+			_fixedTimeAccumulator = 0f;
+			_pendingLevel = null;
+			quitRequested = false;
+			Application.loadedLevelName = "";
+			Time.Reset();
+			Input.Reset();
+			Screen.Reset();
+			Resources.Reset();
+			GUI.Reset();
+		}
+
+		public static void Log( string p_line )
+		{
+			output.WriteLine( "[" + Time.frameCount + "] " + p_line.Replace( "\n", "\n    " ) );
+			output.Flush();
+		}
+
+		/// <summary>Loads a scene now: the objects not kept by DontDestroyOnLoad go, then the scene builder runs.</summary>
+		public static void LoadScene( string p_name )
+		{
+			foreach ( GameObject go in _objects.ToArray() )
+			{
+				if ( go.transform.parent == null && !go._keepOnLoad ) go.DestroyNow();
+			}
+			Application.loadedLevelName = p_name;
+			if ( sceneBuilder == null || !sceneBuilder( p_name ) )
+			{
+				Log( "Error: Level '" + p_name + "' couldn't be loaded because it has not been added to the build settings." );
+				return;
+			}
+			foreach ( MonoBehaviour mb in _behaviours.ToArray() )
+			{
+				if ( IsRunning( mb ) ) Send( mb, "OnLevelWasLoaded", 0 );
+			}
+		}
+
+		internal static void RequestLevel( string p_name )
+		{
+			_pendingLevel = p_name;
+		}
+
+		internal static void RequestQuit()
+		{
+			quitRequested = true;
+		}
+
+		/// <summary>Runs one frame: Start, FixedUpdate steps, Update, Invoke and coroutines, LateUpdate, OnGUI, then the
+		/// end of frame (deferred destroys and level load).</summary>
+		public static void Frame()
+		{
+			Time.Advance();
+			RunStarts();
+			_fixedTimeAccumulator += Time.deltaTime;
+			while ( _fixedTimeAccumulator >= Time.fixedDeltaTime )
+			{
+				_fixedTimeAccumulator -= Time.fixedDeltaTime;
+				CallAll( "FixedUpdate" );
+				ResumeCoroutines( typeof( WaitForFixedUpdate ) );
+			}
+			RunStarts();
+			CallAll( "Update" );
+			RunInvokes();
+			ResumeCoroutines( null );
+			CallAll( "LateUpdate" );
+			GUI.RunFrame( () => CallAll( "OnGUI" ) );
+			ResumeCoroutines( typeof( WaitForEndOfFrame ) );
+			for ( int i = 0; i < _destroys.Count; i++ )
+			{
+				if ( _destroys[ i ].Value <= Time.time )
+				{
+					Object o = _destroys[ i ].Key;
+					_destroys.RemoveAt( i-- );
+					o.DestroyNow();
+				}
+			}
+			if ( _pendingLevel != null )
+			{
+				string level = _pendingLevel;
+				_pendingLevel = null;
+				LoadScene( level );
+			}
+		}
+
+		/// <summary>Ends the run as the engine does on quit: OnApplicationQuit on every script, then the scene goes and
+		/// PlayerPrefs are written.</summary>
+		public static void Shutdown()
+		{
+			foreach ( MonoBehaviour mb in _behaviours.ToArray() )
+			{
+				if ( !mb._destroyed && mb.awoken ) Send( mb, "OnApplicationQuit", null );
+			}
+			foreach ( GameObject go in _objects.ToArray() )
+			{
+				if ( go.transform.parent == null ) go.DestroyNow();
+			}
+			PlayerPrefs.Save();
+		}
+
+		/// <summary>Prints the active objects, one a line, indented by depth: name, world position, whether the
+		/// renderer is on, and the first vertex colour of the mesh.</summary>
+		public static void Dump()
+		{
+			output.WriteLine( "[" + Time.frameCount + "] dump" );
+			foreach ( GameObject go in _objects )
+			{
+				if ( go.transform.parent == null ) DumpTree( go, 1 );
+			}
+			GUI.Dump( output );
+			output.Flush();
+		}
+
+		private static void DumpTree( GameObject p_go, int p_depth )
+		{
+			if ( !p_go.activeSelf ) return;
+			Vector3 p = p_go.transform.position;
+			string line = new string( ' ', p_depth * 2 ) + p_go.name + " " + Format( p.x ) + "," + Format( p.y ) + "," + Format( p.z );
+			Renderer r = p_go.renderer;
+			if ( r != null ) line += r.enabled ? " renderer:on" : " renderer:off";
+			MeshFilter mf = (MeshFilter)p_go.GetComponent( typeof( MeshFilter ) );
+			if ( mf != null && mf.sharedMesh != null && mf.sharedMesh.colorCount > 0 )
+			{
+				Color c = mf.sharedMesh.FirstColor();
+				line += " color:" + Format( c.r ) + "," + Format( c.g ) + "," + Format( c.b ) + "," + Format( c.a );
+			}
+			output.WriteLine( line );
+			foreach ( Transform child in p_go.transform ) DumpTree( child.gameObject, p_depth + 1 );
+		}
+
+		private static string Format( float p_value )
+		{
+			return p_value.ToString( "0.##", CultureInfo.InvariantCulture );
+		}
+
+		internal static IEnumerable<GameObject> SceneObjects()
+		{
+			return _objects.ToArray();
+		}
+
+		internal static void Register( GameObject p_go )
+		{
+			_objects.Add( p_go );
+		}
+
+		internal static void Unregister( GameObject p_go )
+		{
+			_objects.Remove( p_go );
+		}
+
+		internal static void ScheduleDestroy( Object p_object, float p_time )
+		{
+			_destroys.Add( new KeyValuePair<Object, float>( p_object, p_time ) );
+		}
+
+		internal static Component CreateComponent( GameObject p_go, Type p_type )
+		{
+			GameObject previous = constructingFor;
+			constructingFor = p_go;
+			try
+			{
+				return (Component)Activator.CreateInstance( p_type, true );
+			}
+			catch ( TargetInvocationException e )
+			{
+				throw e.InnerException;
+			}
+			finally
+			{
+				constructingFor = previous;
+			}
+		}
+
+		internal static Type FindType( string p_name )
+		{
+			foreach ( Assembly assembly in AppDomain.CurrentDomain.GetAssemblies() )
+			{
+				foreach ( Type type in assembly.GetTypes() )
+				{
+					if ( ( type.Name == p_name || type.FullName == p_name ) && typeof( Component ).IsAssignableFrom( type ) ) return type;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Copies a component's fields to its clone, pointing references inside the cloned tree at the
+		/// copies.</summary>
+		internal static void CopyFields( Component p_from, Component p_to, Dictionary<Object, Object> p_map )
+		{
+			for ( Type t = p_from.GetType(); t != typeof( Component ) && t != null; t = t.BaseType )
+			{
+				foreach ( FieldInfo f in t.GetFields( BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
+				{
+					object value = f.GetValue( p_from );
+					Object mapped;
+					if ( value is Object && p_map.TryGetValue( (Object)value, out mapped ) ) value = mapped;
+					f.SetValue( p_to, value );
+				}
+			}
+		}
+
+		internal static void ComponentAdded( Component p_component )
+		{
+			MonoBehaviour mb = p_component as MonoBehaviour;
+			if ( mb == null || p_component.gameObject.isAsset ) return;
+			_behaviours.Add( mb );
+			if ( mb.gameObject.activeInHierarchy ) Wake( mb );
+		}
+
+		private static void Wake( MonoBehaviour p_mb )
+		{
+			if ( !p_mb.awoken )
+			{
+				p_mb.awoken = true;
+				Send( p_mb, "Awake", null );
+			}
+			if ( p_mb.enabled && !p_mb._destroyed ) Send( p_mb, "OnEnable", null );
+		}
+
+		internal static void ComponentRemoved( Component p_component )
+		{
+			MonoBehaviour mb = p_component as MonoBehaviour;
+			if ( mb == null || !_behaviours.Contains( mb ) ) return;
+			if ( mb.awoken )
+			{
+				if ( mb.enabled && mb.gameObject.activeInHierarchy ) Send( mb, "OnDisable", null );
+				Send( mb, "OnDestroy", null );
+			}
+			_behaviours.Remove( mb );
+			StopCoroutines( mb, null );
+			CancelInvoke( mb, null );
+		}
+
+		internal static void ActiveChanged( GameObject p_go, bool p_nowActive )
+		{
+			foreach ( MonoBehaviour mb in p_go.GetComponentsInChildren<MonoBehaviour>( true ) )
+			{
+				if ( !_behaviours.Contains( mb ) || mb.gameObject.activeInHierarchy != p_nowActive ) continue;
+				if ( p_nowActive ) Wake( mb );
+				else
+				{
+					if ( mb.enabled && mb.awoken ) Send( mb, "OnDisable", null );
+					StopCoroutines( mb, null );
+				}
+			}
+		}
+
+		internal static void EnabledChanged( Behaviour p_behaviour )
+		{
+			MonoBehaviour mb = p_behaviour as MonoBehaviour;
+			if ( mb == null || !mb.awoken || !mb.gameObject.activeInHierarchy ) return;
+			Send( mb, mb.enabled ? "OnEnable" : "OnDisable", null );
+		}
+
+		private static bool IsRunning( MonoBehaviour p_mb )
+		{
+			return !p_mb._destroyed && p_mb.enabled && p_mb.awoken && p_mb.gameObject.activeInHierarchy;
+		}
+
+		private static void RunStarts()
+		{
+			foreach ( MonoBehaviour mb in _behaviours.ToArray() )
+			{
+				if ( mb.started || !IsRunning( mb ) ) continue;
+				mb.started = true;
+				object result = Send( mb, "Start", null );
+				if ( result is IEnumerator ) StartCoroutine( mb, (IEnumerator)result );
+			}
+		}
+
+		private static void CallAll( string p_method )
+		{
+			foreach ( MonoBehaviour mb in _behaviours.ToArray() )
+			{
+				if ( mb.started && IsRunning( mb ) ) Send( mb, p_method, null );
+			}
+		}
+
+		private static MethodInfo FindMethod( Type p_type, string p_name )
+		{
+			string key = p_type.FullName + ":" + p_name;
+			MethodInfo method;
+			if ( _methods.TryGetValue( key, out method ) ) return method;
+			for ( Type t = p_type; t != null && method == null; t = t.BaseType )
+			{
+				foreach ( MethodInfo m in t.GetMethods( BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
+				{
+					if ( m.Name == p_name && m.GetParameters().Length <= 1 ) { method = m; break; }
+				}
+			}
+			_methods[ key ] = method;
+			return method;
+		}
+
+		/// <summary>Calls a script's message by name, as the engine does; an exception is printed and the run goes on.</summary>
+		internal static object Send( MonoBehaviour p_mb, string p_method, object p_value )
+		{
+			MethodInfo method = FindMethod( p_mb.GetType(), p_method );
+			if ( method == null ) return null;
+			try
+			{
+				return method.Invoke( p_mb, method.GetParameters().Length == 0 ? null : new object[] { p_value } );
+			}
+			catch ( TargetInvocationException e )
+			{
+				Debug.LogException( e.InnerException );
+				return null;
+			}
+		}
+
+		internal static Coroutine StartCoroutine( MonoBehaviour p_owner, IEnumerator p_routine )
+		{
+			Coroutine c = new Coroutine();
+			c.owner = p_owner;
+			c.routine = p_routine;
+			c.method = p_routine == null ? null : p_routine.GetType().Name;
+			if ( p_routine == null ) { c.done = true; return c; }
+			_coroutines.Add( c );
+			Step( c );
+			return c;
+		}
+
+		private static void Step( Coroutine p_c )
+		{
+			try
+			{
+				if ( !p_c.routine.MoveNext() )
+				{
+					p_c.done = true;
+					_coroutines.Remove( p_c );
+					return;
+				}
+			}
+			catch ( Exception e )
+			{
+				Debug.LogException( e );
+				p_c.done = true;
+				_coroutines.Remove( p_c );
+				return;
+			}
+			object current = p_c.routine.Current;
+			if ( current is WaitForSeconds )
+			{
+				WaitUntilTime wait = new WaitUntilTime();
+				wait.time = Time.time + ( (WaitForSeconds)current ).seconds;
+				current = wait;
+			}
+			p_c.waitingFor = current;
+			p_c.lastFrame = Time.frameCount;
+		}
+
+		private static void ResumeCoroutines( Type p_phase )
+		{
+			foreach ( Coroutine c in _coroutines.ToArray() )
+			{
+				if ( c.done || !_coroutines.Contains( c ) ) continue;
+				object w = c.waitingFor;
+				bool ready;
+				if ( p_phase != null ) ready = w != null && w.GetType() == p_phase;
+				else if ( w is WaitForFixedUpdate || w is WaitForEndOfFrame ) ready = false;
+				else if ( c.lastFrame == Time.frameCount ) ready = false;
+				else if ( w is WaitUntilTime ) ready = Time.time >= ( (WaitUntilTime)w ).time;
+				else if ( w is Coroutine ) ready = ( (Coroutine)w ).done;
+				else if ( w is WWW ) ready = ( (WWW)w ).isDone;
+				else ready = true;
+				if ( ready ) Step( c );
+			}
+		}
+
+		internal static void StopCoroutines( MonoBehaviour p_owner, string p_method )
+		{
+			foreach ( Coroutine c in _coroutines.ToArray() )
+			{
+				if ( c.owner == p_owner && ( p_method == null || c.method.Contains( "<" + p_method + ">" ) ) )
+				{
+					c.done = true;
+					_coroutines.Remove( c );
+				}
+			}
+		}
+
+		internal static void Invoke( MonoBehaviour p_owner, string p_method, float p_delay, float p_rate )
+		{
+			InvokeCall call = new InvokeCall();
+			call.owner = p_owner;
+			call.method = p_method;
+			call.time = Time.time + p_delay;
+			call.rate = p_rate;
+			_invokes.Add( call );
+		}
+
+		internal static void CancelInvoke( MonoBehaviour p_owner, string p_method )
+		{
+			_invokes.RemoveAll( call => call.owner == p_owner && ( p_method == null || call.method == p_method ) );
+		}
+
+		internal static bool IsInvoking( MonoBehaviour p_owner, string p_method )
+		{
+			return _invokes.Exists( call => call.owner == p_owner && call.method == p_method );
+		}
+
+		private static void RunInvokes()
+		{
+			foreach ( InvokeCall call in _invokes.ToArray() )
+			{
+				if ( call.time > Time.time || !_invokes.Contains( call ) ) continue;
+				if ( call.rate > 0f ) call.time += call.rate;
+				else _invokes.Remove( call );
+				if ( !call.owner._destroyed ) Send( call.owner, call.method, null );
+			}
+		}
+	}
+}

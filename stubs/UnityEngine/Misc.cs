@@ -1,0 +1,19 @@
+// Stand-ins for small engine parts with no behaviour of their own to run here: lights and animations (nothing is
+// drawn or animated) and the primitive shapes.
+namespace UnityEngine
+{
+	public sealed class Light : Behaviour
+	{
+		public Color color = Color.white;
+		public float intensity = 1f;
+	}
+
+	public sealed class Animation : Behaviour
+	{
+	}
+
+	public enum PrimitiveType
+	{
+		Cube = 3
+	}
+}

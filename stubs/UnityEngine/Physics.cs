@@ -1,0 +1,155 @@
+// Stand-in for the engine's physics queries (Physics, Collider, BoxCollider, SphereCollider, Rigidbody, RaycastHit):
+// rays and swept spheres are tested for real against the boxes and spheres of the active colliders; nothing moves.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = -5;
+
+		public static void IgnoreLayerCollision( int p_layer1, int p_layer2 )
+		{
+		}
+
+		public static bool Raycast( Vector3 p_origin, Vector3 p_direction, out RaycastHit p_hit )
+		{
+			return Raycast( p_origin, p_direction, out p_hit, DefaultRaycastLayers );
+		}
+
+		public static bool Raycast( Vector3 p_origin, Vector3 p_direction, out RaycastHit p_hit, int p_layerMask )
+		{
+			RaycastHit[] hits = SphereCastAll( p_origin, 0f, p_direction, p_layerMask );
+			p_hit = hits.Length > 0 ? hits[ 0 ] : new RaycastHit();
+			return hits.Length > 0;
+		}
+
+		public static RaycastHit[] RaycastAll( Vector3 p_origin, Vector3 p_direction )
+		{
+			return SphereCastAll( p_origin, 0f, p_direction, DefaultRaycastLayers );
+		}
+
+		public static RaycastHit[] RaycastAll( Vector3 p_origin, Vector3 p_direction, int p_layerMask )
+		{
+			return SphereCastAll( p_origin, 0f, p_direction, p_layerMask );
+		}
+
+		/// <summary>The hits along the ray (widened by p_radius), nearest first.</summary>
+		public static RaycastHit[] SphereCastAll( Vector3 p_origin, float p_radius, Vector3 p_direction, int p_layerMask )
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			Vector3 dir = p_direction.normalized;
+			foreach ( GameObject go in Engine.SceneObjects() )
+			{
+				if ( ( p_layerMask & ( 1 << go.layer ) ) == 0 || !go.activeInHierarchy ) continue;
+				foreach ( Collider c in go.GetComponents( typeof( Collider ) ) )
+				{
+					float distance;
+					if ( c.enabled && c.Intersect( p_origin, dir, p_radius, out distance ) )
+					{
+						RaycastHit hit = new RaycastHit();
+						hit.collider = c;
+						hit.distance = distance;
+						hit.point = p_origin + dir * distance;
+						hits.Add( hit );
+					}
+				}
+			}
+			hits.Sort( ( a, b ) => a.distance.CompareTo( b.distance ) );
+			return hits.ToArray();
+		}
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public float distance;
+		public Vector3 point;
+
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+	}
+
+	public abstract class Collider : Component
+	{
+		public bool enabled = true;
+		public Vector3 center;
+
+		/// <summary>Whether the ray hits this collider, and how far along it (in world units).</summary>
+		internal bool Intersect( Vector3 p_origin, Vector3 p_direction, float p_radius, out float p_distance )
+		{
+			Matrix4x4 toLocal = transform.worldToLocalMatrix;
+			Vector3 o = toLocal.MultiplyPoint3x4( p_origin ) - center;
+			Vector3 d = toLocal.MultiplyVector( p_direction );
+			Vector3 scale = transform.lossyScale;
+			float localRadius = p_radius / Mathf.Max( Mathf.Max( Mathf.Abs( scale.x ), Mathf.Abs( scale.y ) ), Mathf.Max( Mathf.Abs( scale.z ), 1e-6f ) );
+			float t;
+			bool hit = IntersectLocal( o, d, localRadius, out t );
+			p_distance = hit ? ( toLocal.inverse.MultiplyVector( d * t ) ).magnitude : 0f;
+			return hit;
+		}
+
+		internal abstract bool IntersectLocal( Vector3 p_origin, Vector3 p_direction, float p_radius, out float p_t );
+	}
+
+	public sealed class BoxCollider : Collider
+	{
+		public Vector3 size = Vector3.one;
+
+		internal override bool IntersectLocal( Vector3 p_origin, Vector3 p_direction, float p_radius, out float p_t )
+		{
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			for ( int axis = 0; axis < 3; axis++ )
+			{
+				float half = size[ axis ] * 0.5f + p_radius, o = p_origin[ axis ], d = p_direction[ axis ];
+				if ( Math.Abs( d ) < 1e-9f )
+				{
+					if ( o < -half || o > half ) { p_t = 0f; return false; }
+					continue;
+				}
+				float t1 = ( -half - o ) / d, t2 = ( half - o ) / d;
+				near = Math.Max( near, Math.Min( t1, t2 ) );
+				far = Math.Min( far, Math.Max( t1, t2 ) );
+			}
+			p_t = Math.Max( near, 0f );
+			return near <= far && far >= 0f;
+		}
+	}
+
+	public sealed class SphereCollider : Collider
+	{
+		public float radius = 0.5f;
+
+		internal override bool IntersectLocal( Vector3 p_origin, Vector3 p_direction, float p_radius, out float p_t )
+		{
+			float r = radius + p_radius;
+			float a = Vector3.Dot( p_direction, p_direction ), b = 2f * Vector3.Dot( p_origin, p_direction ), c = Vector3.Dot( p_origin, p_origin ) - r * r;
+			float disc = b * b - 4f * a * c;
+			p_t = 0f;
+			if ( disc < 0f || a == 0f ) return false;
+			float sq = (float)Math.Sqrt( disc ), t1 = ( -b - sq ) / ( 2f * a ), t2 = ( -b + sq ) / ( 2f * a );
+			if ( t2 < 0f ) return false;
+			p_t = Math.Max( t1, 0f );
+			return true;
+		}
+	}
+
+	public sealed class Rigidbody : Component
+	{
+		public bool isKinematic;
+		public bool useGravity = true;
+		public RigidbodyConstraints constraints;
+	}
+
+	[Flags]
+	public enum RigidbodyConstraints
+	{
+		None = 0,
+		FreezePositionX = 2,
+		FreezePositionY = 4,
+		FreezePositionZ = 8,
+		FreezeRotationX = 16,
+		FreezeRotationY = 32,
+		FreezeRotationZ = 64
+	}
+}

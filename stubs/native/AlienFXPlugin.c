@@ -1,0 +1,57 @@
+/* Stand-in for the AlienFXPlugin keyboard-lighting library (native, called through DllImport by
+ * 003_part AlienFXManager). There is no device: it records the colour staged for each zone mask
+ * and prints every call on standard output. */
+#include <stdio.h>
+
+#define MAX_ZONES 16
+
+typedef struct
+{
+	int mask, r, g, b, a, pulse;
+} LightZone;
+
+static LightZone s_zones[MAX_ZONES];
+static int s_zoneCount;
+
+int InitLightFX(void)
+{
+	s_zoneCount = 0;
+	return 1;
+}
+
+/* Stages a colour for a zone mask; it is shown at the next UpdateLightFX. Returns 0 when the table is full. */
+int SetLightFX(int mask, int r, int g, int b, int a, int isPulsing)
+{
+	int i = 0;
+
+	while (i < s_zoneCount && s_zones[i].mask != mask)
+		i++;
+	if (i == MAX_ZONES)
+		return 0;
+	if (i == s_zoneCount)
+		s_zoneCount++;
+	s_zones[i].mask = mask;
+	s_zones[i].r = r;
+	s_zones[i].g = g;
+	s_zones[i].b = b;
+	s_zones[i].a = a;
+	s_zones[i].pulse = isPulsing != 0;
+	printf("AlienFX: SetLightFX mask=%d rgba=%d,%d,%d,%d pulse=%d\n", mask, r, g, b, a, s_zones[i].pulse);
+	fflush(stdout);
+	return 1;
+}
+
+int UpdateLightFX(void)
+{
+	printf("AlienFX: UpdateLightFX\n");
+	fflush(stdout);
+	return 1;
+}
+
+int StopLightFX(void)
+{
+	s_zoneCount = 0;
+	printf("AlienFX: StopLightFX\n");
+	fflush(stdout);
+	return 1;
+}
