@@ -1,5 +1,4 @@
 using UnityEngine;
-using Transcripted.events;
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
 

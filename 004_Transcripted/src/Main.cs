@@ -6,7 +6,6 @@ using Transcripted.gui;
 using Transcripted.ships;
 using Transcripted.config;
 using Transcripted.levels;
-using Transcripted.terrain;
 using Transcripted.steam;
 using Transcripted.imageEffects;
 using ZentaLix.Display;

@@ -6,7 +6,6 @@ using UnityEngine;
 using Transcripted.bullets;
 using Transcripted.fxs;
 using Transcripted.pickUps;
-using Transcripted.vl;
 
 
 namespace Transcripted

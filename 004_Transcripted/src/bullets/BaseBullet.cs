@@ -5,7 +5,6 @@ namespace Transcripted.bullets
     using ZentaLix.Display;
     using System.Collections.Generic;
     using Transcripted;
-    using Transcripted.core;
     using Transcripted.puzzle;
     using Transcripted.ships;
     using Transcripted.weapons;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Transcripted.ships;
-using Transcripted.comps;
 using ZentaLix.Display;
-using ZentaLix.Utils;
 using ZentaLix.DataS;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using ZentaLix.Display;
-using ZentaLix.Collisions;
 using ZentaLix.DataS;
 using Transcripted.fxs;
 

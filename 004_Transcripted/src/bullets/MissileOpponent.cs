@@ -1,11 +1,8 @@
 using System;
 using Transcripted.ships;
-using Transcripted.damage;
 using Transcripted.fxs;
 using UnityEngine;
 using ZentaLix.Display;
-using ZentaLix.Frameworks;
-using ZentaLix.Pools;
 using ZentaLix.DataS;
 namespace Transcripted.bullets
 {

@@ -6,10 +6,7 @@ using ZentaLix;
 using ZentaLix.DataS;
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
-using ZentaLix.Helpers;
-using ZentaLix.Math;
 
-using Transcripted.entities;
 using Transcripted.fxs;
 using Transcripted.levels;
 using Transcripted.weapons;

@@ -1,10 +1,8 @@
 using Transcripted.fxs;
-using Transcripted.misc;
 using UnityEngine;
 using ZentaLix.DataS;
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
-using ZentaLix.Geom;
 
 namespace Transcripted.bullets
 {

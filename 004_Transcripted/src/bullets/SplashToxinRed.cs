@@ -2,10 +2,8 @@ using System;
 using UnityEngine;
 using ZentaLix.DataS;
 using ZentaLix.Display;
-using Transcripted.algo;
 using Transcripted.config;
 using Transcripted.gui;
-using Transcripted.level; 
 
 namespace Transcripted.bullets
 {

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Transcripted.gui;
-using Transcripted.level;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Transcripted.save;
-using Transcripted.events;
-using Transcripted.events.names;
 
 namespace Transcripted.config
 {

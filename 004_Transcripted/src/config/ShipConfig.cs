@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZentaLix.Maths;
 using Transcripted.bullets;
 
 namespace Transcripted.config

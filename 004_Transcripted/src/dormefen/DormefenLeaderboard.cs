@@ -2,10 +2,7 @@ namespace Transcripted.dormefen
 {
 	using FileHelpers;
 
-	using ZentaLix.Loading;
-	using ZentaLix.Text;
 	using ZentaLix;
-	using ZentaLix.Security;
 
 	using Transcripted.gui;
 	using Transcripted.levels;

@@ -2,11 +2,8 @@ using UnityEngine;
 
 using Transcripted;
 using Transcripted.ships;
-using Transcripted.notifications;
 
 using ZentaLix.Display;
-using ZentaLix.Observer;
-using ZentaLix._geom;
 
 using ZentaLix.DataS;
 

@@ -1,7 +1,6 @@
 using System;
 
 using ZentaLix;
-using ZentaLix.Math;
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
 using ZentaLix.DataS;

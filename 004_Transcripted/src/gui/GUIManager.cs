@@ -1,28 +1,10 @@
 namespace Transcripted.gui {
 	using Transcripted;
-	using Transcripted.api;
-	using Transcripted.api.specialevents;
-	using Transcripted.collectibles;
 	using Transcripted.config;
-	using Transcripted.display;
-	using Transcripted.gui.menus;
-	using Transcripted.io;
-	using Transcripted.log;
-	using Transcripted.logic;
-	using Transcripted.logic.ai;
-	using Transcripted.logic.level;
-	using Transcripted.logic.usable;
-	using Transcripted.missions;
-	using Transcripted.powerups;
-	using Transcripted.sfx;
 	using Transcripted.weapons;
 	using ZentaLix;
-	using ZentaLix.Collections;
 	using ZentaLix.Display;
 	using ZentaLix.Display.GUI;
-	using ZentaLix.Geom;
-	using ZentaLix.Logging;
-	using ZentaLix.Support;
 	using UnityEngine;
 
 	// GUIManager contains and places the In-Game User Interface.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ZentaLix.Display.GUI;
-using Transcripted.data;
 
 namespace Transcripted.gui {
 

@@ -1,30 +1,10 @@
 using ZentaLix;
 using ZentaLix.Display;
-using ZentaLix.Debugging;
-using ZentaLix.Loading;
-using ZentaLix.Devices;
-using ZentaLix.Errors;
-using ZentaLix.Events;
 using ZentaLix.Display.GUI;
-using ZentaLix.Utils;
 using UnityEngine;
 using Transcripted;
-using Transcripted.bonus;
-using Transcripted.utils;
 using Transcripted.config;
-using Transcripted.data;
-using Transcripted.device;
-using Transcripted.events;
-using Transcripted.gui.hint;
-using Transcripted.gui.shape;
-using Transcripted.log;
-using Transcripted.media;
-using Transcripted.menu;
 using Transcripted.puzzle;
-using Transcripted.scene;
-using Transcripted.social;
-using Transcripted.states;
-using Transcripted.test;
 
 namespace Transcripted.gui {
    /// <summary>

@@ -2,11 +2,7 @@ using UnityEngine;
 
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
-using ZentaLix.Events;
-using ZentaLix.Math;
-using ZentaLix.Time;
 
-using Transcripted.audio;
 
 namespace Transcripted.gui
 {

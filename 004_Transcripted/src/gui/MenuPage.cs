@@ -4,7 +4,6 @@ using ZentaLix.Display.GUI;
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using Transcripted.flash;
 using UnityEngine;
 
 namespace Transcripted.gui

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZentaLix.Display.GUI;
-using ZentaLix.Signal;
 using Transcripted.config;
 using Transcripted.save;
 using UnityEngine;

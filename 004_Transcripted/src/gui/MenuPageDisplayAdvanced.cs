@@ -2,7 +2,6 @@ using Transcripted;
 using Transcripted.gui;
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
-using Common;
 
 using UnityEngine;
 

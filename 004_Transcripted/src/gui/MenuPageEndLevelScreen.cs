@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using ZentaLix.Display.GUI;
 using ZentaLix.Display;
-using ZentaLix._geom;
 using ZentaLix.DataS;
 
 using Transcripted.ships;

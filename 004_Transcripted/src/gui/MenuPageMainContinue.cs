@@ -2,11 +2,8 @@ using System;
 
 using ZentaLix.Display.GUI;
 using ZentaLix.Display;
-using ZentaLix.Localization;
-using Transcripted.inapp;
 using Transcripted;
 using Transcripted.save;
-using Transcripted.content;
 using system_object = System.Object;
 
 namespace Transcripted.gui

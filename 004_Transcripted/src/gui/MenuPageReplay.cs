@@ -1,8 +1,6 @@
-using ZentaLix.Video;
 using System;
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
-using ZentaLix.Display.GUI.Touch;
 using UnityEngine;
 
 namespace Transcripted.gui

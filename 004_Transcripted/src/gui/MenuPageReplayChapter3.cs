@@ -1,8 +1,6 @@
 using UnityEngine;
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
-using ZentaLix.MassiveStats;
-using ZentaLix.Display.ParticleSmasher;
 
 namespace Transcripted.gui
 {

@@ -1,6 +1,4 @@
 using ZentaLix;
-using ZentaLix.Utils;
-using ZentaLix.Math;
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
 

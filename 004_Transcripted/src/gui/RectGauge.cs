@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
-using Common;
 namespace Transcripted.gui
 {
 /// <summary>

@@ -7,12 +7,9 @@ using ZentaLix;
 using ZentaLix.Display;
 using ZentaLix.Display.GUI;
 using ZentaLix.DataS;
-using ZentaLix.Math;
 
 using Transcripted.config;
-using Transcripted.entities;
 using Transcripted.levels;
-using Transcripted.particles;
 using Transcripted.weapons;
 
 namespace Transcripted.gui

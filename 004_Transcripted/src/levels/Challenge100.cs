@@ -5,11 +5,9 @@ using ZentaLix.Display;
 using Transcripted.puzzle;
 using Transcripted.ships;
 using Transcripted.pickUps;
-using Transcripted.guns;
 using Transcripted.bullets;
 using Transcripted.gui;
 using Transcripted.fxs;
-using Transcripted.layouts;
 using Transcripted.config;
 
 

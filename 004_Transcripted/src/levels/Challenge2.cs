@@ -4,7 +4,6 @@ namespace Transcripted.levels
     using ZentaLix.Display;
     using System.Collections.Generic;
     using Transcripted;
-    using Transcripted.audio;
     using Transcripted.config;
     using Transcripted.fxs;
     using Transcripted.gui;

@@ -3,10 +3,7 @@ using Transcripted.ships;
 using Transcripted.scripting;
 using Transcripted.levels;
 using Transcripted.config;
-using Transcripted.utils;
 
-using ZentaLix.Loaders;
-using ZentaLix.Utils;
 
 using UnityEngine;
 

@@ -2,7 +2,6 @@ namespace Transcripted.levels
 {
     using ZentaLix.DataS;
     using ZentaLix.Display;
-    using ZentaLix.Misc;
     using System;
     using System.Collections.Generic;
     using Transcripted.bullets;

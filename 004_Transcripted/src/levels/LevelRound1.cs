@@ -4,7 +4,6 @@ using Transcripted.puzzle;
 using Transcripted.ships;
 using Transcripted.pickUps;
 using UnityEngine;
-using ZentaLix.Sound;
 
 namespace Transcripted.levels
 {

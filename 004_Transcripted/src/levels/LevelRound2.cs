@@ -2,17 +2,11 @@ using System;
 using System.Collections.Generic;
 using ZentaLix;
 using ZentaLix.Display;
-using ZentaLix.Events;
-using ZentaLix.Maths;
 using Transcripted.config;
 using Transcripted.scripting;
 using Transcripted.ships;
 using UnityEngine;
 using Transcripted.gui;
-using Transcripted.gui.screens;
-using Transcripted.gui.screens.cases.mapMode;
-using Transcripted.gui.screens.cases;
-using Transcripted.file;
 using Transcripted.pickUps;
 
 namespace Transcripted.levels

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Transcripted.config;
 using Transcripted.scripting;
 using Transcripted.ships;
-using Transcripted.utilities;
 using Transcripted.pickUps;
 using Transcripted.puzzle;
 

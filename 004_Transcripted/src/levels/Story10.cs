@@ -1,17 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ZentaLix.Display;
-using ZentaLix.Geom;
-using ZentaLix.Events;
-using ZentaLix.Utils;
 
-using Transcripted.collisions;
 using Transcripted.config;
 using Transcripted.ships;
-using Transcripted.persistence;
-using Transcripted.display;
-using Transcripted.effect;
-using Transcripted.materials;
 using Transcripted.puzzle;
 using Transcripted.scripting;
 using Transcripted.fxs;

@@ -3,26 +3,21 @@ namespace Transcripted.levels {
 	using System;
 	using System.Collections.Generic;
 
-	using PowerUpConfig = Transcripted.config.PowerUpConfig;
 	using DifficultySetting = Transcripted.config.DifficultySetting;
 	using MovieClip = ZentaLix.Display.MovieClip;
 	using Path = Transcripted.puzzle.Path;
 	using Path_Story11 = Transcripted.puzzle.Path_Story11;
 	using Rail = Transcripted.puzzle.Rail;
 	using routeNudge = Transcripted.puzzle.Rail.routeNudge;
-	using PowerUpManager = Transcripted.gui.PowerUpManager;
-	using PowerUpUseTypeEnum = Transcripted.gui.PowerUpUseTypeEnum;
 	using SkillEnum = Transcripted.gui.SkillEnum;
 	using GoalManager = Transcripted.gui.GoalManager;
 	using goalCheckCallback = Transcripted.gui.goalCheckCallback;
 	using Main = Transcripted.Main;
 	using DNA = Transcripted.pickUps.DNA;
 	using PickUp = Transcripted.pickUps.PickUp;
-	using Carrier = Transcripted.puzzle.Carrier;
 	using DNA_Color = Transcripted.puzzle.DNA_Color;
 	using DNA_Effect = Transcripted.puzzle.DNA_Effect;
 	using DNA_Puzzle = Transcripted.puzzle.DNA_Puzzle;
-	using Ship = Transcripted.Ship;
 	using PrefabEntity = Transcripted.ships.PrefabEntity;
 	using Obstacle = Transcripted.ships.Obstacle;
 	using ObstacleLarge = Transcripted.ships.ObstacleLarge;

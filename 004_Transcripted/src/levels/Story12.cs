@@ -7,7 +7,6 @@ using Transcripted.pickUps;
 using Transcripted.puzzle;
 using Transcripted.config;
 using Transcripted.scripting;
-using ZentaLix.Dxd;
 
 namespace Transcripted.levels
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Transcripted.managers;
 using Transcripted.pickUps;
 using Transcripted.puzzle;
 using Transcripted.scripting;

@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using ZentaLix.DataS;
-using ZentaLix.Geom;
-using ZentaLix.States;
 using Transcripted.bullets;
-using Transcripted.bullets.boss;
 using Transcripted.config;
-using Transcripted.entities;
 using Transcripted.pickUps;
 using Transcripted.puzzle;
 using Transcripted.ships;
-using Transcripted.ui;
 using UnityEngine;
 
 namespace Transcripted.levels

@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ZentaLix.Display;
-using ZentaLix.Events;
 using ZentaLix.DataS;
 
-using Transcripted.audio;
 using Transcripted.bullets;
 using Transcripted.config;
 using Transcripted.fxs;
 using Transcripted.gui;
-using Transcripted.menu;
-using Transcripted.messageBoard;
 using Transcripted.pickUps;
 using Transcripted.puzzle;
 using Transcripted.scripting;

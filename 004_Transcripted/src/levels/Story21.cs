@@ -2,22 +2,16 @@ using System;
 using System.Collections.Generic;
 using ZentaLix;
 using ZentaLix.Display;
-using ZentaLix.Loading;
 using ZentaLix.DataS;
 using UnityEngine;
 using Transcripted;
-using Transcripted.bonus;
 using Transcripted.bullets;
 using Transcripted.config;
 using Transcripted.gui;
-using Transcripted.effects;
 using Transcripted.levels;
-using Transcripted.pickUps.enhancements;
 using Transcripted.pickUps;
 using Transcripted.puzzle;
 using Transcripted.ships;
-using Transcripted.states;
-using Transcripted.utils;
 
 namespace Transcripted.levels {
    /// <summary>

@@ -7,7 +7,6 @@ using Transcripted.pickUps;
 using Transcripted.puzzle;
 using Transcripted.config;
 using ZentaLix.DataS;
-using ZentaLix.Dxd;
 
 namespace Transcripted.levels
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ZentaLix.DataS;
 using UnityEngine;
 using Transcripted.bullets;
-using Transcripted.effects;
 using Transcripted.puzzle;
 using Transcripted.ships;
 using Transcripted.config;

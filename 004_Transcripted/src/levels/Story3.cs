@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Alkemi;
-using ZentaLix.Events;
 using ZentaLix.Display;
 using ZentaLix.DataS;
 using UnityEngine;
 using Transcripted.bullets;
 using Transcripted.pickUps;
-using Transcripted.utils;
-using ZentaLix.Framework.Naming;
 using Transcripted.ships;
 using Transcripted.puzzle;
 using Transcripted.fxs;
 using Transcripted.gui;
-using Transcripted.replay;
 using Transcripted.config;
 
 

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Transcripted.config;
-using Transcripted.sound;
 using Transcripted.ships;
 using Transcripted.scripting;
-using Transcripted.level;
 using Transcripted.puzzle;
 using Transcripted.pickUps;
 using Transcripted.fxs;
-using Transcripted.communication;
 using Transcripted.gui;
 using ZentaLix.DataS;
 

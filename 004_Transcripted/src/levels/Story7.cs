@@ -5,8 +5,6 @@ using Transcripted.config;
 using Transcripted.ships;
 using UnityEngine;
 using Transcripted.scripting;
-using ZentaLix.Loading;
-using Transcripted.decors;
 using ZentaLix.DataS;
 using ZentaLix.Display;
 using Transcripted.gui;

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using ZentaLix;
 using ZentaLix.Display.GUI;
 using ZentaLix.Display;
-using ZentaLix.Text;
-using ZentaLix.Utils;
 
 using UnityEngine;
 
@@ -14,8 +12,6 @@ using Transcripted;
 
 using Transcripted.config;
 using Transcripted.ships;
-using Transcripted.hud;
-using Transcripted.collision;
 using Transcripted.pickUps;
 
 

@@ -1,12 +1,9 @@
 using System;
-using ZentaLix.Debug;
 using ZentaLix.Display;
-using ZentaLix.Maths;
 using Transcripted.bullets;
 using Transcripted.ships;
 using UnityEngine;
 using ZentaLix.DataS;
-using ZentaLix.Utils;
 
 namespace Transcripted.puzzle
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using ZentaLix.Display;
-using ZentaLix.Geom;
 using Transcripted.ships;
 using Transcripted.bullets;
 using Transcripted.scripting;

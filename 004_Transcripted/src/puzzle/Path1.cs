@@ -1,5 +1,3 @@
-using ZentaLix.Logging;
-using ZentaLix.Util;
 
 using UnityEngine;
 using Transcripted.save;

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 
 using ZentaLix.Display;
-using ZentaLix.Events;
 
 using Transcripted.levels;
 using Transcripted.ships;

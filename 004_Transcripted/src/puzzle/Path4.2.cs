@@ -1,17 +1,11 @@
 using UnityEngine;
 using ZentaLix.Display;
-using ZentaLix.Numbers;
-using ZentaLix.Physics;
-using ZentaLix.Cameras;
 using Transcripted.levels;
 using Transcripted.gui;
-using Transcripted.gui.particles;
 using Transcripted.scripting;
 using Transcripted.ships;
 using Transcripted.bullets;
 using Transcripted.fxs;
-using Transcripted.animators;
-using Transcripted.bonus;
 
 namespace Transcripted.puzzle
 {

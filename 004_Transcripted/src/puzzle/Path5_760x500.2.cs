@@ -1,10 +1,7 @@
 using System;
 using ZentaLix.Display;
-using ZentaLix.Math;
 using UnityEngine;
-using Transcripted.tileEditor;
 using Transcripted.fxs;
-using Transcripted.utils;
 
 namespace Transcripted.puzzle
 {

@@ -1,6 +1,3 @@
-using Transcripted.gameplay;
-using Transcripted.puzzle.state;
-using Pelbefen.UnityMini;
 using UnityEngine;
 
 namespace Transcripted.puzzle

@@ -3,12 +3,8 @@ using System;
 using UnityEngine;
 
 using ZentaLix;
-using ZentaLix.Audio;
-using ZentaLix.Math;
 using ZentaLix.Display;
 using ZentaLix.DataS;
-using ZentaLix.Device;
-using ZentaLix.Collision;
 
 using Transcripted.fxs;
 using Transcripted.ships;

@@ -2,7 +2,6 @@ using UnityEngine;
 using ZentaLix.Display;
 using Transcripted.fxs;
 using Transcripted.ships;
-using Transcripted.sfx;
 using Transcripted.config;
 using Transcripted.levels;
 using Transcripted.scripting;

@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
 using ZentaLix.Display;
-using ZentaLix.Geom;
-using ZentaLix.Media;
 
-using Transcripted.collisions;
-using Transcripted.effect;
 using Transcripted.levels;
 using Transcripted.puzzle;
 using Transcripted.scripting;

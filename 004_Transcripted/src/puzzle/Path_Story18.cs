@@ -1,9 +1,6 @@
 #region
 
 using System;
-using ZentaLix.Helpers;
-using Transcripted.Logic;
-using Transcripted.Static;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

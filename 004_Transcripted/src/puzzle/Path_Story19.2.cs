@@ -1,13 +1,9 @@
 using System;
-using Alkemi;
-using ZentaLix.Events;
 using ZentaLix.Display;
 using ZentaLix.DataS;
 using UnityEngine;
 using Transcripted.bullets;
 using Transcripted.pickUps;
-using Transcripted.utils;
-using ZentaLix.Framework.Naming;
 using Transcripted.ships;
 using Transcripted.fxs;
 using Transcripted.levels;

@@ -1,13 +1,7 @@
 using System;
 using ZentaLix.Display;
-using ZentaLix.Sound;
-using ZentaLix.Forms;
-using ZentaLix.Loader;
-using ZentaLix.Utils;
-using Transcripted.savefile;
-using Transcripted.utils.pathfinding;
 using System.IO;
-using Transcripted.data; using Transcripted.fxs; using Transcripted.enums; using Transcripted.enemies; using Transcripted.components; using Transcripted.levels; using Transcripted.gui;
+using Transcripted.fxs; using Transcripted.levels; using Transcripted.gui;
 
 namespace Transcripted.puzzle { public partial class Path_Story2 : Path {
 	

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Transcripted.environment;
-using ZentaLix.Threading;
 
 namespace Transcripted.puzzle
 {

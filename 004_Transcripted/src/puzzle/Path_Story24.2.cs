@@ -1,21 +1,14 @@
 namespace Transcripted.puzzle {
 
 	using System;
-	using MathUtils = Pelbefen.MathUtils;
 	using MovieClip = ZentaLix.Display.MovieClip;
-	using TPoint = ZentaLix.Geom.TPoint;
-	using TRectangle = ZentaLix.Geom.TRectangle;
 	using FX = Transcripted.fxs.FX;
 	using Main = Transcripted.Main;
 	using LevelManager = Transcripted.levels.LevelManager;
-	using Ship = Transcripted.Ship;
-	using Bonus = Transcripted.gui.Bonus;
 	using SkillEnum = Transcripted.gui.SkillEnum;
 	using DNA = Transcripted.pickUps.DNA;
 	using PickUp = Transcripted.pickUps.PickUp;
-	using Particule = Transcripted.puzzle.Carrier.Particule;
 	using OpponentShip = Transcripted.ships.OpponentShip;
-	using GameSettings = Transcripted.settings.GameSettings;
 
 	using Vector2 = UnityEngine.Vector2;
 

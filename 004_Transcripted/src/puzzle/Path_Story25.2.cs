@@ -3,10 +3,7 @@ using UnityEngine;
 using Transcripted;
 using Transcripted.levels;
 using Transcripted.fxs;
-using ZentaLix.Managers;
 using ZentaLix.Display;
-using ZentaLix.FileManagement;
-using ZentaLix.Geometry;
 
 namespace Transcripted.puzzle
 {

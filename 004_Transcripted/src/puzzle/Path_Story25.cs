@@ -1,7 +1,4 @@
 using UnityEngine;
-using ZentaLix.Core;
-using ZentaLix.Logic;
-using ZentaLix.Entities;
 
 namespace Transcripted.puzzle {
 public partial class Path_Story25 : Path {

@@ -1,11 +1,6 @@
 using UnityEngine;
-using TreeIsland.Content;
-using TreeIsland.Sound;
 using ZentaLix;
-using TreeIsland.Prefabs;
-using TreeIsland;
 using Vectrosity;
-using TreeIsland.Scenes;
 
 namespace Transcripted.puzzle
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Transcripted.ai;
 
 namespace Transcripted.scripting	{
 	

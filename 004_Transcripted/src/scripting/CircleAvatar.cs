@@ -1,6 +1,4 @@
 using System;
-using ZentaLix.Components;
-using ZentaLix.Time;
 using Transcripted.ships;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using ZentaLix.Utils;
 using ZentaLix.Display.GUI;
-using UnityEngine.SocialPlatforms;
 using ZentaLix.Display;
 
 using Transcripted.ships;

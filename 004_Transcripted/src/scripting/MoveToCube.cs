@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Transcripted.ships;
 using Transcripted.puzzle;
-using Transcripted.level;
 using Transcripted.levels;
 
 namespace Transcripted.scripting

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using ZentaLix.Display;
 using Transcripted.config;
-using Transcripted.entities;
 using Transcripted.fxs;
 using Transcripted.ships;
 using Transcripted.weapons;

@@ -3,10 +3,8 @@ using System;
 using Transcripted.bullets;
 using Transcripted.config;
 using Transcripted.fxs;
-using Transcripted.getItems;
 using Transcripted.levels;
 using Transcripted.ships;
-using Transcripted.special;
 
 namespace Transcripted.scripting
 {

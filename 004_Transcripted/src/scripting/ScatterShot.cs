@@ -2,15 +2,9 @@ using System;
 using ZentaLix.Display;
 using Transcripted.config;
 using Transcripted.bullets;
-using Transcripted.debug;
-using Transcripted.events;
 using Transcripted.fxs;
-using Transcripted.help;
-using Transcripted.protos;
 using Transcripted.ships;
-using Transcripted.utils;
 using UnityEngine;
-using Transcripted.physics;
 
 namespace Transcripted.scripting{
 	/// <summary>

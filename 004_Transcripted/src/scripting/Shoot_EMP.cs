@@ -4,7 +4,6 @@ using UnityEngine;
 using ZentaLix.Display;
 using Transcripted.bullets;
 using Transcripted.config;
-using Transcripted.entities;
 using Transcripted.fxs;
 using Transcripted.ships;
 using Transcripted.weapons;

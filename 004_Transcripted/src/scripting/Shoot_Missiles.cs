@@ -3,12 +3,8 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using ZentaLix.Sound;
-using ZentaLix.Collision;
 using ZentaLix.DataS;
-using ZentaLix.Device;
 using ZentaLix.Display;
-using ZentaLix.Math;
 
 using Transcripted.bullets;
 using Transcripted.config;

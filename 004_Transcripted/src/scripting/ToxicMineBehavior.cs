@@ -2,13 +2,8 @@ using System;
 
 using UnityEngine;
 
-using ZentaLix.Loading;
 using ZentaLix.Display;
 using ZentaLix.DataS;
-using ZentaLix.Sound;
-using ZentaLix.Collision;
-using ZentaLix.Device;
-using ZentaLix.Math;
 
 using Transcripted.ships;
 using Transcripted.fxs;

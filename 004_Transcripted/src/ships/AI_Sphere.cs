@@ -2,23 +2,14 @@ using System;
 
 using UnityEngine;
 
-using ZentaLix.Sound;
-using ZentaLix.Collision;
 using ZentaLix.DataS;
-using ZentaLix.Device;
 using ZentaLix.Display;
-using ZentaLix.Text;
-using ZentaLix.Math;
 
 using Transcripted.levels;
 using Transcripted.config;
 using Transcripted.scripting;
-using Transcripted.maps;
-using Transcripted.factory;
 using Transcripted.fxs;
 using Transcripted.ships;
-using Transcripted.npc;
-using Transcripted.ui;
 
 namespace Transcripted.ships
 {

@@ -14,7 +14,6 @@ namespace Transcripted.ships
     using fxs;
     using gui;
     using levels;
-    using managers;
     using puzzle;
     using weapons;
     using Debug = UnityEngine.Debug;

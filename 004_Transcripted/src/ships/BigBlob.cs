@@ -1,25 +1,14 @@
-using ZentaLix.DataTypes;
 using ZentaLix.Display;
-using ZentaLix.Managers;
-using ZentaLix.Numbers;
-using ZentaLix.Physics;
-using ZentaLix.Texts;
-using ZentaLix.Utils;
 
 using UnityEngine;
 using System.Collections.Generic;
 
-using Transcripted.avatars;
-using Transcripted.bonus;
 using Transcripted.bullets;
 using Transcripted.config;
-using Transcripted.guide;
 using Transcripted.gui;
 using Transcripted.levels;
 using Transcripted.scripting;
 
-using ZentaLix.Sounds;
-using Transcripted.utils;
 
 namespace Transcripted.ships {
 	public class BigBlob : OpponentShip {

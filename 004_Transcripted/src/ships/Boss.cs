@@ -11,7 +11,6 @@ using UnityEngine;
 
 using ZentaLix.DataS;
 using ZentaLix.Display;
-using ZentaLix.Tweens;
 
 namespace Transcripted.ships {
     // Modules presupposed to be bosses.

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using ZentaLix.StarlingExtensions;
 using ZentaLix.Display;
 using ZentaLix.Tween;
-using ZentaLix.IO;
 
 using Transcripted;
-using Transcripted.actors;
 using Transcripted.config;
 using Transcripted.fxs;
 using Transcripted.pickUps;

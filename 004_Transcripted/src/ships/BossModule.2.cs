@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ZentaLix.Display;
 using Transcripted.scripting;
 using Transcripted.bullets;
-using ZentaLix.Collisions;
 
 namespace Transcripted.ships
 {

@@ -5,11 +5,8 @@ using ZentaLix.Display;
 using Transcripted.scripting;
 using Transcripted.bullets;
 using Transcripted.pickUps;
-using Transcripted.level;
 using Transcripted.puzzle;
-using Transcripted.data;
 using Transcripted.fxs;
-using Transcripted.communication;
 
 namespace Transcripted.ships
 {

@@ -2,13 +2,8 @@ using System;
 
 using UnityEngine;
 
-using ZentaLix.Sound;
-using ZentaLix.Collision;
 using ZentaLix.DataS;
-using ZentaLix.Device;
 using ZentaLix.Display;
-using ZentaLix.Text;
-using ZentaLix.Math;
 
 
 using Transcripted.levels;

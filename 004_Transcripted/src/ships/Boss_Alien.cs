@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using ZentaLix;
 using ZentaLix.DataS;
 using ZentaLix.Display;
-using ZentaLix.Prefabs;
 
 using Transcripted.bullets;
 using Transcripted.fxs;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using ZentaLix.Utils;
 using UnityEngine;
 using ZentaLix.Display;
-using ZentaLix.Collections;
-using ZentaLix.Events;
 
 using Transcripted.bullets;
 using Transcripted.config;

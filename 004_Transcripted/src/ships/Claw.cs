@@ -1,6 +1,5 @@
 using System;
 using ZentaLix.Display;
-using ZentaLix.Collisions;
 using Transcripted.bullets;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,18 +1,11 @@
 using System.Collections.Generic;
 using XmlData = System.Xml.XmlDocument;
 using ZentaLix;
-using ZentaLix.Debug;
 using ZentaLix.Display;
-using ZentaLix.Collisions;
 using ZentaLix.DataS;
-using ZentaLix.Managers;
-using ZentaLix.Audio;
-using ZentaLix.Steam;
 using Transcripted;
 using Transcripted.ships;
-using Transcripted.patterns;
 using Transcripted.fxs;
-using Transcripted.data;
 using Transcripted.levels;
 using Transcripted.scripting;
 using Transcripted.bullets;

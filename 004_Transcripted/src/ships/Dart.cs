@@ -3,14 +3,8 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using ZentaLix.Loading;
-using ZentaLix.Sound;
-using ZentaLix.Collision;
 using ZentaLix.DataS;
-using ZentaLix.Device;
 using ZentaLix.Display;
-using ZentaLix.Text;
-using ZentaLix.Math;
 
 using Transcripted;
 using Transcripted.bullets;
@@ -18,10 +12,7 @@ using Transcripted.config;
 using Transcripted.fxs;
 using Transcripted.ships;
 using Transcripted.levels;
-using Transcripted.multi;
 using Transcripted.scripting;
-using Transcripted.pickups;
-using Transcripted.interactions;
 
 namespace Transcripted.ships
 {

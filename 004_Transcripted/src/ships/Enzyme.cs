@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using ZentaLix.Utils;
 using UnityEngine;
-using ZentaLix.Collections;
 using ZentaLix.Display;
 
 using Transcripted.bullets;

@@ -1,6 +1,5 @@
 using ZentaLix;
 using ZentaLix.Display;
-using ZentaLix.Maths;
 using Transcripted.bullets;
 using Transcripted.config;
 using Transcripted.scripting;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZentaLix;
 using ZentaLix.Display;
-using ZentaLix.Geom;
 using ZentaLix.Tween;
 using ZentaLix.DataS;
 using Transcripted.levels;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Transcripted.bullets;
-using Transcripted.ranges;
 using Transcripted.scripting;
 
 using ZentaLix.Display;

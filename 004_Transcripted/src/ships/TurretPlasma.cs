@@ -3,13 +3,10 @@ using ZentaLix;
 using ZentaLix.Display;
 using ManagedSteam;
 using UnityEngine;
-using Transcripted.PSContent;
 using Transcripted.bullets;
 using Transcripted.config;
 using Transcripted.fxs;
 using Transcripted.scripting;
-using Transcripted.split;
-using Transcripted.vl;
 
 namespace Transcripted.ships
 {

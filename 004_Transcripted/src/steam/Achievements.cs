@@ -1,5 +1,3 @@
-using ZentaLix.Globals;
-using ZentaLix.Loaders;
 
 using Transcripted.config;
 using Transcripted.gui;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZentaLix.Managers;
 
 namespace Transcripted.steam 
 {

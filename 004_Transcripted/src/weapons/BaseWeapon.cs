@@ -1,5 +1,4 @@
 using UnityEngine;
-using Transcripted.sfx;
 using Transcripted.fxs;
 using Transcripted.ships;
 using Transcripted.bullets;

@@ -1,5 +1,4 @@
 using ZentaLix.Display;
-using ZentaLix.Audio;
 using UnityEngine;
 using Transcripted.ships;
 using Transcripted.bullets;
