@@ -5,6 +5,7 @@ namespace Transcripted
 	/// </summary>
 	public enum InitState
 	{
+		NOT_STARTED,
 		BASE_INIT,
 		BUILD_ASSETS,
 		COMPLETED

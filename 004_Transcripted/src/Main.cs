@@ -16,14 +16,6 @@ using Transcripted.save;
 
 namespace Transcripted
 {
-	enum InitState
-	{
-		NOT_STARTED,
-		BASE_INIT,
-		BUILD_ASSETS,
-		COMPLETED
-	}
-
 	public class Main : MonoBehaviour
 	{
 		internal static bool isDemo = false;
@@ -714,7 +706,7 @@ namespace Transcripted
 			{
 				if(levelManager.isPlaying)
 				{
-					if(Controller.CURRENT_CONTROLLER == ControllerType.MOUSE_KEYBOARD)
+					if(Controller.CURRENT_CONTROLLER == ControllerType.MOUSE)
 					{
 						updateInGameMouseControls();
 					}
@@ -726,7 +718,7 @@ namespace Transcripted
 				}
 				else if (gameState == GameState.GAME_PAUSED)
 				{
-					if(Controller.CURRENT_CONTROLLER == ControllerType.MOUSE_KEYBOARD)
+					if(Controller.CURRENT_CONTROLLER == ControllerType.MOUSE)
 					{
 						updateGamePausedMouseControls();
 					}

@@ -6,6 +6,7 @@ using UnityEngine;
 using Transcripted.bullets;
 using Transcripted.fxs;
 using Transcripted.pickUps;
+using Transcripted.ships;
 
 
 namespace Transcripted

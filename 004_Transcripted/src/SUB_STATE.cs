@@ -7,6 +7,7 @@ namespace Transcripted
 	{
 		NO_SUB,
 		NO_UPDATE,
-		NEED_UPDATE
+		NEED_UPDATE,
+		ALREADY_OFF
 	}
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		public float length { get; private set; }
+		public float length { get; internal set; }
 
 		internal static AudioClip FromFile( string p_file )
 		{
@@ -26,6 +26,7 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		private float _startTime = -1f;
+		private float _pausedAt = -1f;
 
 		public AudioClip clip;
 		public float volume = 1f;
@@ -37,15 +38,30 @@ namespace UnityEngine
 			get { return _startTime >= 0f && clip != null && ( loop || Time.time - _startTime < clip.length ); }
 		}
 
+		/// <summary>Starts the clip, or goes on from where Pause left it.</summary>
 		public void Play()
 		{
-			_startTime = Time.time;
+			_startTime = Time.time - ( _pausedAt >= 0f ? _pausedAt : 0f );
+			_pausedAt = -1f;
 			Engine.Log( "audio: play " + ( clip == null ? "nothing" : clip.name ) + " volume " + volume.ToString( "0.##", System.Globalization.CultureInfo.InvariantCulture ) );
+		}
+
+		public void Pause()
+		{
+			if ( !isPlaying ) return;
+			_pausedAt = Time.time - _startTime;
+			_startTime = -1f;
 		}
 
 		public void Stop()
 		{
 			_startTime = -1f;
+			_pausedAt = -1f;
+		}
+
+		public void PlayOneShot( AudioClip p_clip )
+		{
+			PlayOneShot( p_clip, 1f );
 		}
 
 		public void PlayOneShot( AudioClip p_clip, float p_volume )
@@ -59,6 +75,7 @@ namespace UnityEngine
 	public sealed class MovieTexture : Texture
 	{
 		private float _startTime = -1f;
+		private AudioClip _audioClip;
 
 		public float duration { get; private set; }
 		public bool loop;
@@ -74,6 +91,21 @@ namespace UnityEngine
 		public bool isPlaying
 		{
 			get { return _startTime >= 0f && ( loop || Time.time - _startTime < duration ); }
+		}
+
+		/// <summary>The video's sound track: a clip of the video's name and length.</summary>
+		public AudioClip audioClip
+		{
+			get
+			{
+				if ( _audioClip == null )
+				{
+					_audioClip = new AudioClip();
+					_audioClip.name = name;
+					_audioClip.length = duration;
+				}
+				return _audioClip;
+			}
 		}
 
 		public void Play()

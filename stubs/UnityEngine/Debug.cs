@@ -5,7 +5,8 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return false; } }
+		// The player is a development build, so the scripts' development logs show.
+		public static bool isDebugBuild { get { return true; } }
 
 		public static void Log( object p_message )
 		{

@@ -113,6 +113,13 @@ namespace UnityEngine
 		{
 			return TextField( p_rect, p_text );
 		}
+
+		/// <summary>A field that takes no typing beyond p_maxLength characters.</summary>
+		public static string TextField( Rect p_rect, string p_text, int p_maxLength )
+		{
+			string text = TextField( p_rect, p_text );
+			return text.Length > p_maxLength && text.Length > p_text.Length ? text.Substring( 0, Math.Max( p_maxLength, p_text.Length ) ) : text;
+		}
 	}
 
 	public sealed class Event

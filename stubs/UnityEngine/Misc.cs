@@ -6,6 +6,8 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public float intensity = 1f;
+		public float range = 10f;
+		public int cullingMask = -1;
 	}
 
 	public sealed class Animation : Behaviour

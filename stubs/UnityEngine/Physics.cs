@@ -15,38 +15,39 @@ namespace UnityEngine
 
 		public static bool Raycast( Vector3 p_origin, Vector3 p_direction, out RaycastHit p_hit )
 		{
-			return Raycast( p_origin, p_direction, out p_hit, DefaultRaycastLayers );
+			return Raycast( p_origin, p_direction, out p_hit, float.PositiveInfinity );
 		}
 
-		public static bool Raycast( Vector3 p_origin, Vector3 p_direction, out RaycastHit p_hit, int p_layerMask )
+		public static bool Raycast( Vector3 p_origin, Vector3 p_direction, out RaycastHit p_hit, float p_maxDistance )
 		{
-			RaycastHit[] hits = SphereCastAll( p_origin, 0f, p_direction, p_layerMask );
+			RaycastHit[] hits = SphereCastAll( p_origin, 0f, p_direction, p_maxDistance );
 			p_hit = hits.Length > 0 ? hits[ 0 ] : new RaycastHit();
 			return hits.Length > 0;
 		}
 
 		public static RaycastHit[] RaycastAll( Vector3 p_origin, Vector3 p_direction )
 		{
-			return SphereCastAll( p_origin, 0f, p_direction, DefaultRaycastLayers );
+			return SphereCastAll( p_origin, 0f, p_direction, float.PositiveInfinity );
 		}
 
-		public static RaycastHit[] RaycastAll( Vector3 p_origin, Vector3 p_direction, int p_layerMask )
+		public static RaycastHit[] RaycastAll( Vector3 p_origin, Vector3 p_direction, float p_maxDistance )
 		{
-			return SphereCastAll( p_origin, 0f, p_direction, p_layerMask );
+			return SphereCastAll( p_origin, 0f, p_direction, p_maxDistance );
 		}
 
-		/// <summary>The hits along the ray (widened by p_radius), nearest first.</summary>
-		public static RaycastHit[] SphereCastAll( Vector3 p_origin, float p_radius, Vector3 p_direction, int p_layerMask )
+		/// <summary>The hits along the ray (widened by p_radius) up to p_maxDistance, nearest first, on the default
+		/// raycast layers (all but Ignore Raycast); as in the engine, a collider around the start is not hit.</summary>
+		public static RaycastHit[] SphereCastAll( Vector3 p_origin, float p_radius, Vector3 p_direction, float p_maxDistance )
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			Vector3 dir = p_direction.normalized;
 			foreach ( GameObject go in Engine.SceneObjects() )
 			{
-				if ( ( p_layerMask & ( 1 << go.layer ) ) == 0 || !go.activeInHierarchy ) continue;
+				if ( ( DefaultRaycastLayers & ( 1 << go.layer ) ) == 0 || !go.activeInHierarchy ) continue;
 				foreach ( Collider c in go.GetComponents( typeof( Collider ) ) )
 				{
 					float distance;
-					if ( c.enabled && c.Intersect( p_origin, dir, p_radius, out distance ) )
+					if ( c.enabled && c.Intersect( p_origin, dir, p_radius, out distance ) && distance <= p_maxDistance )
 					{
 						RaycastHit hit = new RaycastHit();
 						hit.collider = c;
@@ -111,8 +112,8 @@ namespace UnityEngine
 				near = Math.Max( near, Math.Min( t1, t2 ) );
 				far = Math.Min( far, Math.Max( t1, t2 ) );
 			}
-			p_t = Math.Max( near, 0f );
-			return near <= far && far >= 0f;
+			p_t = near;
+			return near <= far && near >= 0f;
 		}
 	}
 
@@ -127,10 +128,9 @@ namespace UnityEngine
 			float disc = b * b - 4f * a * c;
 			p_t = 0f;
 			if ( disc < 0f || a == 0f ) return false;
-			float sq = (float)Math.Sqrt( disc ), t1 = ( -b - sq ) / ( 2f * a ), t2 = ( -b + sq ) / ( 2f * a );
-			if ( t2 < 0f ) return false;
-			p_t = Math.Max( t1, 0f );
-			return true;
+			float t1 = ( -b - (float)Math.Sqrt( disc ) ) / ( 2f * a );
+			p_t = t1;
+			return t1 >= 0f;
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Renderer and MeshRenderer: whether an object is drawn and with which materials. Nothing is
+// Stand-in for UnityEngine.Renderer, MeshRenderer and TrailRenderer: whether an object is drawn and with which materials. Nothing is
 // drawn; `isVisible` says whether it would be (switched on, in an active object).
 namespace UnityEngine
 {
@@ -49,5 +49,13 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer
 	{
+	}
+
+	/// <summary>Stand-in for UnityEngine.TrailRenderer: the trail's length in seconds and its widths.</summary>
+	public sealed class TrailRenderer : Renderer
+	{
+		public float time = 5f;
+		public float startWidth = 1f;
+		public float endWidth = 1f;
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Texture and Texture2D: a readable pixel grid with the packing and PNG encoding the
-// framework calls. PNG files are read and written for real (8-bit RGB and RGBA); an empty placeholder file gives a
+// Stand-in for UnityEngine.Texture and Texture2D: a readable pixel grid, with mip levels, and the packing and PNG
+// encoding the framework calls. PNG files are read and written for real (8-bit RGB and RGBA); an empty placeholder file gives a
 // blank 1x1 white texture.
 using System;
 using System.Collections.Generic;
@@ -21,6 +21,8 @@ namespace UnityEngine
 	{
 		private Color[] _pixels;
 		private readonly TextureFormat _format;
+		private readonly bool _mipmap;
+		private readonly Dictionary<int, Color[]> _mips = new Dictionary<int, Color[]>();
 
 		public Texture2D( int p_width, int p_height ) : this( p_width, p_height, TextureFormat.ARGB32, true )
 		{
@@ -29,6 +31,7 @@ namespace UnityEngine
 		public Texture2D( int p_width, int p_height, TextureFormat p_format, bool p_mipmap )
 		{
 			_format = p_format;
+			_mipmap = p_mipmap;
 			Resize( p_width, p_height );
 		}
 
@@ -39,6 +42,45 @@ namespace UnityEngine
 			_width = p_width;
 			_height = p_height;
 			_pixels = new Color[ p_width * p_height ];
+			_mips.Clear();
+		}
+
+		/// <summary>With mipmaps, levels halve the size down to 1x1.</summary>
+		public int mipmapCount
+		{
+			get
+			{
+				int count = 1;
+				for ( int size = Math.Max( _width, _height ); _mipmap && size > 1; size >>= 1 ) count++;
+				return count;
+			}
+		}
+
+		/// <summary>A mip level's pixels: those set on it, else the level above averaged by 2x2 blocks.</summary>
+		public Color[] GetPixels( int p_level )
+		{
+			if ( p_level == 0 ) return GetPixels();
+			Color[] level;
+			if ( _mips.TryGetValue( p_level, out level ) ) return (Color[])level.Clone();
+			int w = Math.Max( 1, _width >> ( p_level - 1 ) ), h = Math.Max( 1, _height >> ( p_level - 1 ) );
+			int hw = Math.Max( 1, w >> 1 ), hh = Math.Max( 1, h >> 1 );
+			Color[] above = GetPixels( p_level - 1 );
+			level = new Color[ hw * hh ];
+			for ( int y = 0; y < hh; y++ )
+			{
+				for ( int x = 0; x < hw; x++ )
+				{
+					int x1 = Math.Min( x * 2 + 1, w - 1 ), y1 = Math.Min( y * 2 + 1, h - 1 );
+					level[ y * hw + x ] = ( above[ y * 2 * w + x * 2 ] + above[ y * 2 * w + x1 ] + above[ y1 * w + x * 2 ] + above[ y1 * w + x1 ] ) / 4f;
+				}
+			}
+			return level;
+		}
+
+		public void SetPixels( Color[] p_colors, int p_level )
+		{
+			if ( p_level == 0 ) SetPixels( p_colors );
+			else _mips[ p_level ] = (Color[])p_colors.Clone();
 		}
 
 		public Color GetPixel( int p_x, int p_y )
@@ -83,6 +125,23 @@ namespace UnityEngine
 
 		public void Apply()
 		{
+			Apply( true );
+		}
+
+		/// <summary>Updating the mipmaps makes every level follow the top one again.</summary>
+		public void Apply( bool p_updateMipmaps )
+		{
+			if ( p_updateMipmaps ) _mips.Clear();
+		}
+
+		/// <summary>The pixels stay as they are: nothing is drawn, so there is no graphics format to compress to.</summary>
+		public void Compress( bool p_highQuality )
+		{
+		}
+
+		public Rect[] PackTextures( Texture2D[] p_textures, int p_padding )
+		{
+			return PackTextures( p_textures, p_padding, 2048, false );
 		}
 
 		/// <summary>Packs the textures into this one, which grows to the smallest power-of-two square (up to

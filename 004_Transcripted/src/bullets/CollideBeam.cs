@@ -41,7 +41,7 @@ namespace Transcripted.bullets
 		/// out by the base class.
 		/// </summary>
 		protected override void updateRayLength() {
-			if ( collideWith == CollideType.PLAYER ) {
+			if ( collideWith == CollideType.AVATAR ) {
 				rayLength = rayMaxLength;
 			} else {
 				base.updateRayLength();
@@ -112,7 +112,7 @@ namespace Transcripted.bullets
 					// fade in faster, and alpha can go past its target on the last frame.
 					_fadeCount ++;
 					// Beams aimed at the player fade in to 15% alpha only.
-					clip.alpha = ( ( collideWith == CollideType.PLAYER ) ? 0.15f : 1 ) * _fadeCount / _fadeDuration;
+					clip.alpha = ( ( collideWith == CollideType.AVATAR ) ? 0.15f : 1 ) * _fadeCount / _fadeDuration;
 				}
 				clip.go.renderer.enabled = true;
 			}

@@ -52,7 +52,7 @@ namespace Transcripted.bullets
             
             // Plays the hostile shot sound only for bullets whose collide mask includes the
             // player.
-            if (((int)p_collideWith & (int)CollideType.PLAYER) > 0) Main.ROOT.soundManager.playHostileShoot();
+            if (((int)p_collideWith & (int)CollideType.AVATAR) > 0) Main.ROOT.soundManager.playHostileShoot();
         }
 
         public override void update() 

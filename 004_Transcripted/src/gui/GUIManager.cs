@@ -409,7 +409,7 @@ namespace Transcripted.gui {
 			hint_button.isVisible = p_value;
 
 			// Picks the hint and menu label art to match the active input device.
-			if (Controller.CURRENT_CONTROLLER == Controller.KEBOARD) {
+			if (Controller.CURRENT_CONTROLLER == ControllerType.MOUSE) {
 				hint_button.gotoAndStop("mouse");
 				menu_label.gotoAndStop("mouse");
 			} else {

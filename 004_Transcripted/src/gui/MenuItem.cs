@@ -39,6 +39,7 @@ namespace Transcripted.gui
         public MenuItemType type;
         public int flag;
         public int order;
+        public const int LEFT = 0;
         
         public int startFrame;
         public bool isInteractive;

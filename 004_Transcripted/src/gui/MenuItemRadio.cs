@@ -42,7 +42,7 @@ namespace Transcripted.gui
 			// With a mouse, or during the initial check, the pointer may not be over the item, so
 			// the plain Select plays. With other controllers the checked item holds focus, so
 			// SelectOver plays.
-			if(p_isInitCheck || Controller.CURRENT_CONTROLLER == Controller.MOUSE)
+			if(p_isInitCheck || Controller.CURRENT_CONTROLLER == ControllerType.MOUSE)
 			{
 				mc.gotoAndPlay(animation + "Select");
 			}
@@ -62,7 +62,7 @@ namespace Transcripted.gui
 		{
 			// The roll handlers act only for the mouse; other controllers go through getFocus and
 			// looseFocus instead.
-			if(Controller.CURRENT_CONTROLLER == Controller.MOUSE)
+			if(Controller.CURRENT_CONTROLLER == ControllerType.MOUSE)
 			{
 				mc.gotoAndPlay(animation + (_isChecked? "Select" : "Unselect") + "Over");
 			}
@@ -70,7 +70,7 @@ namespace Transcripted.gui
 		
 		public void onRadioRollOut(GUIEvent e)
 		{
-			if(Controller.CURRENT_CONTROLLER == Controller.MOUSE)
+			if(Controller.CURRENT_CONTROLLER == ControllerType.MOUSE)
 			{
 				mc.gotoAndPlay(animation + (_isChecked? "Select" : "Unselect") + "Out");
 			}

@@ -252,7 +252,7 @@ namespace Transcripted.gui
             }
             else
             {
-                Main.ROOT.menu.onMainMenuClick();
+                Main.ROOT.menu.onMainMenuClick(null);
             }
         }
 
@@ -267,7 +267,7 @@ namespace Transcripted.gui
             // Declining drops any pending advanced settings so they are not applied later; the
             // staged fields are rebuilt by the next init.
             QualityManager.instance.advanced_quality_settings = null;
-            Main.ROOT.menu.onMainMenuClick();
+            Main.ROOT.menu.onMainMenuClick(null);
         }
 
         // WINDOW MODE
@@ -499,12 +499,12 @@ namespace Transcripted.gui
             // CONTROLLER
             if (_currentController == ControllerType.PAD)
             {
-                Controller.switchControllerToPad();
+                Controller.switchControllerToPad(null);
                 PlayerPrefs.SetString("Controller", ControllerType.PAD.ToString());
             }
             else
             {
-                Controller.switchControllerToMouse();
+                Controller.switchControllerToMouse(null);
                 PlayerPrefs.SetString("Controller", ControllerType.MOUSE.ToString());
             }
 

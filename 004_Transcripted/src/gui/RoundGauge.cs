@@ -86,7 +86,7 @@ namespace Transcripted.gui
 			_gaugeIconTex = Resources.Load("Textures/" + _gaugePrefix + "Icon") as Texture2D;
 			
 			_bg = new Object2D();
-			_bg.init("RoundGaugeBG",_gaugeBGTex.width,_gaugeBGTex.height);
+			_bg.init("RoundGaugeBG",_gaugeBGTex.width,_gaugeBGTex.height,Vector2.zero);
 			_bg.go.layer = UIDisplayList.GUI_LAYER;
 			_bg.go.transform.parent = _go.transform;
 			// A slightly larger z places the background behind the fill and the icon.
@@ -103,7 +103,7 @@ namespace Transcripted.gui
 			if(_gaugeIconTex != null){
 				
 				_icon = new Object2D();
-				_icon.init("RoundGaugeIcon",_gaugeIconTex.width,_gaugeIconTex.height);
+				_icon.init("RoundGaugeIcon",_gaugeIconTex.width,_gaugeIconTex.height,Vector2.zero);
 				_icon.go.layer = UIDisplayList.GUI_LAYER;
 				_icon.go.transform.parent = _go.transform;
 				_icon.go.transform.position = new Vector3(iconOffset.x,iconOffset.y,0);
@@ -152,7 +152,7 @@ namespace Transcripted.gui
 			_gaugeFillTex = p_gaugeMaterial.GetTexture("_MainTex") as Texture2D;
 			
 			_bg = new Object2D();
-			_bg.init("RoundGaugeBG",_gaugeBGTex.width,_gaugeBGTex.height);
+			_bg.init("RoundGaugeBG",_gaugeBGTex.width,_gaugeBGTex.height,Vector2.zero);
 			_bg.go.layer = UIDisplayList.GUI_LAYER;
 			_bg.go.transform.parent = _go.transform;
 			_bg.go.transform.position = new Vector3(0,0,.01f);
@@ -171,7 +171,7 @@ namespace Transcripted.gui
 				_gaugeIconTex = p_gaugeIconMaterial.mainTexture as Texture2D;
 				
 				_icon = new Object2D();
-				_icon.init("RoundGaugeIcon",_gaugeIconTex.width,_gaugeIconTex.height);
+				_icon.init("RoundGaugeIcon",_gaugeIconTex.width,_gaugeIconTex.height,Vector2.zero);
 				_icon.go.layer = UIDisplayList.GUI_LAYER;
 				_icon.go.transform.parent = _go.transform;
 				_icon.go.transform.position = new Vector3(iconOffset.x,iconOffset.y,0);

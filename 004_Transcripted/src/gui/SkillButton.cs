@@ -114,7 +114,7 @@ namespace Transcripted.gui{
 				// tooltip instead of hiding it.
 				if(Main.ROOT.skillManager.hasFocus && Main.ROOT.skillManager.focusedButton != null)
 				{
-					if(Main.ROOT.skillManager.isTooltipActive && Controller.CURRENT_CONTROLLER != ControllerType.DEFAULT)
+					if(Main.ROOT.skillManager.isTooltipActive && Controller.CURRENT_CONTROLLER != ControllerType.MOUSE)
 					{
 						Main.ROOT.skillManager.focusedButton.popTooltip();
 					}

@@ -621,7 +621,7 @@ namespace Transcripted.gui
 
             // Tooltips start enabled only with PC controls. Other controllers turn them on through
             // toggleSkillTooltip.
-            if (Controller.CURRENT_CONTROLLER == Controller.Peripheral.PC) {
+            if (Controller.CURRENT_CONTROLLER == ControllerType.MOUSE) {
                 this.isTooltipActive = true;
             } else {
                 this.isTooltipActive = false;

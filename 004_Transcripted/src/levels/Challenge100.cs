@@ -442,7 +442,7 @@ namespace Transcripted.levels
 					// drawn. The 0.9999 factor keeps the top value out of reach. Example: with
 					// _maxColorValue = 3, value*0.9999*3 is below 2.9997, which truncates to 0..2,
 					// and adding 1 gives 1..3.
-					var color = DNA_Puzzle.DNA_Color_Array.GetValue((int)(UnityEngine.Random.value * 0.9999f * _maxColorValue) + 1) as DNA_Color;
+					var color = (DNA_Color)DNA_Puzzle.DNA_Color_Array.GetValue((int)(UnityEngine.Random.value * 0.9999f * _maxColorValue) + 1);
 					dna.init(p_opponentDestroyed.x, p_opponentDestroyed.y, color);
 				}
 			}

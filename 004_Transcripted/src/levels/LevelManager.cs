@@ -344,7 +344,7 @@ namespace Transcripted.levels
             initShoot();
             play();
 
-            if (type == LevelType.HISTORY)
+            if (type == LevelType.STORY)
             {
                 // Replay is decided from the saved story state, so the level must have an entry in
                 // levelStoryStates.
@@ -355,7 +355,7 @@ namespace Transcripted.levels
         }
         protected virtual void initAvatar()
         {
-            if (type == LevelType.HISTORY)
+            if (type == LevelType.STORY)
             {
                 _avatar.loadConfSet(Main.ROOT.currentAvatarConfSet);
             }
@@ -2397,7 +2397,7 @@ namespace Transcripted.levels
                                 bulletPool.dispose(bullet);
                             }
                         } //verify the bullet hitted the avatar, abd the bullet has not been redirected by the avatar (regardless of whether shield was up or not)
-                    } else if((bullet.collideWith & 1) > 0 && (playerCollider.radius + radius) * (playerCollider.radius + radius) > (avatarX - currentx) * (avatarX - currentx) + (avatarY - currenty) * (avatarY - currenty)) {
+                    } else if(((int)bullet.collideWith & 1) > 0 && (playerCollider.radius + radius) * (playerCollider.radius + radius) > (avatarX - currentx) * (avatarX - currentx) + (avatarY - currenty) * (avatarY - currenty)) {
                         _avatar.resolveDamages(bullet.damage, bullet.x, bullet.y, false);
                         bullet.explode();
                         bulletPool.dispose(bullet);
@@ -2873,7 +2873,7 @@ namespace Transcripted.levels
                         // Intercepting opponents absorb the bead and end the test. Other opponents
                         // take damage, but the bead keeps flying and can still hit beads on the
                         // rail.
-                        if (((int)op.collideWith & (int)CollideType.DNA_INTERCEPT) > 0)
+                        if (((int)op.collideWith & (int)CollideType.DNA_PROJECTILE) > 0)
                         {
                             FX fxInit = fxPool.create();
                             fxInit.init("dna_cube_crash", p_x2, p_y2, 0, 0, 0, 1);
@@ -2950,7 +2950,7 @@ namespace Transcripted.levels
                 }
 
                 if (isCollided) {
-                    if (((int)bossEntity.collideWith & (int) CollideType.DNA_INTERCEPT) > 0) {
+                    if (((int)bossEntity.collideWith & (int) CollideType.DNA_PROJECTILE) > 0) {
                         bossEntity.interceptCube(projectile.couleur);
                     }
                     FX fx = fxPool.create();

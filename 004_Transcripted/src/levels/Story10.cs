@@ -559,7 +559,7 @@ namespace Transcripted.levels
 					hz_L.reset();
 					hz_R.reset();
 					hz_T.reset();
-					nerveCenter.launchLightWave();
+					nerveCenter.launchLightWave(0);
 					Main.ROOT.soundManager.playPowerDown();
 					Main.ROOT.communicationManager.pop("Story10_4",1);
 					spawnFocusZoneOn(new FocusZone(),hz_B,280,100,true);
@@ -579,7 +579,7 @@ namespace Transcripted.levels
 					hz_L.reset();
 					hz_R.reset();
 					hz_T.reset();
-					nerveCenter.launchLightWave();
+					nerveCenter.launchLightWave(0);
 					Main.ROOT.soundManager.playPowerDown();
 					Main.ROOT.communicationManager.pop("Story10_5",1);
 					spawnFocusZoneOn(new FocusZone(),hz_B,280,100,true);
@@ -595,7 +595,7 @@ namespace Transcripted.levels
 		private void spawnHacker()
 		{
 			// Hackers come in on the diagonals: 45, 135, 225 or 315 degrees.
-			float angle = Random.Range(0,4) * 90 + 45;
+			int angle = Random.Range(0,4) * 90 + 45;
 			spawnOpponent(new HackerBlob(), hackerList, angle);
 		}
 		

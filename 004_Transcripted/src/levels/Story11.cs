@@ -8,7 +8,6 @@ namespace Transcripted.levels {
 	using Path = Transcripted.puzzle.Path;
 	using Path_Story11 = Transcripted.puzzle.Path_Story11;
 	using Rail = Transcripted.puzzle.Rail;
-	using routeNudge = Transcripted.puzzle.Rail.routeNudge;
 	using SkillEnum = Transcripted.gui.SkillEnum;
 	using GoalManager = Transcripted.gui.GoalManager;
 	using goalCheckCallback = Transcripted.gui.goalCheckCallback;

@@ -250,7 +250,7 @@ namespace Transcripted.levels
 			// Big blobs top up every second tick and mitosis blobs every third, each only while
 			// below its difficulty cap.
 			if(_timeTicksCount%2 == 0 && bigBlobList.Count < _maxBigBlob) { spawnOpponent(new BigBlob(), bigBlobList, getValidSpawnAngle()); }
-			if(_timeTicksCount%3 == 0 && mitosisList.Count < _maxMitosis) { spawnOpponent(new MitosisBlob(666,666), mitosisList, getValidSpawnAngle());
+			if(_timeTicksCount%3 == 0 && mitosisList.Count < _maxMitosis) { spawnOpponent(new MitosisBlob(null,666,666), mitosisList, getValidSpawnAngle());
 				
 			}
 			

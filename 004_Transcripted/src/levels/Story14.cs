@@ -319,7 +319,7 @@ namespace Transcripted.levels
 			if (_timeTicksCount % 10 == 0 && stickyList.Count < _maxSticky)
 			{
 				opponentShip = spawnOpponent(new StickyBlob(null), stickyList, (int)(UnityEngine.Random.value * 360));
-				List<Action<OpponentShip>> actions = new List<Action<OpponentShip>>();
+				List<Transcripted.scripting.Action<OpponentShip>> actions = new List<Transcripted.scripting.Action<OpponentShip>>();
 				actions.Add(new CrossLevelCurveRandom(.003f));
 				opponentShip.setActions(actions);
 			}			
@@ -381,7 +381,7 @@ namespace Transcripted.levels
 
 		private void spawnBigBlob()
 		{
-			List<Action<OpponentShip>> actions = new List<Action<OpponentShip>>();
+			List<Transcripted.scripting.Action<OpponentShip>> actions = new List<Transcripted.scripting.Action<OpponentShip>>();
 			// Each blob orbits the arena centre on its own MoveCircle with a random value in [2,
 			// 4). The collection never finishes, so the orbit never ends.
 			float value = (2 + UnityEngine.Random.value * 2);
@@ -393,7 +393,7 @@ namespace Transcripted.levels
 
 		private void spawnSackBlob()
 		{
-			List<Action<OpponentShip>> actions = new List<Action<OpponentShip>>();
+			List<Transcripted.scripting.Action<OpponentShip>> actions = new List<Transcripted.scripting.Action<OpponentShip>>();
 			float value = (2 + UnityEngine.Random.value * 2);
 
 			actions.Add(new MoveCircle(new Vector2(900, 900), 180, 860, value));

@@ -540,9 +540,9 @@ namespace Transcripted.levels
         /// </summary>
         protected override void onSackDestroyed(OpponentShip p_opponentDestroyed)
         {
-            spawnOpponent(new MitosisBlob(p_speedX: 9f, p_speedY: 9f), mitosisList, p_opponentDestroyed.x + 20f, p_opponentDestroyed.y + 10f);
-            spawnOpponent(new MitosisBlob(p_speedX: -9f, p_speedY: 9f), mitosisList, p_opponentDestroyed.x - 20f, p_opponentDestroyed.y + 10f);
-            spawnOpponent(new MitosisBlob(p_speedX: 0f, p_speedY: -12f), mitosisList, p_opponentDestroyed.x, p_opponentDestroyed.y - 20f);
+            spawnOpponent(new MitosisBlob(null, 9f, 9f), mitosisList, p_opponentDestroyed.x + 20f, p_opponentDestroyed.y + 10f);
+            spawnOpponent(new MitosisBlob(null, -9f, 9f), mitosisList, p_opponentDestroyed.x - 20f, p_opponentDestroyed.y + 10f);
+            spawnOpponent(new MitosisBlob(null, 0f, -12f), mitosisList, p_opponentDestroyed.x, p_opponentDestroyed.y - 20f);
         }
     }
 }

@@ -344,7 +344,7 @@ namespace Transcripted.levels
 		
 		private void spawnMitosis(float p_x, float p_y)
 		{
-			if(mitosisList.Count < _maxMitosis) spawnOpponent(new MitosisBlob(666,666) as OpponentShip, mitosisList, p_x, p_y);
+			if(mitosisList.Count < _maxMitosis) spawnOpponent(new MitosisBlob(null,666,666) as OpponentShip, mitosisList, p_x, p_y);
 		}
 		
 		private void spawnToxicShooter()
@@ -383,9 +383,9 @@ namespace Transcripted.levels
 		/// </summary>
 		protected override void onSackDestroyed(OpponentShip p_opponentDestroyed)
 		{
-			spawnOpponent(new MitosisBlob(9,9), mitosisList, p_opponentDestroyed.x + 20, p_opponentDestroyed.y + 10);
-			spawnOpponent(new MitosisBlob(-9,9), mitosisList, p_opponentDestroyed.x - 20, p_opponentDestroyed.y + 10);
-			spawnOpponent(new MitosisBlob(0,-12), mitosisList, p_opponentDestroyed.x, p_opponentDestroyed.y - 20);
+			spawnOpponent(new MitosisBlob(null,9,9), mitosisList, p_opponentDestroyed.x + 20, p_opponentDestroyed.y + 10);
+			spawnOpponent(new MitosisBlob(null,-9,9), mitosisList, p_opponentDestroyed.x - 20, p_opponentDestroyed.y + 10);
+			spawnOpponent(new MitosisBlob(null,0,-12), mitosisList, p_opponentDestroyed.x, p_opponentDestroyed.y - 20);
 		}
 	}
 }

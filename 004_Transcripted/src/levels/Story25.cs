@@ -100,7 +100,7 @@ namespace Transcripted.levels {
         
         public bool avatarFireEMP;
         
-        public Transcripted.pickUps.LootTable testLootTable = new Transcripted.pickUps.LootTable(Transcripted.managers.LootTableType.A);
+        public Transcripted.levels.LootTable testLootTable = new Transcripted.levels.LootTable(Transcripted.levels.LootTableType.A);
         
         public Story25() : 
                 base() {
@@ -220,7 +220,7 @@ namespace Transcripted.levels {
             this._noComboDropTable = Transcripted.levels.LevelManager.TABLE_A;
             this.avatarStartPos = new UnityEngine.Vector2(600, 600);
             this.setLightMap("Lightmaps/Light_story3");
-            this._levelPlayList = Transcripted.managers.SoundManager.boss5PlayList;
+            this._levelPlayList = Transcripted.SoundManager.boss5PlayList;
             this._enzymeDelayCounter = 0;
             this._isEnzymeAlive = false;
             // init() runs last so the base setup sees every field set above.

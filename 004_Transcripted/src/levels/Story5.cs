@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Transcripted.config;
 using Transcripted.ships;
+using Transcripted.bullets;
 using Transcripted.scripting;
 using Transcripted.puzzle;
 using Transcripted.pickUps;
@@ -186,7 +187,7 @@ namespace Transcripted.levels
 
 			for (int i = 0; i < 30; i++)
 			{
-				List<Action<OpponentShip>> actions = new List<Action<OpponentShip>>();
+				List<Transcripted.scripting.Action<OpponentShip>> actions = new List<Transcripted.scripting.Action<OpponentShip>>();
 				
 				float spd = 2.0f + UnityEngine.Random.value * 2;
 				actions.Add(new MoveCircle(new Vector2(1100,1100),400,1050,spd));
@@ -237,7 +238,7 @@ namespace Transcripted.levels
 				SoundManager.boss1PlayList.play();
 				Main.ROOT.startScreenShake(10.0f, 120, 30, 100);
 			
-				List<Action<OpponentShip>> actions = new List<Action<OpponentShip>>();
+				List<Transcripted.scripting.Action<OpponentShip>> actions = new List<Transcripted.scripting.Action<OpponentShip>>();
 				actions.Add(new MoveTo<OpponentShip>( 1100, 1100, new Vector2(0,0), 2.0f));
 				this.boss.setActions(actions);
 				
@@ -259,13 +260,13 @@ namespace Transcripted.levels
 					this.currentBossState = BossState.isFighting;
 					
 					{
-						List<Action<OpponentShip>> actions = new List<Action<OpponentShip>>();
+						List<Transcripted.scripting.Action<OpponentShip>> actions = new List<Transcripted.scripting.Action<OpponentShip>>();
 						actions.Add(new Boss1_MoveToAvatar(0.5f));
 						this.boss.setActions(actions);
 					}
 					
 					{
-						List<Action<OpponentShip>> actions = new List<Action<OpponentShip>>();
+						List<Transcripted.scripting.Action<OpponentShip>> actions = new List<Transcripted.scripting.Action<OpponentShip>>();
 						// The eye charges for a per-difficulty time before each shot: 180, 150 or
 						// 120 ticks.
 						actions.Add(new ChargeEnergy(this._bossChargeDuration));
@@ -339,7 +340,7 @@ namespace Transcripted.levels
 			// Refills big blobs every 2 ticks up to the per-difficulty cap.
 			if ((this._timeTicksCount %2 == 0) && this.bigBlobPool.Count < this._maxBigBlob)
 			{
-				List<Action<OpponentShip>> actions = new List<Action<OpponentShip>>();
+				List<Transcripted.scripting.Action<OpponentShip>> actions = new List<Transcripted.scripting.Action<OpponentShip>>();
 				float spd = 2.0f + UnityEngine.Random.value * 2;
 				actions.Add(new MoveCircle(new Vector2(1100,1100),400,1050,spd));
 				ActionsCollection<OpponentShip> col = new ActionsCollection<OpponentShip>(actions, ActionCollectionDoneType.NEVER);

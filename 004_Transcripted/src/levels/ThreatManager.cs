@@ -11,7 +11,6 @@ namespace Transcripted.levels {
     /// </summary>
     public class ThreatManager {
         public static Color flareStartColor = new Color(0.5f, 0.5f, 0.5f,1);
-        public delegate void threatDelegate(int p_threatLevel);
         class ThreatTrigger {
             public int value;
             public threatDelegate threatEvent;

@@ -14,15 +14,8 @@ namespace Transcripted.puzzle
     /// Places two creature gates at the stored coordinates and sprays blood blobs from both of
     /// them.
     /// </summary>
-    public class Path1 : Path
+    public partial class Path1 : Path
     {
-
-        private float nydusLeftX;
-        private float nydusLeftY;
-        private float nydusRightX;
-        private float nydusRightY;
-
-        
         public override void nydusInit(levels.LevelManager p_levelManagerRef)
         {
             MovieClip _nydusLeft = new MovieClip();

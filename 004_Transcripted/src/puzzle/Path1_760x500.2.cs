@@ -1,4 +1,3 @@
-#if CLIENT
 using ZentaLix.Display;
 using Transcripted.fxs;
 using Transcripted.levels;
@@ -6,7 +5,7 @@ using UnityEngine;
 
 namespace Transcripted.puzzle
 {
-	public class Path1_760x500 : Path
+	public partial class Path1_760x500 : Path
 	{
 		override public void nydusInit(LevelManager p_levelManagerRef)
 		{
@@ -69,4 +68,3 @@ namespace Transcripted.puzzle
 		}
 	}
 }
-#endif

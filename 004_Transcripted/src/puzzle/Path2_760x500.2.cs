@@ -9,7 +9,7 @@ namespace Transcripted.puzzle
 	/// x=760
 	/// y=500
 	/// </summary>
-	public class Path2_760x500 : Path {
+	public partial class Path2_760x500 : Path {
 		/// <summary>
 		/// Places two tunnel mouths and two nodes for the 760x500 layout, all at the nydus depth so
 		/// they sort together.

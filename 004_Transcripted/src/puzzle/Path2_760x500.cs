@@ -4,7 +4,7 @@ namespace Transcripted.puzzle
 	{
 		public Path2_760x500()
 		{
-			// Must be set before init(), which derives wall sizes from it.
+			// Must be set before init(), which derives the point spacing from it.
 			spaceBetween = 120;
 			init();
 		}

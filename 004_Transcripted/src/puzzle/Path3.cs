@@ -21,9 +21,21 @@ namespace Transcripted.puzzle
 		private float nydusNodeX;
 		private float nydusNodeY;
 
+		public Path3()
+		{
+			nydusRight1X = 1285;
+			nydusRight1Y = 255;
+			nydusRight2X = 1285;
+			nydusRight2Y = 590;
+			nydusNodeX = 240;
+			nydusNodeY = 360;
+			spaceBetween = 155;
+			init();
+		}
+
 		/// <summary>
-		/// The six nydus coordinates are never set here, so unless assigned elsewhere all three
-		/// clips and their splashes sit at 0,0.
+		/// Places the two right portals and the node at the six nydus coordinates set in the
+		/// constructor.
 		/// </summary>
 		override public void nydusInit(LevelManager p_levelManagerRef)
 		{

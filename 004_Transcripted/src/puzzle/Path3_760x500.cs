@@ -3,7 +3,7 @@ using Vectrosity;
 
 namespace Transcripted.puzzle
 {
-    public class Path3_760x500 : Path
+    public partial class Path3_760x500 : Path
     {
         public Path3_760x500()
         {

@@ -11,13 +11,6 @@ namespace Transcripted.puzzle
 {
 	public partial class Path4 : Path
 	{
-		private float nydusLeft1X;
-		private float nydusLeft1Y;
-		private float nydusLeft2X;
-		private float nydusLeft2Y;
-		private float nydusNodeX;
-		private float nydusNodeY;
-		
 		/// <summary>
 		/// Places two left openings and one node opening at coordinates held in fields, all at the
 		/// shared nydus depth so later debris can sit just in front of them.

@@ -9,6 +9,13 @@ namespace Transcripted.puzzle
 {
 	public partial class Path4_760x500 : Path
 	{
+		public Path4_760x500 ()
+		{
+			// Must be set before init() so initialisation uses this spacing.
+			spaceBetween = 155;
+			init ();
+		}
+
 		/// <summary>
 		/// Places the three nest clips for this 760x500 level: two on the left wall at y 60 and
 		/// 310, one node on the right wall at x 735.

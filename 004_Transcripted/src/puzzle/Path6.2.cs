@@ -16,7 +16,7 @@ namespace Transcripted.puzzle
 	/// Two mirrored nydus clips sit at the left and right screen edges; nydusBleed spawns its blobs
 	/// at matching edge positions.
 	/// </summary>
-	public class Path6 : Path
+	public partial class Path6 : Path
 	{ 
 		
 		public override void nydusInit(LevelManager p_levelManagerRef)

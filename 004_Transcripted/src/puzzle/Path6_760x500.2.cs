@@ -9,7 +9,7 @@ using Transcripted.puzzle;
 
 namespace Transcripted.puzzle
 {
-    public class Path6_760x500 : Path
+    public partial class Path6_760x500 : Path
     {
 		public override void nydusInit(LevelManager p_levelManagerRef)
 		{

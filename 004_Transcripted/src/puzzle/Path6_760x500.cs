@@ -2,7 +2,7 @@ using UnityEngine;
 using Transcripted.puzzle;
 
 namespace Transcripted.puzzle{
-    public class Path6_760x500: Path {
+    public partial class Path6_760x500: Path {
 
         public Path6_760x500() : base() {
 

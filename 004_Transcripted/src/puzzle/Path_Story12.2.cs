@@ -16,19 +16,6 @@ namespace Transcripted.puzzle
 	public partial class Path_Story12 : Path
 	{
 		/// <summary>
-		/// Position, rotation and scale of the top and bottom portals; the same values place the
-		/// portals and later anchor their splash effects, so both must change together.
-		/// </summary>
-		private float nydusTopX;
-		private float nydusTopY;
-		private float nydusTopR;
-		private float nydusTopS;
-		private float nydusBottomX;
-		private float nydusBottomY;
-		private float nydusBottomR;
-		private float nydusBottomS;
-		
-		/// <summary>
 		/// Both portals use the "mobNydusLeft" clip and differ only in placement; each is appended
 		/// to the shared nydus list before it is positioned.
 		/// </summary>

@@ -3,23 +3,9 @@ using UnityEngine;
 
 namespace Transcripted.puzzle
 {
-	public class Path_Story16
+	public partial class Path_Story16
 		: Path
 	{
-		/// <summary>
-		/// The nydus3 and nydus4 fields are never assigned in this class, so unless a base class or
-		/// caller sets them, both creatures sit at the origin with rotation 0 and scale 0.
-		/// </summary>
-		private float nydus3_x;
-		private float nydus3_y;
-		private float nydus3_s;
-		private float nydus3_r;
-
-		private float nydus4_x;
-		private float nydus4_y;
-		private float nydus4_s;
-		private float nydus4_r;
-		
 		public override void nydusInit(global::Transcripted.levels.LevelManager p_levelManagerRef)
 		{
 			// Both creatures use the "mobNydusLeft" clip and differ only in their position,

@@ -9,24 +9,8 @@ namespace Transcripted.puzzle
 	/// Two side nests share the "mobNydusLeft" clip; nydusBleed sprays debris around the same
 	/// coordinates these fields place them at.
 	/// </summary>
-	public class Path_Story18 : Path
+	public partial class Path_Story18 : Path
 	{
-		/// <summary>
-		/// Never assigned here, so each stays at the float default 0 unless set elsewhere; both
-		/// nests then sit at the origin with scale 0.
-		/// </summary>
-		private float nydus3_x;
-		private float nydus3_y;
-		private float nydus3_s;
-		private float nydus3_r;
-		
-		private float nydus4_x;
-		private float nydus4_y;
-		
-		private float nydus4_s;
-		
-		private float nydus4_r;
-		
 		/// <summary>
 		/// Each call appends two more clips to Main.ROOT.nydusList, so calling it twice leaves
 		/// duplicate nests.

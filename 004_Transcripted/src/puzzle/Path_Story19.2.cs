@@ -14,18 +14,8 @@ namespace Transcripted.puzzle
 	/// Adds two portal clips to the shared nydus list and emits splash particles at each portal's
 	/// position.
 	/// </summary>
-	public class Path_Story19 : Path
+	public partial class Path_Story19 : Path
 	{
-		private float nydus3_x;
-		private float nydus3_y;
-		private float nydus3_s;
-		private float nydus3_r;
-
-		private float nydus4_x;
-		private float nydus4_y;
-		private float nydus4_s;
-		private float nydus4_r;
-
 		/// <summary>
 		/// Builds both portals from the same "mobNydusLeft" clip; each takes its own position,
 		/// rotation and one scale value applied to both axes.

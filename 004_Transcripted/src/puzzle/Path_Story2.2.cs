@@ -5,18 +5,6 @@ using Transcripted.fxs; using Transcripted.levels; using Transcripted.gui;
 
 namespace Transcripted.puzzle { public partial class Path_Story2 : Path {
 	
-	// VARS -----------
-	
-	private float nydus3_x;
-	private float nydus3_y;
-	private float nydus3_s;
-	private float nydus3_r;
-	
-	private float nydus4_x;
-	private float nydus4_y;
-	private float nydus4_s;
-	private float nydus4_r;
-	
 	// INIT -----------
 	
 	public override void nydusInit(LevelManager p_levelManagerRef) {

@@ -2,18 +2,14 @@ using ZentaLix.Display;
 
 namespace Transcripted.puzzle
 {
-    public class Path_Story21 : Path
+    public partial class Path_Story21 : Path
     {
-        private float nydus3_x, nydus3_y, nydus3_s, nydus3_r;
-        private float nydus4_x, nydus4_y, nydus4_s, nydus4_r;
-
         public override void nydusInit(Transcripted.levels.LevelManager p_levelManagerRef)
         {
             MovieClip lNydus;
 
             // Both mouths reuse the "mobNydusLeft" clip and differ only by the position, rotation
-            // and scale fields, which this class never assigns, so they stay 0 unless set
-            // elsewhere.
+            // and scale fields.
             lNydus = new MovieClip();
             lNydus.init("mobNydusLeft");
             // Each clip is appended to the shared nydus list before its transform is set, so the

@@ -7,22 +7,8 @@ using Transcripted.levels;
 
 namespace Transcripted.puzzle
 {
-	public class Path_Story22 : Path
+	public partial class Path_Story22 : Path
 	{
-		/// <summary>
-		/// The nydus fields hold position, scale and rotation; nydusBleed reads the x and y pairs
-		/// as splash centres.
-		/// </summary>
-		private float nydus3_x;
-		private float nydus3_y;
-		private float nydus3_s;
-		private float nydus3_r;
-		
-		private float nydus4_x;
-		private float nydus4_y;
-		private float nydus4_s;
-		private float nydus4_r;
-		
 		/// <summary>
 		/// Both mouths use the "mobNydusLeft" clip and sit at NydusDepth, so they are only told
 		/// apart by the transform fields.

@@ -16,18 +16,7 @@ namespace Transcripted.puzzle {
 	/// Two spawn holes placed by nydusInit and splattered by nydusBleed; each hole's position,
 	/// scale and rotation is read by both methods.
 	/// </summary>
-	public class Path_Story24 : Path {
-
-		private float nydus3_x;
-		private float nydus3_y;
-		private float nydus3_s;
-		private float nydus3_r;
-
-		private float nydus4_x;
-		private float nydus4_y;
-		private float nydus4_s;
-		private float nydus4_r;
-
+	public partial class Path_Story24 : Path {
 		/// <summary>
 		/// Both holes use the "mobNydusLeft" clip at Main.NydusDepth, so the blobs from nydusBleed,
 		/// 0.01 further along z, must be drawn relative to that depth.

@@ -11,18 +11,8 @@ namespace Transcripted.puzzle
 	/// Level-specific path that places two wall mouths from the nydus3_* and nydus4_* fields and
 	/// sprays grey blobs from each.
 	/// </summary>
-	public class Path_Story25:Path
+	public partial class Path_Story25:Path
 	{
-		
-		private float nydus3_x;
-		private float nydus3_y;
-		private float nydus3_s;
-		private float nydus3_r;
-		private	float nydus4_x;
-		private float nydus4_y;
-		private float nydus4_s;
-		private float nydus4_r;
-		
 		/// <summary>
 		/// Both mouths go into the shared nydusList at NydusDepth, so anything walking that list
 		/// treats them alike.

@@ -10,20 +10,11 @@ namespace Transcripted.puzzle
     /// Stage path that places two "mobNydusLeft" sprites and one "mobNydusNode" sprite and sprays
     /// splash blobs from each of them.
     /// </summary>
-    public class Path_Story4:Path  
+    public partial class Path_Story4:Path  
     {
-        private float nydus3_x;
-        private float nydus3_y;
-        private float nydus3_s;
-        private float nydus3_r;
-        private float nydus4_x;
-        private float nydus4_y;
-        private float nydus4_s;
-        private float nydus4_r;
-        
         /// <summary>
-        /// The nydus3_* and nydus4_* fields are only read here, so whatever sets them has to run
-        /// before this, or both sprites end up at the origin with scale 0.
+        /// The nydus3_* and nydus4_* fields place both sprites; their initializers in Path_Story4.cs
+        /// set them.
         /// </summary>
         public override void nydusInit(LevelManager p_levelManagerRef)
         {

@@ -8,19 +8,7 @@ namespace Transcripted.puzzle {
 	/// Path variant that places two spawn holes, one at the top and one at the bottom, and sprays
 	/// splash blobs from them.
 	/// </summary>
-	public class Path_Story9 : Path {
-		//-----------
-		//-- NYDUS --
-		//-----------
-		private float nydusTopX;
-		private float nydusTopY;
-		private float nydusTopR;
-		private float nydusTopS;
-		private float nydusBottomX;
-		private float nydusBottomY;
-		private float nydusBottomR;
-		private float nydusBottomS;
-
+	public partial class Path_Story9 : Path {
 		//--------------
 		//-- METHODES --
 		//--------------

@@ -1,4 +1,3 @@
-#if CLIENT
 using System;
 using Transcripted.config;
 using Transcripted.ships;
@@ -90,4 +89,3 @@ namespace Transcripted.scripting
 		}
 	}
 }
-#endif

@@ -25,7 +25,7 @@ namespace Transcripted.scripting
 		{
 			// Acts only when the boss is always hostile or the avatar's collision mask shares a
 			// bit with the boss's collide types.
-			if ( p_boss.alwaysHostile || ( (int)((Entity)Main.ROOT.avatar).collideWith & (int)p_boss.collideTypes ) > 0 ) {
+			if ( p_boss.alwaysHostile || ( (int)((BaseEntity)Main.ROOT.avatar).collideWith & (int)p_boss.collideTypes ) > 0 ) {
 				// A dead or depopped boss ends the action before any thrust is added.
 				if( p_boss.HP == 0 || p_boss.isDepop ){
 					done = true;

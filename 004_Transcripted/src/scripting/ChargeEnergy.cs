@@ -30,7 +30,7 @@ namespace Transcripted.scripting {
             _waitCount = _duration;
 
             // Screen shake lasts the whole charge.
-            Main.ROOT.startScreenShake(5, _waitCount);
+            Main.ROOT.startScreenShake(5, _waitCount, 1, 30);
 
             // Durations other than 150 and 180 use the 120 frame sound.
             switch(_duration)

@@ -1,4 +1,3 @@
-#if CLIENT
 using Transcripted.ships;
 using UnityEngine;
 using System;
@@ -98,4 +97,3 @@ namespace Transcripted.scripting
 		}
 	}
 }
-#endif

@@ -1,4 +1,3 @@
-#if CLIENT
 using System;
 using System.Collections.Generic;
 using ZentaLix.DataS;
@@ -272,4 +271,3 @@ namespace Transcripted.scripting
 		
 	}
 }
-#endif

@@ -1,4 +1,3 @@
-#if CLIENT
 using System;
 using Transcripted.bullets;
 using Transcripted.ships;
@@ -121,4 +120,3 @@ namespace Transcripted.scripting
 		
 	}
 }
-#endif

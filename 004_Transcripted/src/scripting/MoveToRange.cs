@@ -1,4 +1,3 @@
-#if CLIENT
 using Transcripted.bullets;
 using Transcripted.ships;
 using UnityEngine;
@@ -106,4 +105,3 @@ namespace Transcripted.scripting
 		}
 	}
 }
-#endif

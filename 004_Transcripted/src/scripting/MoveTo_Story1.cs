@@ -40,7 +40,7 @@ namespace Transcripted.scripting
 
 		public override void Do(T p_ship)
 		{
-			if (p_ship.alwaysActive || (Main.ROOT.avatar.collideWith & p_ship.collideTypes) > CollisionType.NONE)
+			if (p_ship.alwaysActive || (Main.ROOT.avatar.collideWith & p_ship.collideTypes) > CollideType.NONE)
 			{
 				base.Do(p_ship);
 				float num = this._currentTargetX - p_ship.x;

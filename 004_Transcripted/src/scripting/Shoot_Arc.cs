@@ -89,7 +89,7 @@ namespace Transcripted.scripting
 		{
 			// Without a hostile opponent or a ship-colliding avatar the action ends at once,
 			// firing nothing.
-			if (p_opponent.alwaysHostile || ( Main.ROOT.avatar.collideTypes & EntityCollideMasks.SHIP_MASK) != 0)
+			if (p_opponent.alwaysHostile || ( Main.ROOT.avatar.collideTypes & CollideType.AVATAR) != 0)
 			{
 				base.Do(p_opponent);
 				

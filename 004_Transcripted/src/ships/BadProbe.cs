@@ -198,7 +198,7 @@ namespace Transcripted.ships
 						this.tentacle6.go.renderer.sharedMaterial = this.rimMaterial;
 					}
 				}
-				else if (this.tentacle1.go.renderer.sharedMaterial != this.mainMaterial && Main.ROOT.levelManager.rimState == rimFadeState.NONE)
+				else if (this.tentacle1.go.renderer.sharedMaterial != this.mainMaterial && Main.ROOT.levelManager.rimState == rimFadeState.SPECULAR_COLOR)
 				{
 					this.tentacle1.go.renderer.sharedMaterial = this.mainMaterial;
 					this.tentacle2.go.renderer.sharedMaterial = this.mainMaterial;

@@ -96,6 +96,24 @@ namespace Transcripted.ships {
         }
 
         /// <summary>
+        /// Ship parts are linked to this boss, placed at its position plus the offset and kept in
+        /// modules (the level manager's opponent group for this boss) and shipParts; obstacle
+        /// parts are also kept in obstacles.
+        /// </summary>
+        protected T addModule<T>(float p_x, float p_y) where T : BossModule, new() {
+
+            T module = new T();
+            module.setBoss(this);
+            module.setPosition(x + p_x, y + p_y);
+
+            modules.Add(module);
+            _shipParts.Add(module);
+            if (module is BossObstacle)
+                obstacles.Add(module);
+            return module;
+        }
+
+        /// <summary>
         /// Killing a boss kills its modules and obstacles by setting HP to 0 rather than destroying
         /// them here.
         /// </summary>

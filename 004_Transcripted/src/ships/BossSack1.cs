@@ -20,7 +20,7 @@ namespace Transcripted.ships
 		{
 			base.setBoss(p_boss);
 			
-			List<Action<OpponentShip>> actions = new List<Action<OpponentShip>>();
+			List<Transcripted.scripting.Action<OpponentShip>> actions = new List<Transcripted.scripting.Action<OpponentShip>>();
 			actions.Add(new Wait(300));
 			ActionsCollection<OpponentShip> col = new ActionsCollection<OpponentShip>(actions, ActionCollectionDoneType.NEVER);
 			

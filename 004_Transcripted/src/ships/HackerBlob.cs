@@ -1,4 +1,3 @@
-#if CLIENT
 using System.Collections.Generic;
 using ZentaLix.Display;
 using Transcripted.bullets;
@@ -7,7 +6,6 @@ using Transcripted.fxs;
 using Transcripted.gui;
 using Transcripted.puzzle;
 using Transcripted.scripting;
-using Transcripted.vo;
 using UnityEngine;
 
 namespace Transcripted.ships
@@ -22,7 +20,7 @@ namespace Transcripted.ships
 		 */
 		public HackerBlob(ActionsCollection<OpponentShip> p_actions = null) : base(p_actions)
 		{
-			int NUM_BULLETS = Main.ROOT.currentAvatarConfSet.shootDifficulty;
+			int NUM_BULLETS = (int)Main.ROOT.currentAvatarConfSet.shootDifficulty;
 			
 			List<Action<OpponentShip>> actions = new List<Action<OpponentShip>>();
 			actions.Add(new MoveToHackZone(1f,new MoveRandom(250, 1.5f)));
@@ -134,4 +132,3 @@ namespace Transcripted.ships
 		
 	}
 }
-#endif

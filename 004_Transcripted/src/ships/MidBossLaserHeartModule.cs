@@ -33,28 +33,28 @@ namespace Transcripted.ships
             }
 
 
-			List<Scripting.Action<OpponentShip>> actions = new List<Scripting.Action<OpponentShip>>();
+			List<scripting.Action<OpponentShip>> actions = new List<scripting.Action<OpponentShip>>();
 
 			// Each laser pattern waits 60 ticks first; an unknown shoot type only gets a 30-tick
 			// wait, so the module never fires.
 			if( boss.shootType == Boss.SHOOT_TYPE.TRACK ){
-				actions.Add( new Scripting.Wait( 60 ) );
+				actions.Add( new scripting.Wait( 60 ) );
 				// An empty obstacle list is passed as null rather than as an empty list.
-				actions.Add( new Scripting.LaserTrackShoot(
+				actions.Add( new scripting.LaserTrackShoot(
 					WeaponConfig.RAY2 , 60, 120, 0, 0.02f, 0.0015f, 10000, null, obstacles.Count > 0 ? obstacles : null
 				) );
 			}else if( boss.shootType == Boss.SHOOT_TYPE.AIM_CENTER ){
-				actions.Add( new Scripting.Wait( 60 ) );
-				actions.Add( new Scripting.LaserTrackCenter(
+				actions.Add( new scripting.Wait( 60 ) );
+				actions.Add( new scripting.LaserTrackCenter(
 					WeaponConfig.RAY2 , 60, 120, null, obstacles.Count > 0 ? obstacles : null
 				) );
 			}else if( boss.shootType == Boss.SHOOT_TYPE.ORBIT_CENTER ){
-				actions.Add( new Scripting.Wait( 60 ) );
-				actions.Add( new Scripting.LaserOrbitCenter(
+				actions.Add( new scripting.Wait( 60 ) );
+				actions.Add( new scripting.LaserOrbitCenter(
 					WeaponConfig.RAY2 , 60, 120, 0.5f, 0.03f, null, obstacles.Count > 0 ? obstacles : null
 				) );
 			}else{
-				actions.Add( new Scripting.Wait( 30 ) );
+				actions.Add( new scripting.Wait( 30 ) );
 			}
 
 

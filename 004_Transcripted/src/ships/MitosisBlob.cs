@@ -57,7 +57,7 @@ namespace Transcripted.ships
 			this.roundColliders = new RoundCollider[1];
 			roundColliders[0] = new RoundCollider(20, Vector2.zero, clip.go.transform);
 			
-            this.initOpponent("mitosisBlob", ac, "mitosisBlob", 50, false);
+            this.initOpponent("mitosisBlob", ac, "mitosisBlob", 50);
 
 			this.clip.setScale(1.1f);
 			this.baseColor = new Color(0.5f, 0.4f, 1);

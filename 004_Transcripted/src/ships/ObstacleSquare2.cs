@@ -32,7 +32,7 @@ namespace Transcripted.ships
             mainMaterial = AssetManager.instance.obstaclesMaterial;
             rimMaterial = null;
 
-            this.initOpponent("obstacleSquare2", ac, "OBS_Square2", 120, false);
+            this.initOpponent("obstacleSquare2", ac, "OBS_Square2", 120);
             // Set after initOpponent, which would otherwise decide the depth.
             z = Main.blackDecorDepth;
 

@@ -153,7 +153,7 @@ namespace Transcripted.ships
 						clip.go.renderer.sharedMaterial = rimMaterial;
 					}
 				}else{
-					if (clip.go.renderer.sharedMaterial != mainMaterial && Main.ROOT.levelManager.rimState == rimFadeState.HALFLIGHT) {
+					if (clip.go.renderer.sharedMaterial != mainMaterial && Main.ROOT.levelManager.rimState == rimFadeState.SPECULAR_COLOR) {
 						clip.go.renderer.sharedMaterial = mainMaterial;
 					}
 				}

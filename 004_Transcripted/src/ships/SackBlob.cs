@@ -13,7 +13,7 @@ namespace Transcripted.ships
 	{
 		public SackBlob(ActionsCollection<OpponentShip> p_actions = null) : base(p_actions)
 		{
-			List<Action<OpponentShip>> l_actions = new List<Action<OpponentShip>>();
+			List<Transcripted.scripting.Action<OpponentShip>> l_actions = new List<Transcripted.scripting.Action<OpponentShip>>();
 			// Its default behaviour is a single move to the level centre that never completes, so
 			// it keeps returning there.
 			l_actions.Add(new MoveTo<OpponentShip>(Main.ROOT.levelManager.levelSize.x*0.5f, Main.ROOT.levelManager.levelSize.y*0.5f, Main.ROOT.levelManager.innerLevelSize, 1.0f));

@@ -1,4 +1,3 @@
-#if CLIENT
 using System.Collections.Generic;
 using Transcripted.bullets;
 using Transcripted.config;
@@ -63,4 +62,3 @@ namespace Transcripted.ships
 
 	}
 }
-#endif

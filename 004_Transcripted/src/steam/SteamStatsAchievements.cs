@@ -1,6 +1,8 @@
 using UnityEngine;
 
 using ManagedSteam;
+using CallbackStructures = ManagedSteam.CallbackStructures;
+using SteamTypes = ManagedSteam.SteamTypes;
 
 using System.Collections.Generic;
 using Vectrosity;

@@ -85,7 +85,7 @@ namespace Transcripted.weapons {
 
         private void fire_level1(AvatarShip p_shootingAvatar) {
             Transcripted.fxs.FX_Sticky fx = Main.ROOT.levelManager.fxStickyPool.create();
-            fx.init("FX_blueimpactQuick", (Component)p_shootingAvatar, 0f, 0f);
+            fx.init("FX_blueimpactQuick", p_shootingAvatar, 0f, 0f);
 
             Pool<SplashEMP> tmpSplashPool = Main.ROOT.levelManager.SplashEMPPool;
             // The burst starts at the ship position and grows by the configured radius growth over
@@ -104,7 +104,7 @@ namespace Transcripted.weapons {
 
         private void fire_level2(AvatarShip p_shootingAvatar) {
             Transcripted.fxs.FX_Sticky fx = Main.ROOT.levelManager.fxStickyPool.create();
-            fx.init("FX_blueimpactQuick", (Component)p_shootingAvatar, 0f, 0f);
+            fx.init("FX_blueimpactQuick", p_shootingAvatar, 0f, 0f);
 
             Pool<SplashEMP> tmpSplashPool = Main.ROOT.levelManager.SplashEMPPool;
             tmpSplashPool.create().init(
@@ -121,7 +121,7 @@ namespace Transcripted.weapons {
 
         private void fire_level3(AvatarShip p_shootingAvatar) {
             Transcripted.fxs.FX_Sticky fx = Main.ROOT.levelManager.fxStickyPool.create();
-            fx.init("FX_blueimpactQuick", (Component)p_shootingAvatar, 0f, 0f);
+            fx.init("FX_blueimpactQuick", p_shootingAvatar, 0f, 0f);
 
             Pool<SplashEMP> tmpSplashPool = Main.ROOT.levelManager.SplashEMPPool;
             tmpSplashPool.create().init(

@@ -132,7 +132,7 @@ namespace Transcripted.weapons
 				}
 		
 				FX_OneFrame starFlare = Main.ROOT.levelManager.fxOneFramePool.create();
-				starFlare.init("flares_purple", p_shootingAvatar.x, p_shootingAvatar.y, 2);
+				starFlare.init("flares_purple", p_shootingAvatar.x, p_shootingAvatar.y, 2, 1, 10);
 				starFlare.z = Main.fxAdditiveDepth;
 			}
 		}

@@ -3,6 +3,7 @@ using UnityEngine;
 using Transcripted.ships;
 using Transcripted.bullets;
 using Transcripted.config;
+using Transcripted.fxs;
 
 namespace Transcripted.weapons
 {
