@@ -16,15 +16,21 @@ namespace UnityEngine
 
 		public Bounds bounds;
 
-		public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = (Vector3[])value.Clone(); } }
-		public int[] triangles { get { return (int[])_triangles.Clone(); } set { _triangles = (int[])value.Clone(); } }
-		public Vector2[] uv { get { return (Vector2[])_uv.Clone(); } set { _uv = (Vector2[])value.Clone(); } }
-		public Vector2[] uv2 { get { return (Vector2[])_uv2.Clone(); } set { _uv2 = (Vector2[])value.Clone(); } }
-		public Vector3[] normals { get { return (Vector3[])_normals.Clone(); } set { _normals = (Vector3[])value.Clone(); } }
-		public Vector4[] tangents { get { return (Vector4[])_tangents.Clone(); } set { _tangents = (Vector4[])value.Clone(); } }
-		public Color[] colors { get { return (Color[])_colors.Clone(); } set { _colors = (Color[])value.Clone(); } }
+		public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = Copy( value ); } }
+		public int[] triangles { get { return (int[])_triangles.Clone(); } set { _triangles = Copy( value ); } }
+		public Vector2[] uv { get { return (Vector2[])_uv.Clone(); } set { _uv = Copy( value ); } }
+		public Vector2[] uv2 { get { return (Vector2[])_uv2.Clone(); } set { _uv2 = Copy( value ); } }
+		public Vector3[] normals { get { return (Vector3[])_normals.Clone(); } set { _normals = Copy( value ); } }
+		public Vector4[] tangents { get { return (Vector4[])_tangents.Clone(); } set { _tangents = Copy( value ); } }
+		public Color[] colors { get { return (Color[])_colors.Clone(); } set { _colors = Copy( value ); } }
 
 		internal int colorCount { get { return _colors.Length; } }
+
+		/// <summary>Setting an array copies it; setting null clears the channel, as in the engine.</summary>
+		private static T[] Copy<T>( T[] p_array )
+		{
+			return p_array == null ? new T[ 0 ] : (T[])p_array.Clone();
+		}
 
 		internal Color FirstColor()
 		{

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources: loads the assets under `<dataPath>/Resources`, one file per asset, the file's
-// extension telling its type. A loaded asset is kept, so loading it again gives the same object.
+// extension telling its type. A loaded asset is kept, so loading it again (with any type) gives the same object.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +8,7 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
+		// By file, and by the path and type asked for.
 		private static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 
 		internal static void Reset()
@@ -29,13 +30,19 @@ namespace UnityEngine
 			string name = Path.GetFileName( p_path );
 			if ( Directory.Exists( dir ) )
 			{
-				foreach ( string file in Directory.GetFiles( dir, name + ".*" ) )
+				string[] files = Directory.GetFiles( dir, name + ".*" );
+				Array.Sort( files, StringComparer.Ordinal );
+				foreach ( string file in files )
 				{
 					if ( Path.GetFileNameWithoutExtension( file ) != name ) continue;
-					asset = Read( file );
+					if ( !_loaded.TryGetValue( file, out asset ) )
+					{
+						asset = Read( file );
+						if ( asset != null ) asset.name = name;
+						_loaded[ file ] = asset;
+					}
 					if ( asset != null && p_type.IsInstanceOfType( asset ) )
 					{
-						asset.name = name;
 						_loaded[ key ] = asset;
 						return asset;
 					}
@@ -60,7 +67,7 @@ namespace UnityEngine
 				case ".shader":
 					return Shader.Find( Path.GetFileNameWithoutExtension( p_file ) );
 				case ".mat":
-					return new Material( Shader.Find( File.ReadAllText( p_file ).Trim() ) );
+					return ReadMaterial( File.ReadAllLines( p_file ) );
 				case ".wav":
 					return AudioClip.FromFile( p_file );
 				case ".ogv":
@@ -83,6 +90,19 @@ namespace UnityEngine
 					return new Font();
 			}
 			return null;
+		}
+
+		/// <summary>A material file: its shader's name on the first line, then a line for each texture it holds, the
+		/// property's name and the texture's path under Resources (`_MainTex Textures/Gauges/Life_BG_0`).</summary>
+		private static Material ReadMaterial( string[] p_lines )
+		{
+			Material material = new Material( Shader.Find( p_lines.Length > 0 ? p_lines[ 0 ].Trim() : "" ) );
+			for ( int i = 1; i < p_lines.Length; i++ )
+			{
+				string[] parts = p_lines[ i ].Trim().Split( new char[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries );
+				if ( parts.Length == 2 ) material.SetTexture( parts[ 0 ], (Texture)Load( parts[ 1 ].Trim(), typeof( Texture ) ) );
+			}
+			return material;
 		}
 
 		public static void UnloadUnusedAssets()
