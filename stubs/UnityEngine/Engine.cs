@@ -156,19 +156,31 @@ namespace UnityEngine
 		public static void Dump()
 		{
 			output.WriteLine( "[" + Time.frameCount + "] dump" );
+			List<string> lines = new List<string>();
 			foreach ( GameObject go in _objects )
 			{
-				if ( go.transform.parent == null ) DumpTree( go, 1 );
+				if ( go.transform.parent == null ) DumpTree( go, 1, lines );
+			}
+			// A run of identical lines (pooled objects, say) is printed once, with its count.
+			for ( int i = 0, n; i < lines.Count; i += n )
+			{
+				for ( n = 1; i + n < lines.Count && lines[ i + n ] == lines[ i ]; n++ ) { }
+				output.WriteLine( n > 1 ? lines[ i ] + " x" + n : lines[ i ] );
 			}
 			GUI.Dump( output );
 			output.Flush();
 		}
 
-		private static void DumpTree( GameObject p_go, int p_depth )
+		/// <summary>Adds an active object's line and its subtree's; an inactive object shows only as the parent of
+		/// active ones, marked so.</summary>
+		private static void DumpTree( GameObject p_go, int p_depth, List<string> p_lines )
 		{
-			if ( !p_go.activeSelf ) return;
+			int at = p_lines.Count;
+			foreach ( Transform child in p_go.transform ) DumpTree( child.gameObject, p_depth + 1, p_lines );
+			if ( !p_go.isActive && p_lines.Count == at ) return;
 			Vector3 p = p_go.transform.position;
 			string line = new string( ' ', p_depth * 2 ) + p_go.name + " " + Format( p.x ) + "," + Format( p.y ) + "," + Format( p.z );
+			if ( !p_go.isActive ) line += " (inactive)";
 			Renderer r = p_go.renderer;
 			if ( r != null ) line += r.enabled ? " renderer:on" : " renderer:off";
 			MeshFilter mf = (MeshFilter)p_go.GetComponent( typeof( MeshFilter ) );
@@ -177,8 +189,7 @@ namespace UnityEngine
 				Color c = mf.sharedMesh.FirstColor();
 				line += " color:" + Format( c.r ) + "," + Format( c.g ) + "," + Format( c.b ) + "," + Format( c.a );
 			}
-			output.WriteLine( line );
-			foreach ( Transform child in p_go.transform ) DumpTree( child.gameObject, p_depth + 1 );
+			p_lines.Insert( at, line );
 		}
 
 		private static string Format( float p_value )
@@ -257,7 +268,7 @@ namespace UnityEngine
 			MonoBehaviour mb = p_component as MonoBehaviour;
 			if ( mb == null || p_component.gameObject.isAsset ) return;
 			_behaviours.Add( mb );
-			if ( mb.gameObject.activeInHierarchy ) Wake( mb );
+			if ( mb.gameObject.isActive ) Wake( mb );
 		}
 
 		private static void Wake( MonoBehaviour p_mb )
@@ -276,7 +287,7 @@ namespace UnityEngine
 			if ( mb == null || !_behaviours.Contains( mb ) ) return;
 			if ( mb.awoken )
 			{
-				if ( mb.enabled && mb.gameObject.activeInHierarchy ) Send( mb, "OnDisable", null );
+				if ( mb.enabled && mb.gameObject.isActive ) Send( mb, "OnDisable", null );
 				Send( mb, "OnDestroy", null );
 			}
 			_behaviours.Remove( mb );
@@ -286,9 +297,10 @@ namespace UnityEngine
 
 		internal static void ActiveChanged( GameObject p_go, bool p_nowActive )
 		{
-			foreach ( MonoBehaviour mb in p_go.GetComponentsInChildren<MonoBehaviour>( true ) )
+			foreach ( Component c in p_go.components.ToArray() )
 			{
-				if ( !_behaviours.Contains( mb ) || mb.gameObject.activeInHierarchy != p_nowActive ) continue;
+				MonoBehaviour mb = c as MonoBehaviour;
+				if ( mb == null || !_behaviours.Contains( mb ) ) continue;
 				if ( p_nowActive ) Wake( mb );
 				else
 				{
@@ -301,13 +313,13 @@ namespace UnityEngine
 		internal static void EnabledChanged( Behaviour p_behaviour )
 		{
 			MonoBehaviour mb = p_behaviour as MonoBehaviour;
-			if ( mb == null || !mb.awoken || !mb.gameObject.activeInHierarchy ) return;
+			if ( mb == null || !mb.awoken || !mb.gameObject.isActive ) return;
 			Send( mb, mb.enabled ? "OnEnable" : "OnDisable", null );
 		}
 
 		private static bool IsRunning( MonoBehaviour p_mb )
 		{
-			return !p_mb._destroyed && p_mb.enabled && p_mb.awoken && p_mb.gameObject.activeInHierarchy;
+			return !p_mb._destroyed && p_mb.enabled && p_mb.awoken && p_mb.gameObject.isActive;
 		}
 
 		private static void RunStarts()

@@ -48,33 +48,25 @@ namespace UnityEngine
 		public Light light { get { return (Light)GetComponent( typeof( Light ) ); } }
 		public Animation animation { get { return (Animation)GetComponent( typeof( Animation ) ); } }
 
-		public bool activeSelf { get { return _activeSelf; } }
-
-		public bool activeInHierarchy
+		/// <summary>Whether this object itself is active. As in the engine the game was written for, an object's
+		/// active state is its own: switching a parent off leaves its children as they are (SetActiveRecursively
+		/// switches a whole subtree).</summary>
+		internal bool isActive
 		{
-			get
-			{
-				for ( Transform t = _transform; t != null; t = t.parent )
-				{
-					if ( !t.gameObject._activeSelf ) return false;
-				}
-				return !_destroyed;
-			}
+			get { return _activeSelf && !_destroyed; }
 		}
 
-		/// <summary>Unity 4's `active`: reads whether the object is active in the scene, sets it like SetActive.</summary>
 		public bool active
 		{
-			get { return activeInHierarchy; }
+			get { return isActive; }
 			set { SetActive( value ); }
 		}
 
 		public void SetActive( bool p_value )
 		{
 			if ( _activeSelf == p_value ) return;
-			bool wasActive = activeInHierarchy;
 			_activeSelf = p_value;
-			if ( wasActive != activeInHierarchy ) Engine.ActiveChanged( this, !wasActive );
+			Engine.ActiveChanged( this, p_value );
 		}
 
 		public void SetActiveRecursively( bool p_value )
@@ -145,10 +137,9 @@ namespace UnityEngine
 
 		private void CollectInChildren<T>( List<T> p_found, bool p_includeInactive ) where T : Component
 		{
-			if ( !p_includeInactive && !activeInHierarchy ) return;
 			foreach ( Component c in components )
 			{
-				if ( !c._destroyed && c is T ) p_found.Add( (T)c );
+				if ( !c._destroyed && c is T && ( p_includeInactive || isActive ) ) p_found.Add( (T)c );
 			}
 			foreach ( Transform child in _transform ) child.gameObject.CollectInChildren( p_found, p_includeInactive );
 		}
@@ -181,7 +172,7 @@ namespace UnityEngine
 		{
 			foreach ( GameObject go in Engine.SceneObjects() )
 			{
-				if ( !go.activeInHierarchy ) continue;
+				if ( !go.isActive ) continue;
 				if ( p_name.Contains( "/" ) )
 				{
 					if ( go.transform.parent == null )
@@ -211,7 +202,7 @@ namespace UnityEngine
 			List<GameObject> found = new List<GameObject>();
 			foreach ( GameObject go in Engine.SceneObjects() )
 			{
-				if ( go.activeInHierarchy && go.tag == p_tag ) found.Add( go );
+				if ( go.isActive && go.tag == p_tag ) found.Add( go );
 			}
 			return found.ToArray();
 		}

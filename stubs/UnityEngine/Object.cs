@@ -125,7 +125,7 @@ namespace UnityEngine
 			List<Object> found = new List<Object>();
 			foreach ( GameObject go in Engine.SceneObjects() )
 			{
-				if ( !go.activeInHierarchy ) continue;
+				if ( !go.isActive ) continue;
 				if ( p_type.IsInstanceOfType( go ) ) found.Add( go );
 				foreach ( Component c in go.components )
 				{

@@ -43,7 +43,7 @@ namespace UnityEngine
 			Vector3 dir = p_direction.normalized;
 			foreach ( GameObject go in Engine.SceneObjects() )
 			{
-				if ( ( DefaultRaycastLayers & ( 1 << go.layer ) ) == 0 || !go.activeInHierarchy ) continue;
+				if ( ( DefaultRaycastLayers & ( 1 << go.layer ) ) == 0 || !go.isActive ) continue;
 				foreach ( Collider c in go.GetComponents( typeof( Collider ) ) )
 				{
 					float distance;

@@ -11,7 +11,7 @@ namespace UnityEngine
 
 		public bool isVisible
 		{
-			get { return enabled && gameObject.activeInHierarchy; }
+			get { return enabled && gameObject.isActive; }
 		}
 
 		public Material sharedMaterial
