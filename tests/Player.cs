@@ -1,20 +1,33 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
-/// <summary>Runs the player as a program, with an input script, and gives back what it printed.</summary>
+/// <summary>Runs the player as a program, with an input script, and gives back what it printed. Each run gets a new
+/// home folder (PlayerPrefs, saves, the Steam stand-in's files) unless one is passed, so a later start can read what an
+/// earlier one wrote.</summary>
 public static class Player
 {
-	public static string Run( string p_args, string p_input )
+	public static string NewHome()
 	{
-		string dir = Path.Combine( Path.GetTempPath(), "player-" + Path.GetRandomFileName() );
-		Directory.CreateDirectory( dir );
-		string input = Path.Combine( dir, "input.txt" );
+		string home = Path.Combine( Path.GetTempPath(), "player-" + Path.GetRandomFileName() );
+		Directory.CreateDirectory( home );
+		return home;
+	}
+
+	public static string Run( string p_args, string p_input, string p_home = null, Dictionary<string, string> p_settings = null )
+	{
+		string home = p_home ?? NewHome();
+		string input = Path.Combine( home, "input.txt" );
 		File.WriteAllText( input, p_input );
 		ProcessStartInfo start = new ProcessStartInfo( "dotnet", "player.dll " + p_args + " --input " + input );
 		start.WorkingDirectory = System.AppContext.BaseDirectory;
 		start.RedirectStandardOutput = true;
-		start.Environment[ "HOME" ] = dir;
-		start.Environment[ "UNITY_PLAYERPREFS" ] = Path.Combine( dir, "PlayerPrefs.txt" );
+		start.Environment[ "HOME" ] = home;
+		start.Environment.Remove( "UNITY_PLAYERPREFS" );
+		if ( p_settings != null )
+		{
+			foreach ( KeyValuePair<string, string> setting in p_settings ) start.Environment[ setting.Key ] = setting.Value;
+		}
 		using ( Process process = Process.Start( start ) )
 		{
 			string output = process.StandardOutput.ReadToEnd();
