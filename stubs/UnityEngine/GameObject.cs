@@ -100,8 +100,11 @@ namespace UnityEngine
 			{
 				if ( !c._destroyed && p_type.IsInstanceOfType( c ) ) return c;
 			}
-			if ( placeholder && !p_type.IsAbstract && typeof( Component ).IsAssignableFrom( p_type ) ) return AddComponent( p_type );
-			return null;
+			if ( !placeholder || p_type.IsAbstract || !typeof( Component ).IsAssignableFrom( p_type ) ) return null;
+			// A blank part: a renderer of a placeholder draws with a blank material.
+			Component blank = AddComponent( p_type );
+			if ( blank is Renderer ) ( (Renderer)blank ).sharedMaterial = new Material( (Shader)null );
+			return blank;
 		}
 
 		public T GetComponent<T>() where T : Component
