@@ -1,5 +1,8 @@
 // The scenes the code expects, as the engine would load them: each object with its scripts, named by class.
+using System;
+using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static class Scenes
 {
@@ -21,6 +24,25 @@ public static class Scenes
 		GameObject go = new GameObject( p_name );
 		foreach ( string script in p_scripts ) Add( go, script );
 		return go;
+	}
+
+	/// <summary>Gives each public field of the script that wants a scene object (a GameObject, a component or another
+	/// engine object) and holds none a blank one of that kind, named after the field.</summary>
+	private static void GiveBlanks( Component p_script )
+	{
+		foreach ( FieldInfo field in p_script.GetType().GetFields( BindingFlags.Instance | BindingFlags.Public ) )
+		{
+			Type kind = field.FieldType;
+			if ( field.GetValue( p_script ) != null || kind.IsAbstract || !typeof( Object ).IsAssignableFrom( kind ) ) continue;
+			if ( kind == typeof( GameObject ) ) field.SetValue( p_script, Engine.Placeholder( field.Name ) );
+			else if ( typeof( Component ).IsAssignableFrom( kind ) ) field.SetValue( p_script, Engine.Placeholder( field.Name ).GetComponent( kind ) );
+			else if ( kind.GetConstructor( Type.EmptyTypes ) != null )
+			{
+				Object blank = (Object)Activator.CreateInstance( kind );
+				blank.name = field.Name;
+				field.SetValue( p_script, blank );
+			}
+		}
 	}
 
 	public static bool Build( string p_name )
@@ -49,7 +71,13 @@ public static class Scenes
 		{
 			string script = p_name.Substring( "Script:".Length );
 			Camera();
-			Holder( script, script );
+			// As a scene would, the script gets its public fields set before it wakes.
+			GameObject go = new GameObject( script );
+			go.SetActive( false );
+			Component c = go.AddComponent( script );
+			if ( c == null ) Debug.LogError( "The script " + script + " could not be found" );
+			else GiveBlanks( c );
+			go.SetActive( true );
 			return true;
 		}
 		return false;

@@ -1412,6 +1412,8 @@ namespace Transcripted
 			
 			communicationManager = new ComManager();
 
+			hintManager = new HintManager();
+
 			briefManager = new BriefManager();
 			replayManager= new ReplayManager();
 			
@@ -1424,8 +1426,6 @@ namespace Transcripted
 			currentAvatarConfSet = SaveManager.instance.currentCampainSave;
 			avatar.loadConfSet(currentAvatarConfSet);
 
-			// The hints read their states from the campaign save, so they are made once it is set.
-			hintManager = new HintManager();
 			hintManager.loadHintStates(null);
 			
 			avatar.isVisible = false;

@@ -1,5 +1,6 @@
 // Stand-in for the engine's sound (AudioClip, AudioSource): nothing is heard, but a source plays for its clip's
-// length (read from the WAV header of the placeholder file) and each start is printed as an `audio:` line.
+// length (read from the WAV header of the placeholder file) and each start, and each stop of a started source, is
+// printed as an `audio:` line.
 using System;
 using System.IO;
 
@@ -55,6 +56,7 @@ namespace UnityEngine
 
 		public void Stop()
 		{
+			if ( _startTime >= 0f || _pausedAt >= 0f ) Engine.Log( "audio: stop " + ( clip == null ? "nothing" : clip.name ) );
 			_startTime = -1f;
 			_pausedAt = -1f;
 		}

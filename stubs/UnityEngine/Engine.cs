@@ -89,6 +89,15 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A blank scene object, as an instance of a placeholder prefab: it answers child and component
+		/// look-ups with blank parts.</summary>
+		public static GameObject Placeholder( string p_name )
+		{
+			GameObject go = new GameObject( p_name );
+			go.placeholder = true;
+			return go;
+		}
+
 		internal static void RequestLevel( string p_name )
 		{
 			_pendingLevel = p_name;

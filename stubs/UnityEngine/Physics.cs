@@ -44,10 +44,11 @@ namespace UnityEngine
 			foreach ( GameObject go in Engine.SceneObjects() )
 			{
 				if ( ( DefaultRaycastLayers & ( 1 << go.layer ) ) == 0 || !go.isActive ) continue;
-				foreach ( Collider c in go.GetComponents( typeof( Collider ) ) )
+				foreach ( Component part in go.components )
 				{
+					Collider c = part as Collider;
 					float distance;
-					if ( c.enabled && c.Intersect( p_origin, dir, p_radius, out distance ) && distance <= p_maxDistance )
+					if ( c != null && !c._destroyed && c.enabled && c.Intersect( p_origin, dir, p_radius, out distance ) && distance <= p_maxDistance )
 					{
 						RaycastHit hit = new RaycastHit();
 						hit.collider = c;
@@ -76,18 +77,27 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Vector3 center;
 
-		/// <summary>Whether the ray hits this collider, and how far along it (in world units).</summary>
+		/// <summary>Whether the ray hits this collider, and how far along it (in world units). The ray is taken into the
+		/// collider's space one parent at a time; its direction being a unit one, its parameter there is its world length.</summary>
 		internal bool Intersect( Vector3 p_origin, Vector3 p_direction, float p_radius, out float p_distance )
 		{
-			Matrix4x4 toLocal = transform.worldToLocalMatrix;
-			Vector3 o = toLocal.MultiplyPoint3x4( p_origin ) - center;
-			Vector3 d = toLocal.MultiplyVector( p_direction );
+			Vector3 o = p_origin, d = p_direction;
+			ToLocal( transform, ref o, ref d );
 			Vector3 scale = transform.lossyScale;
 			float localRadius = p_radius / Mathf.Max( Mathf.Max( Mathf.Abs( scale.x ), Mathf.Abs( scale.y ) ), Mathf.Max( Mathf.Abs( scale.z ), 1e-6f ) );
 			float t;
-			bool hit = IntersectLocal( o, d, localRadius, out t );
-			p_distance = hit ? ( toLocal.inverse.MultiplyVector( d * t ) ).magnitude : 0f;
+			bool hit = IntersectLocal( o - center, d, localRadius, out t );
+			p_distance = hit ? t : 0f;
 			return hit;
+		}
+
+		private static void ToLocal( Transform p_transform, ref Vector3 p_origin, ref Vector3 p_direction )
+		{
+			if ( p_transform.parent != null ) ToLocal( p_transform.parent, ref p_origin, ref p_direction );
+			Quaternion inverse = Quaternion.Inverse( p_transform.localRotation );
+			Vector3 s = p_transform.localScale, unscale = new Vector3( 1f / s.x, 1f / s.y, 1f / s.z );
+			p_origin = Vector3.Scale( inverse * ( p_origin - p_transform.localPosition ), unscale );
+			p_direction = Vector3.Scale( inverse * p_direction, unscale );
 		}
 
 		internal abstract bool IntersectLocal( Vector3 p_origin, Vector3 p_direction, float p_radius, out float p_t );

@@ -27,8 +27,8 @@ namespace Transcripted.gui
 		public Hint(HintNameEnum p_name, string p_tex = null)
 		{
 			_name = p_name;
-			// A hint with no saved state for the current avatar starts as UNDISCOVERED.
-			state = (Main.ROOT.currentAvatarConfSet.hintStates.ContainsKey(p_name))? Main.ROOT.currentAvatarConfSet.hintStates[p_name] : HintStateEnum.UNDISCOVERED;
+			// A hint starts UNDISCOVERED; HintManager.loadHintStates gives it the profile's state.
+			state = HintStateEnum.UNDISCOVERED;
 			_tex = p_tex;
 		}
 	}

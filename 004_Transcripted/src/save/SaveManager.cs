@@ -67,7 +67,7 @@ namespace Transcripted.save
                 {
                     path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
                 } else {
-                    path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "/Application Support";
+                    path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile) + "/Application Support";
 
                     // replace the "Documents" in the path with "Library"
                     path = path.Replace(@"/Documents", @"/Library");
@@ -178,6 +178,7 @@ namespace Transcripted.save
                 steam_user_id = SteamManager.SteamInterface.User.GetSteamID().AsUInt64.ToString();
             }            
             updateOldSaves();
+            SteamGlobalSavePath = "/Saves/Save.cjc";
             Save_Set_Index = getSaveSetIndex();
             Debug.LogWarning("LOADING SAVE SET : "+Save_Set_Index);
             
@@ -185,7 +186,6 @@ namespace Transcripted.save
             SaveBackupDir = SaveDir + "/Backup";
             GlobalSavePath = SaveDir + "/" + System.Environment.UserName + "_Save.cjc";
             CampainSavePath = SaveDir + "/" + System.Environment.UserName + "_Slot{0}.cjc";
-            SteamGlobalSavePath = "/Saves/Save.cjc";
             SteamCampainSavePath = "/Saves/Slot{0}.cjc";
             
             if (!Directory.Exists(SaveDir))
