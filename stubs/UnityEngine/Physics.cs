@@ -81,6 +81,12 @@ namespace UnityEngine
 		/// collider's space one parent at a time; its direction being a unit one, its parameter there is its world length.</summary>
 		internal bool Intersect( Vector3 p_origin, Vector3 p_direction, float p_radius, out float p_distance )
 		{
+			p_distance = 0f;
+			// A quick miss: the ray passes wide of a sphere around the object that holds the whole collider.
+			float reach = ( center.magnitude + extent ) * Stretch( transform ) + p_radius;
+			Vector3 toObject = transform.position - p_origin;
+			float along = Vector3.Dot( toObject, p_direction );
+			if ( along < -reach || toObject.sqrMagnitude - along * along > reach * reach ) return false;
 			Vector3 o = p_origin, d = p_direction;
 			ToLocal( transform, ref o, ref d );
 			Vector3 scale = transform.lossyScale;
@@ -89,6 +95,17 @@ namespace UnityEngine
 			bool hit = IntersectLocal( o - center, d, localRadius, out t );
 			p_distance = hit ? t : 0f;
 			return hit;
+		}
+
+		/// <summary>How far from its centre the collider reaches, in its own space.</summary>
+		internal abstract float extent { get; }
+
+		/// <summary>The most the transform and its parents can stretch a length.</summary>
+		private static float Stretch( Transform p_transform )
+		{
+			Vector3 s = p_transform.localScale;
+			float stretch = Mathf.Max( Mathf.Abs( s.x ), Mathf.Max( Mathf.Abs( s.y ), Mathf.Abs( s.z ) ) );
+			return p_transform.parent == null ? stretch : stretch * Stretch( p_transform.parent );
 		}
 
 		private static void ToLocal( Transform p_transform, ref Vector3 p_origin, ref Vector3 p_direction )
@@ -106,6 +123,8 @@ namespace UnityEngine
 	public sealed class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
+
+		internal override float extent { get { return size.magnitude * 0.5f; } }
 
 		internal override bool IntersectLocal( Vector3 p_origin, Vector3 p_direction, float p_radius, out float p_t )
 		{
@@ -130,6 +149,8 @@ namespace UnityEngine
 	public sealed class SphereCollider : Collider
 	{
 		public float radius = 0.5f;
+
+		internal override float extent { get { return radius; } }
 
 		internal override bool IntersectLocal( Vector3 p_origin, Vector3 p_direction, float p_radius, out float p_t )
 		{

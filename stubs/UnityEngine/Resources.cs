@@ -78,6 +78,7 @@ namespace UnityEngine
 					{
 						GameObject prefab = new GameObject( Path.GetFileNameWithoutExtension( p_file ) );
 						prefab.placeholder = true;
+						foreach ( string line in File.ReadAllLines( p_file ) ) AddPart( prefab, line );
 						return prefab;
 					}
 					finally
@@ -90,6 +91,22 @@ namespace UnityEngine
 					return new Font();
 			}
 			return null;
+		}
+
+		/// <summary>A line of a prefab file: a part its art carries, by type, with the values of its fields
+		/// (`BoxCollider center=256,0,0 size=512,40,40`: numbers, or vectors of three).</summary>
+		private static void AddPart( GameObject p_prefab, string p_line )
+		{
+			string[] words = p_line.Trim().Split( new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries );
+			if ( words.Length == 0 ) return;
+			Component part = p_prefab.AddComponent( words[ 0 ] );
+			for ( int i = 1; i < words.Length; i++ )
+			{
+				string[] pair = words[ i ].Split( '=' );
+				float[] v = Array.ConvertAll( pair[ 1 ].Split( ',' ), f => float.Parse( f, System.Globalization.CultureInfo.InvariantCulture ) );
+				System.Reflection.FieldInfo field = part.GetType().GetField( pair[ 0 ] );
+				field.SetValue( part, v.Length == 3 ? (object)new Vector3( v[ 0 ], v[ 1 ], v[ 2 ] ) : v[ 0 ] );
+			}
 		}
 
 		/// <summary>A material file: its shader's name on the first line, then a line for each texture it holds, the

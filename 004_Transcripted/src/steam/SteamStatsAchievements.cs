@@ -130,10 +130,12 @@ namespace Transcripted.steam
 				if(achievementStatus[unlockedAchievementName[0]])
 				{
 					// An already earned achievement is cleared only when running in the editor, so
-					// the debug buttons toggle it; in a build the entry stays queued and the next
-					// call finds it again.
+					// the debug buttons toggle it; in a build the entry is dropped and the next one
+					// is sent.
 					if(Application.platform != RuntimePlatform.OSXEditor && Application.platform != RuntimePlatform.WindowsEditor)
 					{
+						unlockedAchievementName.RemoveAt(0);
+						achievmentUpdateRequired = unlockedAchievementName.Count > 0;
 						return;
 					}
 
