@@ -18,6 +18,8 @@ namespace UnityEngine
 		private static readonly List<InvokeCall> _invokes = new List<InvokeCall>();
 		private static readonly List<KeyValuePair<Object, float>> _destroys = new List<KeyValuePair<Object, float>>();
 		private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+		/// <summary>The colliders of the scene, for the physics queries.</summary>
+		internal static readonly List<Collider> colliders = new List<Collider>();
 		private static float _fixedTimeAccumulator;
 		private static string _pendingLevel;
 
@@ -49,6 +51,8 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			_objects.Clear();
+			colliders.Clear();
+			Physics.changes++;
 			_behaviours.Clear();
 			_coroutines.Clear();
 			_invokes.Clear();
@@ -274,6 +278,11 @@ namespace UnityEngine
 
 		internal static void ComponentAdded( Component p_component )
 		{
+			if ( p_component is Collider && !p_component.gameObject.isAsset )
+			{
+				colliders.Add( (Collider)p_component );
+				Physics.changes++;
+			}
 			MonoBehaviour mb = p_component as MonoBehaviour;
 			if ( mb == null || p_component.gameObject.isAsset ) return;
 			_behaviours.Add( mb );
@@ -292,6 +301,7 @@ namespace UnityEngine
 
 		internal static void ComponentRemoved( Component p_component )
 		{
+			if ( colliders.Remove( p_component as Collider ) ) Physics.changes++;
 			MonoBehaviour mb = p_component as MonoBehaviour;
 			if ( mb == null || !_behaviours.Contains( mb ) ) return;
 			if ( mb.awoken )

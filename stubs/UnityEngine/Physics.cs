@@ -35,27 +35,41 @@ namespace UnityEngine
 			return SphereCastAll( p_origin, 0f, p_direction, p_maxDistance );
 		}
 
+		/// <summary>Counts the changes that move a collider or change their set (transforms, colliders added, removed or
+		/// resized): the world spheres below are made anew after one.</summary>
+		internal static int changes = 1;
+		private static int _spheresAt;
+		private static Collider[] _colliders = new Collider[ 0 ];
+		private static Vector4[] _spheres = new Vector4[ 0 ];
+
 		/// <summary>The hits along the ray (widened by p_radius) up to p_maxDistance, nearest first, on the default
 		/// raycast layers (all but Ignore Raycast); as in the engine, a collider around the start is not hit.</summary>
 		public static RaycastHit[] SphereCastAll( Vector3 p_origin, float p_radius, Vector3 p_direction, float p_maxDistance )
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			Vector3 dir = p_direction.normalized;
-			foreach ( GameObject go in Engine.SceneObjects() )
+			if ( _spheresAt != changes )
 			{
-				if ( ( DefaultRaycastLayers & ( 1 << go.layer ) ) == 0 || !go.isActive ) continue;
-				foreach ( Component part in go.components )
+				_spheresAt = changes;
+				_colliders = Engine.colliders.ToArray();
+				_spheres = new Vector4[ _colliders.Length ];
+				for ( int i = 0; i < _colliders.Length; i++ ) _spheres[ i ] = _colliders[ i ].BoundingSphere();
+			}
+			for ( int i = 0; i < _colliders.Length; i++ )
+			{
+				// A quick miss: the ray passes wide of a sphere that holds the whole collider.
+				double reach = _spheres[ i ].w + p_radius, x = _spheres[ i ].x - p_origin.x, y = _spheres[ i ].y - p_origin.y, z = _spheres[ i ].z - p_origin.z;
+				double along = x * dir.x + y * dir.y + z * dir.z;
+				if ( along < -reach || x * x + y * y + z * z - along * along > reach * reach ) continue;
+				Collider c = _colliders[ i ];
+				float distance;
+				if ( ( DefaultRaycastLayers & ( 1 << c.gameObject.layer ) ) != 0 && c.gameObject.isActive && c.enabled && c.Intersect( p_origin, dir, p_radius, out distance ) && distance <= p_maxDistance )
 				{
-					Collider c = part as Collider;
-					float distance;
-					if ( c != null && !c._destroyed && c.enabled && c.Intersect( p_origin, dir, p_radius, out distance ) && distance <= p_maxDistance )
-					{
-						RaycastHit hit = new RaycastHit();
-						hit.collider = c;
-						hit.distance = distance;
-						hit.point = p_origin + dir * distance;
-						hits.Add( hit );
-					}
+					RaycastHit hit = new RaycastHit();
+					hit.collider = c;
+					hit.distance = distance;
+					hit.point = p_origin + dir * distance;
+					hits.Add( hit );
 				}
 			}
 			hits.Sort( ( a, b ) => a.distance.CompareTo( b.distance ) );
@@ -74,19 +88,20 @@ namespace UnityEngine
 
 	public abstract class Collider : Component
 	{
+		private Vector3 _center;
+
 		public bool enabled = true;
-		public Vector3 center;
+
+		public Vector3 center
+		{
+			get { return _center; }
+			set { _center = value; Physics.changes++; }
+		}
 
 		/// <summary>Whether the ray hits this collider, and how far along it (in world units). The ray is taken into the
 		/// collider's space one parent at a time; its direction being a unit one, its parameter there is its world length.</summary>
 		internal bool Intersect( Vector3 p_origin, Vector3 p_direction, float p_radius, out float p_distance )
 		{
-			p_distance = 0f;
-			// A quick miss: the ray passes wide of a sphere around the object that holds the whole collider.
-			float reach = ( center.magnitude + extent ) * Stretch( transform ) + p_radius;
-			Vector3 toObject = transform.position - p_origin;
-			float along = Vector3.Dot( toObject, p_direction );
-			if ( along < -reach || toObject.sqrMagnitude - along * along > reach * reach ) return false;
 			Vector3 o = p_origin, d = p_direction;
 			ToLocal( transform, ref o, ref d );
 			Vector3 scale = transform.lossyScale;
@@ -99,6 +114,13 @@ namespace UnityEngine
 
 		/// <summary>How far from its centre the collider reaches, in its own space.</summary>
 		internal abstract float extent { get; }
+
+		/// <summary>A world sphere (centre, and radius as w) that holds the whole collider.</summary>
+		internal Vector4 BoundingSphere()
+		{
+			Vector3 p = transform.position;
+			return new Vector4( p.x, p.y, p.z, ( center.magnitude + extent ) * Stretch( transform ) );
+		}
 
 		/// <summary>The most the transform and its parents can stretch a length.</summary>
 		private static float Stretch( Transform p_transform )
@@ -122,7 +144,13 @@ namespace UnityEngine
 
 	public sealed class BoxCollider : Collider
 	{
-		public Vector3 size = Vector3.one;
+		private Vector3 _size = Vector3.one;
+
+		public Vector3 size
+		{
+			get { return _size; }
+			set { _size = value; Physics.changes++; }
+		}
 
 		internal override float extent { get { return size.magnitude * 0.5f; } }
 
@@ -148,7 +176,13 @@ namespace UnityEngine
 
 	public sealed class SphereCollider : Collider
 	{
-		public float radius = 0.5f;
+		private float _radius = 0.5f;
+
+		public float radius
+		{
+			get { return _radius; }
+			set { _radius = value; Physics.changes++; }
+		}
 
 		internal override float extent { get { return radius; } }
 

@@ -94,7 +94,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A line of a prefab file: a part its art carries, by type, with the values of its fields
-		/// (`BoxCollider center=256,0,0 size=512,40,40`: numbers, or vectors of three).</summary>
+		/// (`BoxCollider center=256,0,0 size=512,40,40`: numbers, or vectors of three), fields or properties.</summary>
 		private static void AddPart( GameObject p_prefab, string p_line )
 		{
 			string[] words = p_line.Trim().Split( new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries );
@@ -104,8 +104,10 @@ namespace UnityEngine
 			{
 				string[] pair = words[ i ].Split( '=' );
 				float[] v = Array.ConvertAll( pair[ 1 ].Split( ',' ), f => float.Parse( f, System.Globalization.CultureInfo.InvariantCulture ) );
+				object value = v.Length == 3 ? (object)new Vector3( v[ 0 ], v[ 1 ], v[ 2 ] ) : v[ 0 ];
 				System.Reflection.FieldInfo field = part.GetType().GetField( pair[ 0 ] );
-				field.SetValue( part, v.Length == 3 ? (object)new Vector3( v[ 0 ], v[ 1 ], v[ 2 ] ) : v[ 0 ] );
+				if ( field != null ) field.SetValue( part, value );
+				else part.GetType().GetProperty( pair[ 0 ] ).SetValue( part, value );
 			}
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Transform: position, rotation and scale of a GameObject, local and world, in a
-// parent-child hierarchy. World values are composed from the parents' on every read.
+// parent-child hierarchy. World values are composed from the parents' on every read; every change is counted for the
+// physics queries.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -16,37 +17,37 @@ namespace UnityEngine
 		public Vector3 localPosition
 		{
 			get { return _localPosition; }
-			set { _localPosition = value; }
+			set { _localPosition = value; Physics.changes++; }
 		}
 
 		public Quaternion localRotation
 		{
 			get { return _localRotation; }
-			set { _localRotation = value; }
+			set { _localRotation = value; Physics.changes++; }
 		}
 
 		public Vector3 localScale
 		{
 			get { return _localScale; }
-			set { _localScale = value; }
+			set { _localScale = value; Physics.changes++; }
 		}
 
 		public Vector3 localEulerAngles
 		{
 			get { return _localRotation.eulerAngles; }
-			set { _localRotation = Quaternion.Euler( value ); }
+			set { _localRotation = Quaternion.Euler( value ); Physics.changes++; }
 		}
 
 		public Vector3 position
 		{
 			get { return _parent == null ? _localPosition : _parent.localToWorldMatrix.MultiplyPoint3x4( _localPosition ); }
-			set { _localPosition = _parent == null ? value : _parent.worldToLocalMatrix.MultiplyPoint3x4( value ); }
+			set { _localPosition = _parent == null ? value : _parent.worldToLocalMatrix.MultiplyPoint3x4( value ); Physics.changes++; }
 		}
 
 		public Quaternion rotation
 		{
 			get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
-			set { _localRotation = _parent == null ? value : Quaternion.Inverse( _parent.rotation ) * value; }
+			set { _localRotation = _parent == null ? value : Quaternion.Inverse( _parent.rotation ) * value; Physics.changes++; }
 		}
 
 		public Vector3 eulerAngles
@@ -89,6 +90,7 @@ namespace UnityEngine
 			Vector3 worldScale = lossyScale;
 			if ( _parent != null ) _parent.children.Remove( this );
 			_parent = p_parent;
+			Physics.changes++;
 			if ( _parent != null ) _parent.children.Add( this );
 			if ( p_keepWorld )
 			{
@@ -219,7 +221,7 @@ namespace UnityEngine
 		public void Rotate( Vector3 p_eulerAngles, Space p_space )
 		{
 			Quaternion q = Quaternion.Euler( p_eulerAngles );
-			if ( p_space == Space.Self ) _localRotation = _localRotation * q;
+			if ( p_space == Space.Self ) { _localRotation = _localRotation * q; Physics.changes++; }
 			else rotation = q * rotation;
 		}
 

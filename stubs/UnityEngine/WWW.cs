@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.WWW and WWWForm: requests go over a real HTTP client; `isDone` turns true when the answer
-// (or the error) has come.
+// Stand-in for UnityEngine.WWW and WWWForm: requests go over a real HTTP client (which honours the `http_proxy`
+// setting); `isDone` waits for the answer (or the error).
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -34,7 +34,16 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return _request.IsCompleted; } }
+		/// <summary>The answer (or the error) is awaited when first asked for, so a run repeats exactly whatever the
+		/// network's speed.</summary>
+		public bool isDone
+		{
+			get
+			{
+				_request.Wait();
+				return true;
+			}
+		}
 	}
 
 	public sealed class WWWForm
