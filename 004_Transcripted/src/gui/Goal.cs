@@ -56,7 +56,8 @@ namespace Transcripted.gui {
 
 		public void clear () {
 			destroyFlare ();
-			tf.destroy ();
+			// A goal still waiting its turn has not made its text yet.
+			if (tf != null) tf.destroy ();
 		}
 
 		public void updateFlare () {

@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Transcripted.config;
+using Transcripted.gui;
+using Xunit;
+
+/// <summary>Issue 6, the tutorial and what lies between levels: Story1 played to its end, pause and hints, the briefing,
+/// lab and replays, and the avatar's controls; run from the start with the mouse on the 1920x1080 screen, or a pad.</summary>
+public class StoryTests
+{
+	/// <summary>An input script written in any order: commands sort by frame, those of one frame keep their order.</summary>
+	private class Script
+	{
+		private readonly List<KeyValuePair<int, string>> _lines = new List<KeyValuePair<int, string>>();
+
+		public Script At( int p_frame, string p_command )
+		{
+			_lines.Add( new KeyValuePair<int, string>( p_frame, p_command ) );
+			return this;
+		}
+
+		public Script Click( int p_frame, int p_x, int p_y )
+		{
+			return At( p_frame, "mouse " + p_x + " " + p_y ).At( p_frame + 2, "click" );
+		}
+
+		/// <summary>The left button pressed every p_every frames.</summary>
+		public void Fire( int p_from, int p_to, int p_every )
+		{
+			for ( int f = p_from; f < p_to; f += p_every ) At( f, "click" );
+		}
+
+		/// <summary>The button held while the aim circles 400 pixels round the screen's centre once every p_period frames.</summary>
+		public void Sweep( int p_from, int p_to, int p_period )
+		{
+			for ( int f = p_from; f < p_to; f++ )
+			{
+				double a = 2 * Math.PI * ( f - p_from ) / p_period;
+				At( f, "mouse " + (int)( 960 + 400 * Math.Cos( a ) ) + " " + (int)( 540 + 400 * Math.Sin( a ) ) ).At( f, "click" );
+			}
+		}
+
+		/// <summary>An axis held from one frame to another (Vertical 1 goes up the level).</summary>
+		public Script Hold( string p_axis, int p_value, int p_from, int p_to )
+		{
+			return At( p_from, "axis " + p_axis + " " + p_value ).At( p_to, "axis " + p_axis + " 0" );
+		}
+
+		public override string ToString()
+		{
+			return string.Concat( _lines.OrderBy( l => l.Key ).Select( l => l.Key + " " + l.Value + "\n" ) );
+		}
+	}
+
+	/// <summary>The new game with the default difficulties, START, the intro skipped: Story1 starts at frame 1329.</summary>
+	private static Script NewGame()
+	{
+		return new Script().Click( 898, 640, 680 ).Click( 998, 960, 260 ).At( 1300, "click" );
+	}
+
+	private static int FrameOf( string p_output, string p_line )
+	{
+		Match m = Regex.Match( p_output, @"\[(\d+)\] " + Regex.Escape( p_line ) + "\n" );
+		Assert.True( m.Success, "no line " + p_line );
+		return int.Parse( m.Groups[ 1 ].Value );
+	}
+
+	[Fact]
+	public void TheTutorialAdvancesAsTheAvatarMovesShootsAndCollectsThenSavesAndOpensTheBriefing()
+	{
+		Script s = NewGame();
+		// Phase -1: all four directions; the hint of the moves opened with Info and closed again.
+		s.Hold( "Horizontal", 1, 1450, 1470 ).Hold( "Horizontal", -1, 1470, 1490 ).Hold( "Vertical", 1, 1490, 1510 ).Hold( "Vertical", -1, 1510, 1530 );
+		s.At( 2120, "button Info" ).At( 2250, "button Info" );
+		// Down to the ropes, shoot four of them, on to the one-eyed blobs, fight them.
+		s.Hold( "Vertical", -1, 2700, 2800 ).At( 2850, "mouse 960 100" ).Fire( 2850, 3700, 4 );
+		s.Hold( "Vertical", -1, 3700, 4140 ).Sweep( 4200, 6000, 60 );
+		// Down shooting the ropes in the way, the big blobs (their loot), down again into the study circle.
+		s.Hold( "Vertical", -1, 6000, 6800 ).At( 6000, "mouse 960 150" ).Fire( 6000, 6800, 3 );
+		s.Sweep( 6800, 8700, 70 );
+		s.Hold( "Vertical", -1, 8700, 9300 ).At( 8700, "mouse 960 150" ).Fire( 8700, 9300, 3 );
+		s.Hold( "Vertical", 1, 9500, 9560 ).Hold( "Horizontal", 1, 9500, 9525 );
+		// Blobs shot until one drops a cube, which the avatar flies to.
+		s.Sweep( 9950, 11535, 70 );
+		s.Hold( "Horizontal", -1, 11540, 11565 ).Hold( "Vertical", 1, 11585, 11617 );
+		s.Sweep( 11720, 12450, 70 );
+		// Down to the switches; a cube for each, shot into it.
+		s.Hold( "Horizontal", -1, 12460, 12534 ).Hold( "Vertical", -1, 12554, 13554 ).At( 12554, "mouse 960 100" ).Fire( 12554, 13454, 3 );
+		s.Sweep( 13220, 14775, 70 );
+		s.Hold( "Vertical", 1, 14780, 14865 ).Hold( "Horizontal", 1, 14885, 15016 );
+		s.At( 15100, "mouse 468 329" ).At( 15102, "click" );
+		s.Sweep( 15160, 15612, 70 );
+		s.Hold( "Horizontal", 1, 15615, 15691 ).Hold( "Vertical", -1, 15711, 15787 );
+		s.At( 15825, "mouse 1452 396" ).At( 15827, "click" ).At( 15828, "click" ).At( 17000, "quit" );
+		string home = Player.NewHome();
+		string output = Player.Run( "", s.ToString(), home );
+
+		Assert.Contains( "[2133] video: play Hint_Move_Mouse\n", output );
+		string[] comms = { "1_Mouse", "3", "4", "5", "5B", "5C", "6", "6B", "6C", "7", "8", "8B", "9", "10" };
+		int last = 0;
+		foreach ( string com in comms )
+		{
+			int at = FrameOf( output, "playDialog : Story1_" + com + "_SENTENCE_01" );
+			Assert.True( at > last, "Story1_" + com + " out of order" );
+			last = at;
+		}
+		Assert.Equal( 2, Regex.Matches( output, "Switch intercept DNA CUBE\n" ).Count );
+		Assert.True( FrameOf( output, "audio: play portail_open volume 0.6" ) < FrameOf( output, "audio: play PopUpWin volume 0.6" ) );
+		Assert.True( FrameOf( output, "audio: play PopUpWin volume 0.6" ) < FrameOf( output, "playDialog : BRIEF_LEVEL_02_STEP_01_SENTENCE_01" ) );
+		AvatarConfSet set = AvatarConfSet.Load( MenuTests.SaveFile( home, "Slot1.cjc" ) );
+		Assert.Equal( 1, set.storyLevelCompleted );
+		Assert.True( set.levelStoryStates[ "Story1" ].completed );
+		Assert.False( set.levelStoryStates[ "Story2" ].completed );
+	}
+
+	[Fact]
+	public void EchapPausesContinueResumesAndLeavingTheLevelGoesBackToTheMainMenu()
+	{
+		// Menu_InGame: CONTINUE at (860, 600), QUIT_LEVEL at (860, 470). The second pause comes as the tutorial's
+		// four moving goals are queued (at 3431); they wait in the pause while the level is left.
+		Script s = NewGame().At( 1500, "button Echap" ).At( 1560, "dump" ).Click( 1600, 860, 600 ).At( 3433, "button Echap" );
+		string output = Player.Run( "", s.Click( 3488, 860, 470 ).At( 3520, "quit" ).ToString() );
+		string pause = MenuTests.Dump( output, 1560 );
+		Assert.Contains( "      CONTINUE 860,-480,", pause );
+		Assert.Contains( "      QUIT_LEVEL 860,-610,", pause );
+		Assert.Contains( "[1500] Timer stopped!\n[1500] pauseDialog\n", output );
+		Assert.Contains( "[1603] resumeDialog\n[1603] audio: play Story1_1_Mouse_SENTENCE_01 volume 0.8\n", output );
+		Assert.Contains( "[1681] playDialog : Story1_1_Mouse_SENTENCE_02\n", output );
+		// The level is left for the main menu: no story level is done yet.
+		Assert.Contains( "[3491] ARMAGEDDON!!\n[3491] Warning: loadPlayList !!!!!\n[3491] START MAIN MENU\n", output );
+		Assert.DoesNotContain( "Exception", output );
+	}
+
+	[Fact]
+	public void APadMovesAimsFiresSwitchesPausesAndOpensTheHint()
+	{
+		string home = Player.NewHome();
+		Directory.CreateDirectory( Path.Combine( home, ".unity_stub" ) );
+		File.WriteAllText( Path.Combine( home, ".unity_stub", "PlayerPrefs.txt" ), "Controller\tPAD\n" );
+		// Valid on NEW_GAME, then on START; Valid skips the intro; Story1 starts at 1229.
+		Script s = new Script().At( 1, "joystick Xbox 360 Controller" ).At( 900, "button Valid" ).At( 960, "button Valid" ).At( 1200, "button Valid" );
+		s.At( 1400, "dump" ).Hold( "GPadHorizontal", 1, 1401, 1420 ).At( 1440, "dump" );
+		s.At( 1500, "button Start" ).At( 1560, "dump" ).At( 1600, "button Start" );
+		s.At( 2000, "axis AimingVertical -1" ).Hold( "Fire", 1, 2010, 2040 ).At( 2030, "dump" ).At( 2050, "button NextWeapon" ).At( 2060, "button PrevWeapon" );
+		s.At( 2200, "button Info" ).At( 2260, "button Info" ).At( 2300, "quit" );
+		string output = Player.Run( "", s.ToString(), home );
+		Assert.Contains( "[1309] playDialog : Story1_1_Pad_SENTENCE_01\n", output );
+		Assert.Contains( "  Avatar_Closed 800,-300,", MenuTests.Dump( output, 1400 ) );
+		Assert.Matches( @"\n  Avatar_Closed (8[5-9]\d|9\d\d)\.\d+,-300,", MenuTests.Dump( output, 1440 ) );
+		Assert.Contains( "[1500] Timer stopped!\n", output );
+		Assert.Contains( "      CONTINUE 860,-480,", MenuTests.Dump( output, 1560 ) );
+		Assert.Contains( "[1600] resumeDialog\n", output );
+		Assert.Equal( 6, Regex.Matches( output, @"\[20[1-4]\d\] audio: play weapon_plasma1 " ).Count );
+		// The stick up aims up the level: the shots fly up from the avatar.
+		Assert.Contains( "\n  bullets_plasma_blue1 873.32,-80,0 ", MenuTests.Dump( output, 2030 ) );
+		Assert.Contains( "[2050] audio: play weapon_swap volume 0.6\n", output );
+		Assert.Contains( "[2060] audio: play weapon_swap volume 0.6\n", output );
+		Assert.Contains( "[2214] video: play Hint_Move_Pad\n", output );
+		// Info again resumes: the hint read, its goal is done.
+		Assert.Contains( "[2281] audio: play ObjectiveComplete volume 0.6\n", output );
+	}
+
+	[Fact]
+	public void BetweenLevelsTheBriefingSkipsTheLabBuysAndRefundsAndReplaysStartFinishedLevels()
+	{
+		// The campaign LevelTests' plays left after Story10. CONTINUE opens the briefing of level 11; Misc skips a
+		// sentence; LAB; life raised, cancel all, laser and EMP bought; CONTINUE starts Story11 (both at (1240, 240)).
+		Script s = new Script().Click( 898, 640, 680 ).At( 1000, "button Misc" ).Click( 1098, 1240, 240 );
+		s.Click( 1198, 397, 734 ).Click( 1258, 620, 870 ).Click( 1298, 1402, 604 ).Click( 1328, 1520, 604 ).Click( 1398, 1240, 240 );
+		// In the level: fire, the wheel up to the laser, fire, the right button's EMP, the wheel down to the plasma, fire.
+		s.At( 1700, "mouse 960 100" ).At( 1700, "click" ).At( 1701, "click" ).At( 1710, "axis Mouse ScrollWheel 0.1" ).At( 1711, "axis Mouse ScrollWheel 0" );
+		s.At( 1720, "click" ).At( 1721, "click" ).At( 1760, "click 1" ).At( 1761, "click 1" );
+		s.At( 1800, "axis Mouse ScrollWheel -0.1" ).At( 1801, "axis Mouse ScrollWheel 0" ).At( 1810, "click" ).At( 1811, "click" ).At( 1850, "button Echap" );
+		// Leaving the level goes to the lab; REPLAY_SAMPLES there (chapter 2); NEXT_CHAPTER, locked before level 11; LEVEL7.
+		s.Click( 1898, 860, 470 ).At( 1990, "dump" ).Click( 1998, 700, 240 ).Click( 2048, 1450, 240 ).Click( 2098, 690, 630 ).At( 2200, "quit" );
+		AvatarConfSet before = AvatarConfSet.Load( Levels( "after-story10/Application Support/Transcripted/Saves/Set0/USER_Slot1.cjc" ) );
+		string home;
+		string output = Replay( "after-story10", s.ToString(), out home );
+
+		Assert.Contains( "[901] playDialog : BRIEF_LEVEL_11_STEP_01_SENTENCE_01\n", output );
+		Assert.Contains( "[1001] playDialog : BRIEF_LEVEL_11_STEP_01_SENTENCE_02\n", output );
+		Assert.Contains( "[1415] startGame Level : 11\n", output );
+		Assert.Matches( @"(?s)\[1701\] audio: play weapon_plasma1 .*\[1710\] audio: play weapon_swap .*\[1721\] audio: play weapon_laser1 .*"
+			+ @"\[1761\] audio: play EMPStrike .*\[1800\] audio: play weapon_swap .*\[1811\] audio: play weapon_plasma1 ", output );
+		Assert.Contains( "    skill_button 397,-346,", MenuTests.Dump( output, 1990 ) );
+		Assert.Contains( "[2001] _chapterNum : 2 // Main.ROOT.currentAvatarConfSet.storyLevelCompleted: 10\n", output );
+		Assert.DoesNotContain( "_chapterNum : 3", output );
+		Assert.Contains( "[2115] startGame Level : 7\n", output );
+		AvatarConfSet set = AvatarConfSet.Load( MenuTests.SaveFile( home, "Slot1.cjc" ) );
+		Assert.Equal( 1, set.skillLevels[ SkillEnum.LASER_MAX ] );
+		Assert.Equal( 1, set.skillLevels[ SkillEnum.EMP_MAX ] );
+		Assert.Equal( before.skillLevels[ SkillEnum.LIFE_MAX ], set.skillLevels[ SkillEnum.LIFE_MAX ] );
+		// The laser (2500) and the EMP (25000) at 60 % of their price for the campaign's easy difficulties.
+		Assert.Equal( before.researchPoints - 16500, set.researchPoints );
+	}
+
+	/// <summary>A file of LevelTests' recorded plays (tests/levels).</summary>
+	private static string Levels( string p_path, [System.Runtime.CompilerServices.CallerFilePath] string p_here = "" )
+	{
+		return Path.Combine( Path.GetDirectoryName( p_here ), "levels", p_path );
+	}
+
+	/// <summary>The player on a copy of one of the homes a play of the earlier levels left.</summary>
+	private static string Replay( string p_home, string p_script, out string o_home )
+	{
+		string from = Levels( p_home );
+		o_home = Player.NewHome();
+		foreach ( string file in Directory.GetFiles( from, "*", SearchOption.AllDirectories ) )
+		{
+			string to = Path.Combine( o_home, Path.GetRelativePath( from, file ).Replace( "USER_", Environment.UserName + "_" ) );
+			Directory.CreateDirectory( Path.GetDirectoryName( to ) );
+			File.Copy( file, to );
+		}
+		return Player.Run( "", p_script, o_home );
+	}
+
+	/// <summary>A level won by one of LevelTests' recorded scripts, then what follows its score screen.</summary>
+	private static string AfterAWin( string p_home, string p_script, string p_then )
+	{
+		string script = File.ReadAllText( Levels( p_script ) );
+		string home;
+		return Replay( p_home, Regex.Replace( script, @"\d+ quit\n", "" ) + p_then, out home );
+	}
+
+	[Fact]
+	public void TheScoreScreensContinuePlaysTheChapterCutsceneAfterTheFifthLevelAndOtherwiseOpensTheBriefing()
+	{
+		// CONTINUE (1320, 240) on the score screen of Story5: chapter 1's cutscene, skipped, then the briefing of level 6.
+		string output = AfterAWin( "after-story4", "story5-boss.txt", "9998 mouse 1320 240\n10000 click\n10200 click\n10500 button Misc\n10600 quit\n" );
+		Assert.Contains( "[9708] SCREEN_SCORE\n", output );
+		Assert.Contains( "[10001] video: play Cinematic2\n", output );
+		Assert.Contains( "[10242] playDialog : BRIEF_LEVEL_06_STEP_01_SENTENCE_01\n", output );
+		Assert.Contains( "[10501] playDialog : BRIEF_LEVEL_06_STEP_02_SENTENCE_01\n", output );
+		// After Story2 no cutscene: the briefing of level 3.
+		output = AfterAWin( "after-story1", "story2-lost-then-won.txt", "9700 mouse 1320 240\n9702 click\n9800 quit\n" );
+		Assert.Contains( "[9187] SCREEN_SCORE\n", output );
+		Assert.Contains( "[9717] playDialog : BRIEF_LEVEL_03_STEP_01_SENTENCE_01\n", output );
+		Assert.DoesNotContain( "video: play Cinematic", output );
+	}
+}
