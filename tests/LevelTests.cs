@@ -68,7 +68,7 @@ public class LevelTests
 		Assert.Equal( 2, saved.storyLevelCompleted );
 		Assert.True( saved.levelStoryStates[ "Story2" ].completed );
 		Assert.Equal( 3, saved.levelStoryStates[ "Story2" ].bestScores.Count );
-		// Research points: 150 before, the pops' score and the medals' rewards after.
+		// Research points: 165 before, the pops' score and the medals' rewards after.
 		Assert.InRange( saved.researchPoints, 10000, 40000 );
 	}
 

@@ -94,7 +94,7 @@ public class ScriptTests
 		{
 			input.AppendFormat( System.Globalization.CultureInfo.InvariantCulture, "{0} axis AimingHorizontal {1:0.###}\n{0} axis AimingVertical {2:0.###}\n", f, Math.Cos( f / 20.0 ), Math.Sin( f / 20.0 ) );
 			if ( f % 40 == 0 ) input.Append( f + " axis GPadHorizontal " + ( f / 40 % 2 == 1 ? "1" : "-1" ) + "\n" );
-			if ( ( f - 1040 ) % 70 == 0 ) input.Append( f + " axis GPadVertical " + ( f / 70 % 2 == 1 ? "1" : "-1" ) + "\n" );
+			if ( ( f - 1040 ) % 100 == 0 ) input.Append( f + " axis GPadVertical " + ( f / 100 % 2 == 1 ? "1" : "-1" ) + "\n" );
 		}
 		string output = Player.Run( "", input + "12000 quit\n", home );
 		string background = "AlienFX: SetLightFX mask=134217727 rgba=0,114,242,255 pulse=0\nAlienFX: UpdateLightFX\n";

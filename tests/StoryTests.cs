@@ -75,26 +75,28 @@ public class StoryTests
 		// Phase -1: all four directions; the hint of the moves opened with Info and closed again.
 		s.Hold( "Horizontal", 1, 1450, 1470 ).Hold( "Horizontal", -1, 1470, 1490 ).Hold( "Vertical", 1, 1490, 1510 ).Hold( "Vertical", -1, 1510, 1530 );
 		s.At( 2120, "button Info" ).At( 2250, "button Info" );
-		// Down to the ropes, shoot four of them, on to the one-eyed blobs, fight them.
-		s.Hold( "Vertical", -1, 2700, 2800 ).At( 2850, "mouse 960 100" ).Fire( 2850, 3700, 4 );
-		s.Hold( "Vertical", -1, 3700, 4140 ).Sweep( 4200, 6000, 60 );
+		// Down to the ropes, shoot the three in view, a little lower for the fourth; on to the one-eyed blobs, fight them.
+		s.Hold( "Vertical", -1, 2700, 2800 ).At( 2850, "mouse 960 100" ).Fire( 2850, 3760, 4 );
+		s.Hold( "Vertical", -1, 3500, 3560 );
+		s.Hold( "Vertical", -1, 3760, 4080 ).Sweep( 4100, 6560, 60 );
 		// Down shooting the ropes in the way, the big blobs (their loot), down again into the study circle.
-		s.Hold( "Vertical", -1, 6000, 6800 ).At( 6000, "mouse 960 150" ).Fire( 6000, 6800, 3 );
-		s.Sweep( 6800, 8700, 70 );
-		s.Hold( "Vertical", -1, 8700, 9300 ).At( 8700, "mouse 960 150" ).Fire( 8700, 9300, 3 );
-		s.Hold( "Vertical", 1, 9500, 9560 ).Hold( "Horizontal", 1, 9500, 9525 );
-		// Blobs shot until one drops a cube, which the avatar flies to.
-		s.Sweep( 9950, 11535, 70 );
-		s.Hold( "Horizontal", -1, 11540, 11565 ).Hold( "Vertical", 1, 11585, 11617 );
-		s.Sweep( 11720, 12450, 70 );
+		s.Hold( "Vertical", -1, 6560, 7400 ).At( 6560, "mouse 960 150" ).Fire( 6560, 7250, 3 );
+		s.Sweep( 7420, 10520, 70 );
+		s.Hold( "Vertical", -1, 10520, 11120 ).At( 10520, "mouse 960 150" ).Fire( 10520, 11120, 3 );
+		s.Hold( "Vertical", -1, 11140, 11160 ).Hold( "Horizontal", 1, 11140, 11165 );
+		// Blobs shot until one drops a cube, which the avatar flies to; back to the middle, the cube thrown, the last blob shot.
+		s.Sweep( 11500, 12360, 70 );
+		s.Hold( "Horizontal", -1, 12360, 12495 ).Hold( "Vertical", -1, 12360, 12390 );
+		s.Hold( "Horizontal", 1, 12510, 12610 ).Sweep( 12560, 12570, 70 );
+		s.Sweep( 12600, 13700, 70 );
 		// Down to the switches; a cube for each, shot into it.
-		s.Hold( "Horizontal", -1, 12460, 12534 ).Hold( "Vertical", -1, 12554, 13554 ).At( 12554, "mouse 960 100" ).Fire( 12554, 13454, 3 );
-		s.Sweep( 13220, 14775, 70 );
-		s.Hold( "Vertical", 1, 14780, 14865 ).Hold( "Horizontal", 1, 14885, 15016 );
-		s.At( 15100, "mouse 468 329" ).At( 15102, "click" );
-		s.Sweep( 15160, 15612, 70 );
-		s.Hold( "Horizontal", 1, 15615, 15691 ).Hold( "Vertical", -1, 15711, 15787 );
-		s.At( 15825, "mouse 1452 396" ).At( 15827, "click" ).At( 15828, "click" ).At( 17000, "quit" );
+		s.Hold( "Vertical", -1, 13700, 14480 ).At( 13700, "mouse 960 100" ).Fire( 13700, 14480, 3 );
+		s.Sweep( 14500, 17280, 70 );
+		s.Hold( "Horizontal", 1, 17285, 17410 ).Hold( "Vertical", 1, 17285, 17305 );
+		s.At( 17420, "mouse 1452 320" ).At( 17422, "click" );
+		s.Sweep( 17480, 17820, 70 );
+		s.Hold( "Horizontal", -1, 17825, 17942 ).Hold( "Vertical", 1, 17825, 17930 );
+		s.At( 17958, "mouse 468 8" ).At( 17960, "click" ).At( 17961, "click" ).At( 19300, "quit" );
 		string home = Player.NewHome();
 		string output = Player.Run( "", s.ToString(), home );
 
@@ -229,11 +231,11 @@ public class StoryTests
 	public void TheScoreScreensContinuePlaysTheChapterCutsceneAfterTheFifthLevelAndOtherwiseOpensTheBriefing()
 	{
 		// CONTINUE (1320, 240) on the score screen of Story5: chapter 1's cutscene, skipped, then the briefing of level 6.
-		string output = AfterAWin( "after-story4", "story5-boss.txt", "9998 mouse 1320 240\n10000 click\n10200 click\n10500 button Misc\n10600 quit\n" );
-		Assert.Contains( "[9708] SCREEN_SCORE\n", output );
-		Assert.Contains( "[10001] video: play Cinematic2\n", output );
-		Assert.Contains( "[10242] playDialog : BRIEF_LEVEL_06_STEP_01_SENTENCE_01\n", output );
-		Assert.Contains( "[10501] playDialog : BRIEF_LEVEL_06_STEP_02_SENTENCE_01\n", output );
+		string output = AfterAWin( "after-story4", "story5-boss.txt", "12158 mouse 1320 240\n12160 click\n12360 click\n12660 button Misc\n12760 quit\n" );
+		Assert.Contains( "[11868] SCREEN_SCORE\n", output );
+		Assert.Contains( "[12161] video: play Cinematic2\n", output );
+		Assert.Contains( "[12402] playDialog : BRIEF_LEVEL_06_STEP_01_SENTENCE_01\n", output );
+		Assert.Contains( "[12661] playDialog : BRIEF_LEVEL_06_STEP_02_SENTENCE_01\n", output );
 		// After Story2 no cutscene: the briefing of level 3.
 		output = AfterAWin( "after-story1", "story2-lost-then-won.txt", "9700 mouse 1320 240\n9702 click\n9800 quit\n" );
 		Assert.Contains( "[9187] SCREEN_SCORE\n", output );

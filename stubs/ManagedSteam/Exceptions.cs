@@ -22,8 +22,5 @@ namespace ManagedSteam.Exceptions
 	/// <summary>Declared for the callers' catch clauses; this stand-in has no interface versions to fail.</summary>
 	public class SteamInterfaceInitializeFailedException : Exception
 	{
-		public SteamInterfaceInitializeFailedException(string p_message) : base(p_message)
-		{
-		}
 	}
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static bool isWebPlayer { get { return false; } }
 		public static string absoluteURL { get { return ""; } }
-		public static string loadedLevelName { get; internal set; }
 
 		public static void LoadLevel( string p_name )
 		{

@@ -72,8 +72,8 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Stand-in for UnityEngine.MovieTexture: a video placeholder that plays for the number of seconds its
-	/// file holds as text (none: zero).</summary>
+	/// <summary>Stand-in for UnityEngine.MovieTexture: a video placeholder, a blank 1x1 picture that plays for the number
+	/// of seconds its file holds as text (none: zero).</summary>
 	public sealed class MovieTexture : Texture
 	{
 		private float _startTime = -1f;
@@ -85,6 +85,8 @@ namespace UnityEngine
 		internal static MovieTexture FromFile( string p_file )
 		{
 			MovieTexture movie = new MovieTexture();
+			// Its picture is blank, 1x1 like the other blank art.
+			movie._width = movie._height = 1;
 			float seconds;
 			movie.duration = float.TryParse( File.ReadAllText( p_file ).Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds ) ? seconds : 0f;
 			return movie;

@@ -46,6 +46,26 @@ namespace UnityEngine
 			return orthographic ? orthographicSize : (float)Math.Tan( fieldOfView * 0.5f * Mathf.Deg2Rad ) * p_z;
 		}
 
+		/// <summary>Whether a box, given by its world corners, lies at least partly in the view: no side of the view
+		/// (left, right, bottom, top, near and far planes) has every corner beyond it, as the engine culls.</summary>
+		internal bool Sees( Vector3[] p_corners )
+		{
+			int[] beyond = new int[ 6 ];
+			Quaternion toView = Quaternion.Inverse( transform.rotation );
+			foreach ( Vector3 p in p_corners )
+			{
+				Vector3 v = toView * ( p - transform.position );
+				float h = HalfHeight( v.z ), w = h * aspect;
+				if ( v.x < -w ) beyond[ 0 ]++;
+				if ( v.x > w ) beyond[ 1 ]++;
+				if ( v.y < -h ) beyond[ 2 ]++;
+				if ( v.y > h ) beyond[ 3 ]++;
+				if ( v.z < nearClipPlane ) beyond[ 4 ]++;
+				if ( v.z > farClipPlane ) beyond[ 5 ]++;
+			}
+			return Array.IndexOf( beyond, p_corners.Length ) < 0;
+		}
+
 		public Vector3 ViewportToWorldPoint( Vector3 p_point )
 		{
 			float h = HalfHeight( p_point.z );

@@ -13,19 +13,9 @@ namespace UnityEngine
 			Engine.Log( Text( p_message ) );
 		}
 
-		public static void Log( object p_message, Object p_context )
-		{
-			Log( p_message );
-		}
-
 		public static void LogWarning( object p_message )
 		{
 			Engine.Log( "Warning: " + Text( p_message ) );
-		}
-
-		public static void LogWarning( object p_message, Object p_context )
-		{
-			LogWarning( p_message );
 		}
 
 		public static void LogError( object p_message )

@@ -1,5 +1,5 @@
 // The stand-in engine's own loop (not a Unity class): it keeps the scene, calls the scripts' messages in the
-// engine's order each frame, runs coroutines, Invoke, deferred Destroy and level loads, and prints the log. The
+// engine's order each frame, runs coroutines, deferred Destroy and level loads, and prints the log. The
 // player program drives it one frame at a time.
 using System;
 using System.Collections;
@@ -15,11 +15,12 @@ namespace UnityEngine
 		private static readonly List<GameObject> _objects = new List<GameObject>();
 		private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
 		private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
-		private static readonly List<InvokeCall> _invokes = new List<InvokeCall>();
 		private static readonly List<KeyValuePair<Object, float>> _destroys = new List<KeyValuePair<Object, float>>();
 		private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
 		/// <summary>The colliders of the scene, for the physics queries.</summary>
 		internal static readonly List<Collider> colliders = new List<Collider>();
+		/// <summary>The cameras of the scene, for the renderers' visibility.</summary>
+		internal static readonly List<Camera> cameras = new List<Camera>();
 		private static float _fixedTimeAccumulator;
 		private static string _pendingLevel;
 
@@ -34,33 +35,19 @@ namespace UnityEngine
 
 		public static bool quitRequested { get; internal set; }
 
-		private sealed class InvokeCall
-		{
-			public MonoBehaviour owner;
-			public string method;
-			public float time;
-			public float rate;
-		}
-
-		private sealed class WaitUntilTime
-		{
-			public float time;
-		}
-
 		/// <summary>Forgets the whole scene and the engine's state, so a new run starts clean.</summary>
 		public static void Reset()
 		{
 			_objects.Clear();
 			colliders.Clear();
+			cameras.Clear();
 			Physics.changes++;
 			_behaviours.Clear();
 			_coroutines.Clear();
-			_invokes.Clear();
 			_destroys.Clear();
 			_fixedTimeAccumulator = 0f;
 			_pendingLevel = null;
 			quitRequested = false;
-			Application.loadedLevelName = "";
 			Time.Reset();
 			Input.Reset();
 			Screen.Reset();
@@ -81,7 +68,6 @@ namespace UnityEngine
 			{
 				if ( go.transform.parent == null && !go._keepOnLoad ) go.DestroyNow();
 			}
-			Application.loadedLevelName = p_name;
 			if ( sceneBuilder == null || !sceneBuilder( p_name ) )
 			{
 				Log( "Error: Level '" + p_name + "' couldn't be loaded because it has not been added to the build settings." );
@@ -112,7 +98,7 @@ namespace UnityEngine
 			quitRequested = true;
 		}
 
-		/// <summary>Runs one frame: Start, FixedUpdate steps, Update, Invoke and coroutines, LateUpdate, OnGUI, then the
+		/// <summary>Runs one frame: Start, FixedUpdate steps, Update, coroutines, LateUpdate, OnGUI, then the
 		/// end of frame (deferred destroys and level load).</summary>
 		public static void Frame()
 		{
@@ -123,15 +109,12 @@ namespace UnityEngine
 			{
 				_fixedTimeAccumulator -= Time.fixedDeltaTime;
 				CallAll( "FixedUpdate" );
-				ResumeCoroutines( typeof( WaitForFixedUpdate ) );
 			}
 			RunStarts();
 			CallAll( "Update" );
-			RunInvokes();
-			ResumeCoroutines( null );
+			ResumeCoroutines();
 			CallAll( "LateUpdate" );
 			GUI.RunFrame( () => CallAll( "OnGUI" ) );
-			ResumeCoroutines( typeof( WaitForEndOfFrame ) );
 			for ( int i = 0; i < _destroys.Count; i++ )
 			{
 				if ( _destroys[ i ].Value <= Time.time )
@@ -283,6 +266,7 @@ namespace UnityEngine
 				colliders.Add( (Collider)p_component );
 				Physics.changes++;
 			}
+			if ( p_component is Camera && !p_component.gameObject.isAsset ) cameras.Add( (Camera)p_component );
 			MonoBehaviour mb = p_component as MonoBehaviour;
 			if ( mb == null || p_component.gameObject.isAsset ) return;
 			_behaviours.Add( mb );
@@ -302,6 +286,7 @@ namespace UnityEngine
 		internal static void ComponentRemoved( Component p_component )
 		{
 			if ( colliders.Remove( p_component as Collider ) ) Physics.changes++;
+			cameras.Remove( p_component as Camera );
 			MonoBehaviour mb = p_component as MonoBehaviour;
 			if ( mb == null || !_behaviours.Contains( mb ) ) return;
 			if ( mb.awoken )
@@ -310,8 +295,7 @@ namespace UnityEngine
 				Send( mb, "OnDestroy", null );
 			}
 			_behaviours.Remove( mb );
-			StopCoroutines( mb, null );
-			CancelInvoke( mb, null );
+			StopCoroutines( mb );
 		}
 
 		internal static void ActiveChanged( GameObject p_go, bool p_nowActive )
@@ -324,7 +308,7 @@ namespace UnityEngine
 				else
 				{
 					if ( mb.enabled && mb.awoken ) Send( mb, "OnDisable", null );
-					StopCoroutines( mb, null );
+					StopCoroutines( mb );
 				}
 			}
 		}
@@ -397,7 +381,6 @@ namespace UnityEngine
 			Coroutine c = new Coroutine();
 			c.owner = p_owner;
 			c.routine = p_routine;
-			c.method = p_routine == null ? null : p_routine.GetType().Name;
 			if ( p_routine == null ) { c.done = true; return c; }
 			_coroutines.Add( c );
 			Step( c );
@@ -423,27 +406,18 @@ namespace UnityEngine
 				return;
 			}
 			object current = p_c.routine.Current;
-			if ( current is WaitForSeconds )
-			{
-				WaitUntilTime wait = new WaitUntilTime();
-				wait.time = Time.time + ( (WaitForSeconds)current ).seconds;
-				current = wait;
-			}
 			p_c.waitingFor = current;
 			p_c.lastFrame = Time.frameCount;
 		}
 
-		private static void ResumeCoroutines( Type p_phase )
+		private static void ResumeCoroutines()
 		{
 			foreach ( Coroutine c in _coroutines.ToArray() )
 			{
 				if ( c.done || !_coroutines.Contains( c ) ) continue;
 				object w = c.waitingFor;
 				bool ready;
-				if ( p_phase != null ) ready = w != null && w.GetType() == p_phase;
-				else if ( w is WaitForFixedUpdate || w is WaitForEndOfFrame ) ready = false;
-				else if ( c.lastFrame == Time.frameCount ) ready = false;
-				else if ( w is WaitUntilTime ) ready = Time.time >= ( (WaitUntilTime)w ).time;
+				if ( c.lastFrame == Time.frameCount ) ready = false;
 				else if ( w is Coroutine ) ready = ( (Coroutine)w ).done;
 				else if ( w is WWW ) ready = ( (WWW)w ).isDone;
 				else ready = true;
@@ -451,46 +425,15 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopCoroutines( MonoBehaviour p_owner, string p_method )
+		internal static void StopCoroutines( MonoBehaviour p_owner )
 		{
 			foreach ( Coroutine c in _coroutines.ToArray() )
 			{
-				if ( c.owner == p_owner && ( p_method == null || c.method.Contains( "<" + p_method + ">" ) ) )
+				if ( c.owner == p_owner )
 				{
 					c.done = true;
 					_coroutines.Remove( c );
 				}
-			}
-		}
-
-		internal static void Invoke( MonoBehaviour p_owner, string p_method, float p_delay, float p_rate )
-		{
-			InvokeCall call = new InvokeCall();
-			call.owner = p_owner;
-			call.method = p_method;
-			call.time = Time.time + p_delay;
-			call.rate = p_rate;
-			_invokes.Add( call );
-		}
-
-		internal static void CancelInvoke( MonoBehaviour p_owner, string p_method )
-		{
-			_invokes.RemoveAll( call => call.owner == p_owner && ( p_method == null || call.method == p_method ) );
-		}
-
-		internal static bool IsInvoking( MonoBehaviour p_owner, string p_method )
-		{
-			return _invokes.Exists( call => call.owner == p_owner && call.method == p_method );
-		}
-
-		private static void RunInvokes()
-		{
-			foreach ( InvokeCall call in _invokes.ToArray() )
-			{
-				if ( call.time > Time.time || !_invokes.Contains( call ) ) continue;
-				if ( call.rate > 0f ) call.time += call.rate;
-				else _invokes.Remove( call );
-				if ( !call.owner._destroyed ) Send( call.owner, call.method, null );
 			}
 		}
 	}

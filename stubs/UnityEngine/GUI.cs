@@ -20,7 +20,6 @@ namespace UnityEngine
 			_drawn.Clear();
 			_lastDrawn.Clear();
 			_focusedField = -1;
-			contentColor = Color.white;
 		}
 
 		/// <summary>Calls the scripts' OnGUI once for this frame's input event, if any, then once to repaint.</summary>
@@ -155,16 +154,11 @@ namespace UnityEngine
 		public Color textColor = Color.black;
 	}
 
+	/// <summary>Nothing is drawn, so the offsets given are not kept.</summary>
 	public class RectOffset
 	{
-		public int left, right, top, bottom;
-
 		public RectOffset( int p_left, int p_right, int p_top, int p_bottom )
 		{
-			left = p_left;
-			right = p_right;
-			top = p_top;
-			bottom = p_bottom;
 		}
 	}
 

@@ -25,11 +25,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject( string p_name, params Type[] p_components ) : this( p_name )
-		{
-			foreach ( Type type in p_components ) AddComponent( type );
-		}
-
 		private GameObject( string p_name, bool p_isAsset )
 		{
 			name = p_name;
@@ -43,10 +38,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return (Renderer)GetComponent( typeof( Renderer ) ); } }
 		public Camera camera { get { return (Camera)GetComponent( typeof( Camera ) ); } }
 		public Collider collider { get { return (Collider)GetComponent( typeof( Collider ) ); } }
-		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent( typeof( Rigidbody ) ); } }
-		public AudioSource audio { get { return (AudioSource)GetComponent( typeof( AudioSource ) ); } }
 		public Light light { get { return (Light)GetComponent( typeof( Light ) ); } }
-		public Animation animation { get { return (Animation)GetComponent( typeof( Animation ) ); } }
 
 		/// <summary>Whether this object itself is active. As in the engine the game was written for, an object's
 		/// active state is its own: switching a parent off leaves its children as they are (SetActiveRecursively
@@ -121,11 +113,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component[] GetComponents( Type p_type )
-		{
-			return components.FindAll( c => !c._destroyed && p_type.IsInstanceOfType( c ) ).ToArray();
-		}
-
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return GetComponentsInChildren<T>( false );
@@ -145,30 +132,6 @@ namespace UnityEngine
 				if ( !c._destroyed && c is T && ( p_includeInactive || isActive ) ) p_found.Add( (T)c );
 			}
 			foreach ( Transform child in _transform ) child.gameObject.CollectInChildren( p_found, p_includeInactive );
-		}
-
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			T[] found = GetComponentsInChildren<T>();
-			return found.Length > 0 ? found[ 0 ] : null;
-		}
-
-		public bool CompareTag( string p_tag )
-		{
-			return tag == p_tag;
-		}
-
-		public void SendMessage( string p_method )
-		{
-			SendMessage( p_method, null );
-		}
-
-		public void SendMessage( string p_method, object p_value )
-		{
-			foreach ( Component c in components.ToArray() )
-			{
-				if ( c is MonoBehaviour ) Engine.Send( (MonoBehaviour)c, p_method, p_value );
-			}
 		}
 
 		public static GameObject Find( string p_name )
@@ -193,11 +156,6 @@ namespace UnityEngine
 		{
 			GameObject[] found = FindGameObjectsWithTag( p_tag );
 			return found.Length > 0 ? found[ 0 ] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag( string p_tag )
-		{
-			return FindWithTag( p_tag );
 		}
 
 		public static GameObject[] FindGameObjectsWithTag( string p_tag )

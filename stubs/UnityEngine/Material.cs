@@ -24,7 +24,6 @@ namespace UnityEngine
 
 		public Color color
 		{
-			get { return GetColor( "_Color" ); }
 			set { SetColor( "_Color", value ); }
 		}
 
@@ -50,7 +49,6 @@ namespace UnityEngine
 		public void SetColor( string p_name, Color p_value ) { _properties[ p_name ] = p_value; }
 		public Color GetColor( string p_name ) { return Get( p_name, Color.white ); }
 		public void SetFloat( string p_name, float p_value ) { _properties[ p_name ] = p_value; }
-		public float GetFloat( string p_name ) { return Get( p_name, 0f ); }
 		public void SetVector( string p_name, Vector4 p_value ) { _properties[ p_name ] = p_value; }
 		public void SetTexture( string p_name, Texture p_value ) { _properties[ p_name ] = p_value; }
 		public Texture GetTexture( string p_name ) { return Get<Texture>( p_name, null ); }

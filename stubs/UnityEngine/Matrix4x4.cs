@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Matrix4x4 (engine maths): a 4x4 matrix acting on column vectors, indexed
-// [row, column], with the translate-rotate-scale build, products, inverse and point/direction transforms.
+// [row, column], with the translate-rotate-scale build, products, inverse and point transforms.
 using System;
 
 namespace UnityEngine
@@ -124,15 +124,6 @@ namespace UnityEngine
 				_m00 * v.x + _m01 * v.y + _m02 * v.z + _m03,
 				_m10 * v.x + _m11 * v.y + _m12 * v.z + _m13,
 				_m20 * v.x + _m21 * v.y + _m22 * v.z + _m23);
-		}
-
-		// The direction with w = 0 (translation ignored).
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				_m00 * v.x + _m01 * v.y + _m02 * v.z,
-				_m10 * v.x + _m11 * v.y + _m12 * v.z,
-				_m20 * v.x + _m21 * v.y + _m22 * v.z);
 		}
 
 		// The general inverse by cofactors; a singular matrix gives the zero matrix.

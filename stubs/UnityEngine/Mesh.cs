@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Mesh and MeshFilter: vertex arrays kept as the engine keeps them (each read gives a copy,
-// each write replaces the array), with bounds and normals recomputed on request.
-using System;
-
+// each write replaces the array), with bounds and normals recomputed on request (bounds also on the first vertices and each
+// triangle list, as the engine does).
 namespace UnityEngine
 {
 	public sealed class Mesh : Object
@@ -9,17 +8,26 @@ namespace UnityEngine
 		private Vector3[] _vertices = new Vector3[ 0 ];
 		private int[] _triangles = new int[ 0 ];
 		private Vector2[] _uv = new Vector2[ 0 ];
-		private Vector2[] _uv2 = new Vector2[ 0 ];
 		private Vector3[] _normals = new Vector3[ 0 ];
 		private Vector4[] _tangents = new Vector4[ 0 ];
 		private Color[] _colors = new Color[ 0 ];
 
 		public Bounds bounds;
 
-		public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = Copy( value ); } }
-		public int[] triangles { get { return (int[])_triangles.Clone(); } set { _triangles = Copy( value ); } }
+		/// <summary>As in the engine, the bounds follow the first vertices given and each new triangle list.</summary>
+		public Vector3[] vertices
+		{
+			get { return (Vector3[])_vertices.Clone(); }
+			set
+			{
+				bool first = _vertices.Length == 0;
+				_vertices = Copy( value );
+				if ( first ) RecalculateBounds();
+			}
+		}
+		public int[] triangles { get { return (int[])_triangles.Clone(); } set { _triangles = Copy( value ); RecalculateBounds(); } }
 		public Vector2[] uv { get { return (Vector2[])_uv.Clone(); } set { _uv = Copy( value ); } }
-		public Vector2[] uv2 { get { return (Vector2[])_uv2.Clone(); } set { _uv2 = Copy( value ); } }
+		public Vector2[] uv2;
 		public Vector3[] normals { get { return (Vector3[])_normals.Clone(); } set { _normals = Copy( value ); } }
 		public Vector4[] tangents { get { return (Vector4[])_tangents.Clone(); } set { _tangents = Copy( value ); } }
 		public Color[] colors { get { return (Color[])_colors.Clone(); } set { _colors = Copy( value ); } }
@@ -86,7 +94,6 @@ namespace UnityEngine
 		public Mesh sharedMesh
 		{
 			get { return _mesh; }
-			set { _mesh = value; }
 		}
 
 		public Mesh mesh

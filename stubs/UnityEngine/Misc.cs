@@ -1,5 +1,5 @@
-// Stand-ins for small engine parts with no behaviour of their own to run here: lights and animations (nothing is
-// drawn or animated) and the primitive shapes.
+// Stand-ins for small engine parts with no behaviour of their own to run here: lights (nothing is drawn) and the
+// primitive shapes.
 namespace UnityEngine
 {
 	public sealed class Light : Behaviour
@@ -8,10 +8,6 @@ namespace UnityEngine
 		public float intensity = 1f;
 		public float range = 10f;
 		public int cullingMask = -1;
-	}
-
-	public sealed class Animation : Behaviour
-	{
 	}
 
 	public enum PrimitiveType

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.MonoBehaviour: a script whose messages (Awake, Start, Update, LateUpdate, FixedUpdate,
-// OnGUI, OnDestroy, OnApplicationQuit, ...) the engine loop calls, with coroutines and Invoke.
+// OnGUI, OnDestroy, OnApplicationQuit, ...) the engine loop calls, with coroutines.
 using System.Collections;
 
 namespace UnityEngine
@@ -14,46 +14,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine( this, p_routine );
 		}
 
-		public Coroutine StartCoroutine( string p_method )
-		{
-			return Engine.StartCoroutine( this, (IEnumerator)Engine.Send( this, p_method, null ) );
-		}
-
-		public void StopCoroutine( string p_method )
-		{
-			Engine.StopCoroutines( this, p_method );
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines( this, null );
-		}
-
-		public void Invoke( string p_method, float p_delay )
-		{
-			Engine.Invoke( this, p_method, p_delay, -1f );
-		}
-
-		public void InvokeRepeating( string p_method, float p_delay, float p_rate )
-		{
-			Engine.Invoke( this, p_method, p_delay, p_rate );
-		}
-
-		public void CancelInvoke()
-		{
-			Engine.CancelInvoke( this, null );
-		}
-
-		public void CancelInvoke( string p_method )
-		{
-			Engine.CancelInvoke( this, p_method );
-		}
-
-		public bool IsInvoking( string p_method )
-		{
-			return Engine.IsInvoking( this, p_method );
-		}
-
 		public static void print( object p_message )
 		{
 			Debug.Log( p_message );
@@ -61,35 +21,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>Stand-in for the engine's coroutine handle; a routine can yield it to wait for another.</summary>
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
-		internal string method;
 		internal object waitingFor;
 		internal bool done;
 		internal int lastFrame;
-	}
-
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float seconds;
-
-		public WaitForSeconds( float p_seconds )
-		{
-			seconds = p_seconds;
-		}
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
 	}
 }

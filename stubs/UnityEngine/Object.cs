@@ -2,7 +2,6 @@
 // comparison, deferred Destroy, DontDestroyOnLoad and Instantiate.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -18,11 +17,6 @@ namespace UnityEngine
 		{
 			get { return _name; }
 			set { _name = value; }
-		}
-
-		public int GetInstanceID()
-		{
-			return _id;
 		}
 
 		public override int GetHashCode()
@@ -100,24 +94,6 @@ namespace UnityEngine
 			Object copy = (Object)p_original.MemberwiseClone();
 			copy._destroyed = false;
 			return copy;
-		}
-
-		public static Object Instantiate( Object p_original, Vector3 p_position, Quaternion p_rotation )
-		{
-			Object copy = Instantiate( p_original );
-			Transform t = copy is GameObject ? ( (GameObject)copy ).transform : copy is Component ? ( (Component)copy ).transform : null;
-			if ( t != null )
-			{
-				t.position = p_position;
-				t.rotation = p_rotation;
-			}
-			return copy;
-		}
-
-		public static Object FindObjectOfType( Type p_type )
-		{
-			Object[] found = FindObjectsOfType( p_type );
-			return found.Length > 0 ? found[ 0 ] : null;
 		}
 
 		public static Object[] FindObjectsOfType( Type p_type )

@@ -68,7 +68,6 @@ namespace UnityEngine
 					RaycastHit hit = new RaycastHit();
 					hit.collider = c;
 					hit.distance = distance;
-					hit.point = p_origin + dir * distance;
 					hits.Add( hit );
 				}
 			}
@@ -81,9 +80,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public float distance;
-		public Vector3 point;
-
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public abstract class Collider : Component
@@ -209,9 +205,6 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
 		FreezePositionZ = 8,
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,

@@ -94,7 +94,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>A line of a prefab file: a part its art carries, by type, with the values of its fields
-		/// (`BoxCollider center=256,0,0 size=512,40,40`: numbers, or vectors of three), fields or properties.</summary>
+		/// (`BoxCollider center=256,0,0 size=512,40,40`: numbers, or vectors of three), fields or properties; a
+		/// mesh filter's mesh is given by two opposite corners of its bounds (`MeshFilter mesh=0,-20,0,512,20,0`).</summary>
 		private static void AddPart( GameObject p_prefab, string p_line )
 		{
 			string[] words = p_line.Trim().Split( new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries );
@@ -104,6 +105,11 @@ namespace UnityEngine
 			{
 				string[] pair = words[ i ].Split( '=' );
 				float[] v = Array.ConvertAll( pair[ 1 ].Split( ',' ), f => float.Parse( f, System.Globalization.CultureInfo.InvariantCulture ) );
+				if ( v.Length == 6 )
+				{
+					( (MeshFilter)part ).mesh.vertices = new Vector3[] { new Vector3( v[ 0 ], v[ 1 ], v[ 2 ] ), new Vector3( v[ 3 ], v[ 4 ], v[ 5 ] ) };
+					continue;
+				}
 				object value = v.Length == 3 ? (object)new Vector3( v[ 0 ], v[ 1 ], v[ 2 ] ) : v[ 0 ];
 				System.Reflection.FieldInfo field = part.GetType().GetField( pair[ 0 ] );
 				if ( field != null ) field.SetValue( part, value );
@@ -140,7 +146,6 @@ namespace UnityEngine
 		}
 
 		public string text { get { return new System.IO.StreamReader( new MemoryStream( _bytes ), System.Text.Encoding.UTF8, true ).ReadToEnd(); } }
-		public byte[] bytes { get { return _bytes; } }
 
 		public override string ToString()
 		{

@@ -6,7 +6,7 @@ namespace UnityEngine
 		public static int width { get; private set; }
 		public static int height { get; private set; }
 		public static bool fullScreen { get; set; }
-		public static bool showCursor { get; set; }
+		public static bool showCursor;
 
 		public static Resolution currentResolution
 		{
@@ -33,7 +33,6 @@ namespace UnityEngine
 			width = 1280;
 			height = 720;
 			fullScreen = false;
-			showCursor = true;
 		}
 
 		public static void SetResolution( int p_width, int p_height, bool p_fullScreen )
@@ -48,13 +47,11 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
 
 		internal Resolution( int p_width, int p_height )
 		{
 			width = p_width;
 			height = p_height;
-			refreshRate = 60;
 		}
 	}
 }

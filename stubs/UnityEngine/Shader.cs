@@ -7,7 +7,7 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, Shader> _shaders = new Dictionary<string, Shader>();
 
-		public static int globalMaximumLOD { get; set; }
+		public static int globalMaximumLOD;
 
 		public static Shader Find( string p_name )
 		{

@@ -50,12 +50,6 @@ namespace UnityEngine
 			set { _localRotation = _parent == null ? value : Quaternion.Inverse( _parent.rotation ) * value; Physics.changes++; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler( value ); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return _parent == null ? _localScale : Vector3.Scale( _parent.lossyScale, _localScale ); }
@@ -111,13 +105,6 @@ namespace UnityEngine
 			get { return _parent == null ? this : _parent.root; }
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild( int p_index )
-		{
-			return children[ p_index ];
-		}
-
 		/// <summary>Finds a child by name, or a descendant by a path such as "a/b". On an instance of a placeholder
 		/// prefab a missing child is made blank.</summary>
 		public Transform Find( string p_name )
@@ -144,33 +131,9 @@ namespace UnityEngine
 			return current;
 		}
 
-		public Transform FindChild( string p_name )
-		{
-			return Find( p_name );
-		}
-
-		public bool IsChildOf( Transform p_parent )
-		{
-			for ( Transform t = this; t != null; t = t._parent )
-			{
-				if ( t == p_parent ) return true;
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach ( Transform child in children.ToArray() ) child.parent = null;
-		}
-
 		public Vector3 TransformPoint( Vector3 p_point )
 		{
 			return localToWorldMatrix.MultiplyPoint3x4( p_point );
-		}
-
-		public Vector3 TransformPoint( float p_x, float p_y, float p_z )
-		{
-			return TransformPoint( new Vector3( p_x, p_y, p_z ) );
 		}
 
 		public Vector3 InverseTransformPoint( Vector3 p_point )
@@ -188,16 +151,6 @@ namespace UnityEngine
 			return rotation * p_direction;
 		}
 
-		public Vector3 InverseTransformDirection( Vector3 p_direction )
-		{
-			return Quaternion.Inverse( rotation ) * p_direction;
-		}
-
-		public void Translate( Vector3 p_translation )
-		{
-			Translate( p_translation, Space.Self );
-		}
-
 		public void Translate( Vector3 p_translation, Space p_space )
 		{
 			position += p_space == Space.World ? p_translation : TransformDirection( p_translation );
@@ -206,11 +159,6 @@ namespace UnityEngine
 		public void Translate( float p_x, float p_y, float p_z )
 		{
 			Translate( new Vector3( p_x, p_y, p_z ), Space.Self );
-		}
-
-		public void Translate( float p_x, float p_y, float p_z, Space p_space )
-		{
-			Translate( new Vector3( p_x, p_y, p_z ), p_space );
 		}
 
 		public void Rotate( Vector3 p_eulerAngles )
@@ -228,11 +176,6 @@ namespace UnityEngine
 		public void Rotate( float p_x, float p_y, float p_z )
 		{
 			Rotate( new Vector3( p_x, p_y, p_z ), Space.Self );
-		}
-
-		public void Rotate( float p_x, float p_y, float p_z, Space p_space )
-		{
-			Rotate( new Vector3( p_x, p_y, p_z ), p_space );
 		}
 
 		/// <summary>Walks a copy of the children, so the loop body may re-parent or destroy them.</summary>

@@ -1,16 +1,11 @@
 /* Stand-in for the AlienFXPlugin keyboard-lighting library (native, called through DllImport by
- * 003_part AlienFXManager). There is no device: it records the colour staged for each zone mask
- * and prints every call on standard output. */
+ * 003_part AlienFXManager). There is no device: it keeps the zone masks staged and prints every
+ * call on standard output. */
 #include <stdio.h>
 
 #define MAX_ZONES 16
 
-typedef struct
-{
-	int mask, r, g, b, a, pulse;
-} LightZone;
-
-static LightZone s_zones[MAX_ZONES];
+static int s_zones[MAX_ZONES];
 static int s_zoneCount;
 
 int InitLightFX(void)
@@ -19,24 +14,20 @@ int InitLightFX(void)
 	return 1;
 }
 
-/* Stages a colour for a zone mask; it is shown at the next UpdateLightFX. Returns 0 when the table is full. */
+/* Stages a colour for a zone mask (printed, as the real library would show it at the next UpdateLightFX). Returns 0
+ * when the table of masks is full. */
 int SetLightFX(int mask, int r, int g, int b, int a, int isPulsing)
 {
 	int i = 0;
 
-	while (i < s_zoneCount && s_zones[i].mask != mask)
+	while (i < s_zoneCount && s_zones[i] != mask)
 		i++;
 	if (i == MAX_ZONES)
 		return 0;
 	if (i == s_zoneCount)
 		s_zoneCount++;
-	s_zones[i].mask = mask;
-	s_zones[i].r = r;
-	s_zones[i].g = g;
-	s_zones[i].b = b;
-	s_zones[i].a = a;
-	s_zones[i].pulse = isPulsing != 0;
-	printf("AlienFX: SetLightFX mask=%d rgba=%d,%d,%d,%d pulse=%d\n", mask, r, g, b, a, s_zones[i].pulse);
+	s_zones[i] = mask;
+	printf("AlienFX: SetLightFX mask=%d rgba=%d,%d,%d,%d pulse=%d\n", mask, r, g, b, a, isPulsing != 0);
 	fflush(stdout);
 	return 1;
 }

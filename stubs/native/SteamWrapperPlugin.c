@@ -2,7 +2,6 @@
  * 003_part MySteamPlugin). Steam is on unless the environment variable STEAM_STUB is "off"; the
  * store language comes from STEAM_STUB_LANGUAGE (default "english"). Strings are returned in
  * malloc'd memory, which .NET frees after marshalling. */
-#include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
@@ -28,10 +27,4 @@ char *CurrentLanguage(void)
 char *AvailableGameLanguages(void)
 {
 	return strdup("english,french,german,spanish,italian,czech,polish,russian");
-}
-
-void ShutdownSteam(void)
-{
-	printf("SteamWrapperPlugin: ShutdownSteam\n");
-	fflush(stdout);
 }
