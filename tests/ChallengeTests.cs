@@ -47,14 +47,6 @@ public class ChallengeTests
 		save.Save( SavePath( p_home ) );
 	}
 
-	private static string Dump( string p_output, int p_frame )
-	{
-		int at = p_output.IndexOf( "[" + p_frame + "] dump\n" );
-		Assert.True( at >= 0, "no dump at frame " + p_frame );
-		int end = p_output.IndexOf( "\n[", at + 1 );
-		return end < 0 ? p_output.Substring( at ) : p_output.Substring( at, end - at );
-	}
-
 	/// <summary>The rows of the game's debug leaderboard panel (Shift+LOG), "#rank: name => score", in a dump.</summary>
 	private static string Rows( string p_dump )
 	{
@@ -85,7 +77,7 @@ public class ChallengeTests
 		string output = Player.Run( "", input, home );
 		Assert.DoesNotContain( "Exception", output );
 		// Challenge 1 with its best score and medal; challenge 2 is locked and shows its requirement.
-		string first = Dump( output, 930 ), second = Dump( output, 960 ), back = Dump( output, 990 );
+		string first = Player.Dump( output, 930 ), second = Player.Dump( output, 960 ), back = Player.Dump( output, 990 );
 		foreach ( string page in new[] { first, second, back } ) Assert.Contains( "    _challengeBestScoreContentTF 1037,-557,0 renderer:on", page );
 		Assert.Contains( "    medals_rating 1004,-573,0 renderer:on", first );
 		Assert.Contains( "    _challengeRequirementTitleTF 982,-615,0 renderer:off", first );
@@ -94,7 +86,7 @@ public class ChallengeTests
 		Assert.Contains( "    _challengeRequirementTitleTF 982,-615,0 renderer:off", back );
 		Assert.Contains( "] startGame Level : 1\n", output );
 		// Only big blobs at first; the threat level's rise adds the one-eyed shooters.
-		string early = Dump( output, 3000 );
+		string early = Player.Dump( output, 3000 );
 		Assert.Contains( " mobRoundBlob ", early );
 		Assert.DoesNotContain( "mobCyclopLights", early );
 		int end = output.IndexOf( "] End Level : Challenge1\n" );
@@ -110,11 +102,11 @@ public class ChallengeTests
 		Assert.False( save.levelChallengeStates[ "Challenge2" ].isUnlocked );
 		Assert.Equal( score, GlobalSave.LoadFromByteArray( File.ReadAllBytes( Stub( home, "cloud/Saves/Save.cjc" ) ) ).levelChallengeStates[ "Challenge1" ].bestScore );
 		// The end page: the five threshold medals, the score's and the best's.
-		string endPage = Dump( output, 11600 );
+		string endPage = Player.Dump( output, 11600 );
 		Assert.Contains( "      CONTINUE ", endPage );
 		Assert.Equal( 7, endPage.Split( "    medals_rating " ).Length - 1 );
 		// CONTINUE goes back to the challenges; the quit shuts Steam down.
-		Assert.Contains( "      START_CHALLENGE ", Dump( output, 12030 ) );
+		Assert.Contains( "      START_CHALLENGE ", Player.Dump( output, 12030 ) );
 		Assert.EndsWith( "[12030] STEAM CLEANUP DONE!\nAlienFX: StopLightFX\n", output );
 	}
 
@@ -133,16 +125,16 @@ public class ChallengeTests
 		string[] names = Enumerable.Range( 1, 25 ).Select( i => i == 12 ? "Player" : i == 2 ? "Friend2" : i == 20 ? "Friend20" : "765611900000001" + i.ToString( "00" ) ).ToArray();
 		Func<int, int, string> ranks = ( p_first, p_last ) => string.Join( " | ", Enumerable.Range( p_first, p_last - p_first + 1 ).Select( i => "#" + i + ": " + names[ i - 1 ] + " => " + ( 10000 - i * 100 ) ) );
 		// Around the user (the ten after), then global, its next page, friends, around the user again; back to friends.
-		Assert.Equal( ranks( 13, 22 ), Rows( Dump( output, 950 ) ) );
-		Assert.Contains( "    rankTF_9 ", Dump( output, 950 ) );
-		Assert.Equal( ranks( 1, 10 ), Rows( Dump( output, 970 ) ) );
-		Assert.Equal( ranks( 11, 20 ), Rows( Dump( output, 990 ) ) );
+		Assert.Equal( ranks( 13, 22 ), Rows( Player.Dump( output, 950 ) ) );
+		Assert.Contains( "    rankTF_9 ", Player.Dump( output, 950 ) );
+		Assert.Equal( ranks( 1, 10 ), Rows( Player.Dump( output, 970 ) ) );
+		Assert.Equal( ranks( 11, 20 ), Rows( Player.Dump( output, 990 ) ) );
 		string friends = "#2: Friend2 => 9800 | #12: Player => 8800 | #20: Friend20 => 8000";
-		Assert.Equal( friends, Rows( Dump( output, 1010 ) ) );
-		Assert.Equal( ranks( 13, 22 ), Rows( Dump( output, 1030 ) ) );
-		Assert.Equal( friends, Rows( Dump( output, 1050 ) ) );
+		Assert.Equal( friends, Rows( Player.Dump( output, 1010 ) ) );
+		Assert.Equal( ranks( 13, 22 ), Rows( Player.Dump( output, 1030 ) ) );
+		Assert.Equal( friends, Rows( Player.Dump( output, 1050 ) ) );
 		// Friends fit on one page: LIST_PREV asks for nothing more.
-		Assert.Equal( friends, Rows( Dump( output, 1070 ) ) );
+		Assert.Equal( friends, Rows( Player.Dump( output, 1070 ) ) );
 		Assert.DoesNotContain( "[1063] proceeding request", output );
 	}
 
@@ -154,13 +146,13 @@ public class ChallengeTests
 			+ "955 button Valid\n960 mouse 960 340\n962 click\n" + Fight( 1000, 2500 ) + "2500 dump\n";
 		string output = Player.Run( "", input, home, SteamOff );
 		Assert.Contains( "[1] Error: Could not initialize the native Steamworks API.", output );
-		string popup = Dump( output, 950 );
+		string popup = Player.Dump( output, 950 );
 		Assert.Contains( "      MCE_window_bg ", popup );
 		Assert.Contains( "      START_CHALLENGE ", popup );
 		Assert.DoesNotContain( "LIST_PREV", popup );
 		Assert.Contains( "] startGame Level : 1\n", output );
 		Assert.Contains( "audio: play weapon_plasma1", output );
-		Assert.Contains( " mobRoundBlob ", Dump( output, 2500 ) );
+		Assert.Contains( " mobRoundBlob ", Player.Dump( output, 2500 ) );
 		Assert.DoesNotContain( "Exception", output );
 		Assert.DoesNotContain( "STEAM CLEANUP DONE!", output );
 	}

@@ -47,11 +47,11 @@ public class LevelTests
 		Assert.Equal( DifficultySetting.MEDIUM, AvatarConfSet.Load( Data( "after-story1/Application Support/Transcripted/Saves/Set0/USER_Slot1.cjc" ) ).shootDifficulty );
 		// Flown into the blobs: HP 0 ends the level, the failed popup shows, then the game-over page.
 		Assert.Contains( "] audio: play PopUpLoss volume 0.6\n", output );
-		Assert.Contains( "        popup_message ", MenuTests.Dump( output, 3250 ) );
-		string gameOver = MenuTests.Dump( output, 3500 );
+		Assert.Contains( "        popup_message ", Player.Dump( output, 3250 ) );
+		string gameOver = Player.Dump( output, 3500 );
 		Assert.Contains( "      CONTINUE 860,-480,", gameOver );
 		Assert.Contains( "      CHANGE_DIFFICULTY 860,-610,", gameOver );
-		Assert.Contains( "      DIFFICULTY_APPLY 960,-820,", MenuTests.Dump( output, 3700 ) );
+		Assert.Contains( "      DIFFICULTY_APPLY 960,-820,", Player.Dump( output, 3700 ) );
 		// CONTINUE on Story2 starts it again straight away, at the difficulty now chosen.
 		Assert.Equal( 2, Count( output, "startGame Level : 2" ) );
 		// The replay wins: killed blobs drop cubes, cubes shot into the chain pop, the popup, then the score screen
@@ -61,7 +61,7 @@ public class LevelTests
 		Assert.Contains( "] End Level : Story2\n", output );
 		Assert.Contains( "] audio: play PopUpWin volume 0.6\n", output );
 		Assert.Contains( "] SCREEN_SCORE\n", output );
-		Assert.Equal( 6, Regex.Matches( MenuTests.Dump( output, 9500 ), "\n    medals_rating " ).Count );
+		Assert.Equal( 6, Regex.Matches( Player.Dump( output, 9500 ), "\n    medals_rating " ).Count );
 		AvatarConfSet saved = Campaign( home );
 		Assert.Equal( DifficultySetting.EASY, saved.shootDifficulty );
 		Assert.Equal( DifficultySetting.EASY, saved.puzzleDifficulty );

@@ -18,14 +18,6 @@ public class MenuTests
 		return p_frame + " mouse " + p_x + " " + p_y + "\n" + ( p_frame + 2 ) + " click\n";
 	}
 
-	public static string Dump( string p_output, int p_frame )
-	{
-		int at = p_output.IndexOf( "[" + p_frame + "] dump\n" );
-		Assert.True( at >= 0, "no dump at frame " + p_frame );
-		int end = p_output.IndexOf( "\n[", at + 1 );
-		return end < 0 ? p_output.Substring( at ) : p_output.Substring( at, end - at );
-	}
-
 	public static string SaveFile( string p_home, string p_name )
 	{
 		return Path.Combine( p_home, "Application Support", "Transcripted", "Saves", "Set0", System.Environment.UserName + "_" + p_name );
@@ -75,7 +67,7 @@ public class MenuTests
 		string home = Player.NewHome();
 		NewGame( home );
 		string output = Player.Run( "", "900 dump\n" + Click( 901, 640, 680 ) + "960 quit\n", home );
-		Assert.Contains( "      CONTINUE 640,-400,", Dump( output, 900 ) );
+		Assert.Contains( "      CONTINUE 640,-400,", Player.Dump( output, 900 ) );
 		Assert.InRange( FrameOf( output, "startGame Level : 1" ), 904, 930 );
 		Assert.DoesNotContain( "Cinematic1", output );
 	}
@@ -89,8 +81,8 @@ public class MenuTests
 			+ Click( 950, 940, 325 ) + Click( 960, 940, 750 ) + Click( 970, 1320, 410 ) + "980 dump\n" + Click( 990, 940, 240 )
 			+ "1020 dump\n";
 		string output = Player.Run( "", input, home );
-		Assert.Contains( "GUICamera 960,-540,", Dump( output, 980 ) );
-		Assert.Contains( "GUICamera 800,-450,", Dump( output, 1020 ) );
+		Assert.Contains( "GUICamera 960,-540,", Player.Dump( output, 980 ) );
+		Assert.Contains( "GUICamera 800,-450,", Player.Dump( output, 1020 ) );
 		// The sound level applies at once: the main menu reopens with the new volume.
 		Assert.Contains( "[994] audio: play MenuOpen volume 0.4\n", output );
 		string prefs = Prefs( home );
@@ -102,7 +94,7 @@ public class MenuTests
 		// With the pad, the page's BACK tile carries the pad's B icon.
 		output = Player.Run( "", Pad + "900 axis GPadHorizontal 1\n902 axis GPadHorizontal 0\n910 button Valid\n940 dump\n", home );
 		Assert.Matches( @"audio: play \w+ volume 0.96\n\[\d+\] START MAIN MENU\n\[\d+\] audio: play MenuOpen volume 0.4\n", output );
-		string page = Dump( output, 940 );
+		string page = Player.Dump( output, 940 );
 		Assert.Contains( "GUICamera 800,-450,", page );
 		Assert.Contains( "      APPLY ", page );
 		Assert.Matches( @"MenuHex_frontHex [\d,.-]+ renderer:on [^\n]+\n        MCE_xbox_B ", page );
@@ -118,9 +110,9 @@ public class MenuTests
 			+ Click( 970, 1043, 460 ) + "1000 dump\n" + Click( 1010, 1040, 680 ) + Click( 1030, 470, 240 ) + Click( 1050, 940, 750 )
 			+ Click( 1060, 470, 240 ) + Click( 1080, 1320, 240 ) + Click( 1100, 877, 460 ) + "1150 dump\n";
 		string output = Player.Run( "", input, home );
-		Assert.Contains( "MCE_button_yes 877,-620,", Dump( output, 960 ) );
-		Assert.Contains( "      NEW_GAME ", Dump( output, 1000 ) );
-		Assert.Contains( "      NEW_GAME ", Dump( output, 1150 ) );
+		Assert.Contains( "MCE_button_yes 877,-620,", Player.Dump( output, 960 ) );
+		Assert.Contains( "      NEW_GAME ", Player.Dump( output, 1000 ) );
+		Assert.Contains( "      NEW_GAME ", Player.Dump( output, 1150 ) );
 		string prefs = Prefs( home );
 		Assert.Contains( "Quality\t-1\nQuality_bloom\t0\nQuality_noise\t1\n", prefs );
 		Player.Run( "", "700 quit\n", home );
@@ -136,13 +128,13 @@ public class MenuTests
 		string input = Click( 900, 1040, 560 ) + "930 dump\n" + Click( 940, 470, 571 ) + "970 dump\n" + Click( 980, 640, 560 )
 			+ "1010 dump\n" + Click( 1020, 1490, 676 ) + "1050 dump\n" + Click( 1060, 877, 460 ) + "1090 dump\n";
 		string output = Player.Run( "", input, home );
-		Assert.Matches( @"MCE_SaveSlot_BG [\d,.-]+ renderer:on color:[\d.,]+,1\n(.*\n){9}    MCE_SaveSlot_BG [^\n]+,0.4\n", Dump( output, 930 ) );
-		string menu = Dump( output, 970 );
+		Assert.Matches( @"MCE_SaveSlot_BG [\d,.-]+ renderer:on color:[\d.,]+,1\n(.*\n){9}    MCE_SaveSlot_BG [^\n]+,0.4\n", Player.Dump( output, 930 ) );
+		string menu = Player.Dump( output, 970 );
 		Assert.Contains( "      NEW_GAME 640,-400,", menu );
 		Assert.DoesNotContain( "CONTINUE", menu );
-		Assert.Matches( @"MCE_SaveSlot_BG [^\n]+,0.4\n(.*\n){9}    MCE_SaveSlot_BG [\d,.-]+ renderer:on color:[\d.,]+,1\n", Dump( output, 1010 ) );
-		Assert.Contains( "MCE_button_yes 877,-620,", Dump( output, 1050 ) );
-		Assert.Contains( "      SLOT1 ", Dump( output, 1090 ) );
+		Assert.Matches( @"MCE_SaveSlot_BG [^\n]+,0.4\n(.*\n){9}    MCE_SaveSlot_BG [\d,.-]+ renderer:on color:[\d.,]+,1\n", Player.Dump( output, 1010 ) );
+		Assert.Contains( "MCE_button_yes 877,-620,", Player.Dump( output, 1050 ) );
+		Assert.Contains( "      SLOT1 ", Player.Dump( output, 1090 ) );
 		GlobalSave global = GlobalSave.Load( SaveFile( home, "Save.cjc" ) );
 		Assert.Equal( 2, global.currentCampainSlot );
 		Assert.Equal( new bool[ 4 ], global.slot_isDifficultySetted );

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using Xunit;
 
 /// <summary>Runs the player as a program, with an input script, and gives back what it printed. Each run gets a new
 /// home folder (PlayerPrefs, saves, the Steam stand-in's files) unless one is passed, so a later start can read what an
@@ -34,5 +35,14 @@ public static class Player
 			process.WaitForExit();
 			return output;
 		}
+	}
+
+	/// <summary>The dump printed after a frame, up to the next line of the log.</summary>
+	public static string Dump( string p_output, int p_frame )
+	{
+		int at = p_output.IndexOf( "[" + p_frame + "] dump\n" );
+		Assert.True( at >= 0, "no dump at frame " + p_frame );
+		int end = p_output.IndexOf( "\n[", at + 1 );
+		return end < 0 ? p_output.Substring( at ) : p_output.Substring( at, end - at );
 	}
 }

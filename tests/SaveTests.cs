@@ -40,7 +40,7 @@ public class SaveTests
 		string output = Player.Run( "", "900 dump\n", home );
 		Assert.Contains( "CLOUD VERIF// steamSave.saveNum : " + save.saveNum + " // localSave.saveNum: " + ( save.saveNum - 5 ) + "\n", output );
 		Assert.True( File.Exists( Path.Combine( Path.GetDirectoryName( local ), "Backup", System.Environment.UserName + "_Save.cjc" ) ) );
-		Assert.Contains( "      NEW_GAME 640,-400,", MenuTests.Dump( output, 900 ) );
+		Assert.Contains( "      NEW_GAME 640,-400,", Player.Dump( output, 900 ) );
 		Assert.Equal( 2, GlobalSave.Load( local ).currentCampainSlot );
 		Assert.True( AvatarConfSet.Load( MenuTests.SaveFile( home, "Slot1.cjc" ) ).isDifficultySetted );
 	}

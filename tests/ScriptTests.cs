@@ -20,14 +20,6 @@ public class ScriptTests
 		return p_frame + " mouse " + p_x + " " + ( 600 - p_y ) + "\n" + ( p_frame + 1 ) + " click\n";
 	}
 
-	private static string Dump( string p_output, int p_frame )
-	{
-		int at = p_output.IndexOf( "[" + p_frame + "] dump\n" );
-		Assert.True( at >= 0, "no dump at frame " + p_frame );
-		int end = p_output.IndexOf( "\n[", at + 1 );
-		return end < 0 ? p_output.Substring( at ) : p_output.Substring( at, end - at );
-	}
-
 	[Fact]
 	public void ActivationStoresTheLanguageRefusesEveryKeyAndCloseQuits()
 	{
@@ -36,14 +28,14 @@ public class ScriptTests
 		string input = "3 dump\n" + ActivationClick( 4, 487, 252 ) + ActivationClick( 8, 205, 350 ) + ActivationClick( 11, 250, 297 )
 			+ "14 type ABCD-1234-EFGH\n" + ActivationClick( 16, 205, 350 ) + "19 dump\n" + ActivationClick( 20, 730, 540 ) + "40 dump\n";
 		string output = Player.Run( "--scene Activation", input, home );
-		Assert.Equal( 8, Dump( output, 3 ).Split( "gui Button" ).Length - 1 );
-		Assert.Contains( "gui Button \"FR\" (x:430.00, y:210.00, width:114.00, height:84.00)", Dump( output, 3 ) );
+		Assert.Equal( 8, Player.Dump( output, 3 ).Split( "gui Button" ).Length - 1 );
+		Assert.Contains( "gui Button \"FR\" (x:430.00, y:210.00, width:114.00, height:84.00)", Player.Dump( output, 3 ) );
 		Assert.Contains( "lang\tFrench", File.ReadAllText( Path.Combine( home, ".unity_stub", "PlayerPrefs.txt" ) ) );
 		// Continue with the field empty (9) does nothing; the typed key (17) goes to the library, which refuses it.
 		Assert.Contains( "[5] Invariant Language (Invariant Country)\n[17] CHECK_KEY_VALIDITY\n[18] check_key_validity BP1\n"
 			+ "[18] Test Key result: 0\n[18] activationResult : ActivationFailedInvalidSerialKey\n", output );
-		Assert.Contains( "gui Label \"This serial key is not valid.\"", Dump( output, 19 ) );
-		Assert.Contains( "gui TextField \"ABCD-1234-EFGH\"", Dump( output, 19 ) );
+		Assert.Contains( "gui Label \"This serial key is not valid.\"", Player.Dump( output, 19 ) );
+		Assert.Contains( "gui TextField \"ABCD-1234-EFGH\"", Player.Dump( output, 19 ) );
 		Assert.Contains( "[21] QUIT!\nSerialKeyActivation: SK_Uninitialize\n", output );
 		Assert.DoesNotContain( "[40] dump", output );
 		Assert.DoesNotContain( "Go Main", output );

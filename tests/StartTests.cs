@@ -18,15 +18,6 @@ public class StartTests
 		return home;
 	}
 
-	/// <summary>The dump printed at a frame, up to the next log line of another frame.</summary>
-	private static string Dump( string p_output, int p_frame )
-	{
-		int at = p_output.IndexOf( "[" + p_frame + "] dump\n" );
-		Assert.True( at >= 0, "no dump at frame " + p_frame );
-		int end = p_output.IndexOf( "\n[", at + 1 );
-		return end < 0 ? p_output.Substring( at ) : p_output.Substring( at, end - at );
-	}
-
 	private static void AssertMainMenu( string p_dump )
 	{
 		foreach ( string item in MainMenuItems.Split( ' ' ) ) Assert.Contains( "      " + item + " ", p_dump );
@@ -40,7 +31,7 @@ public class StartTests
 		int step2 = output.IndexOf( "AssetManager Loading step : 2" ), menu = output.IndexOf( "START MAIN MENU" );
 		Assert.True( 0 < step0 && step0 < step1 && step1 < step2 && step2 < menu, output );
 		Assert.DoesNotContain( "Exception", output );
-		string dump = Dump( output, 900 );
+		string dump = Player.Dump( output, 900 );
 		AssertMainMenu( dump );
 		Assert.DoesNotContain( "CONTINUE", dump );
 	}
@@ -62,11 +53,11 @@ public class StartTests
 		string output = Player.Run( "", input );
 		for ( int i = 0, f = 900; i < pages.Length; i++, f += 70 )
 		{
-			string page = Dump( output, f + 30 );
+			string page = Player.Dump( output, f + 30 );
 			Assert.Contains( pages[ i ][ 1 ], page );
 			Assert.DoesNotContain( "      QUIT ", page );
 			Assert.Contains( "[" + ( f + 3 ) + "] audio: play MenuOpen volume 0.6", output );
-			AssertMainMenu( Dump( output, f + 60 ) );
+			AssertMainMenu( Player.Dump( output, f + 60 ) );
 		}
 	}
 
@@ -80,9 +71,9 @@ public class StartTests
 			+ "1040 axis GPadVertical -1\n1042 axis GPadVertical 0\n1044 axis GPadVertical -1\n1046 axis GPadVertical 0\n"
 			+ "1048 axis GPadVertical -1\n1050 axis GPadVertical 0\n1060 button Valid\n1100 dump\n";
 		string output = Player.Run( "", input, home );
-		Assert.Contains( "      START ", Dump( output, 930 ) );
-		AssertMainMenu( Dump( output, 960 ) );
-		Assert.Contains( "      SLOT1 ", Dump( output, 1010 ) );
+		Assert.Contains( "      START ", Player.Dump( output, 930 ) );
+		AssertMainMenu( Player.Dump( output, 960 ) );
+		Assert.Contains( "      SLOT1 ", Player.Dump( output, 1010 ) );
 		Assert.EndsWith( "[1060] STEAM CLEANUP DONE!\nAlienFX: StopLightFX\n", output );
 		// The new global save was written once at the start, then once more by QUIT.
 		string saves = Path.Combine( home, "Application Support", "Transcripted", "Saves", "Set0" );

@@ -125,7 +125,7 @@ public class StoryTests
 		// four moving goals are queued (at 3431); they wait in the pause while the level is left.
 		Script s = NewGame().At( 1500, "button Echap" ).At( 1560, "dump" ).Click( 1600, 860, 600 ).At( 3433, "button Echap" );
 		string output = Player.Run( "", s.Click( 3488, 860, 470 ).At( 3520, "quit" ).ToString() );
-		string pause = MenuTests.Dump( output, 1560 );
+		string pause = Player.Dump( output, 1560 );
 		Assert.Contains( "      CONTINUE 860,-480,", pause );
 		Assert.Contains( "      QUIT_LEVEL 860,-610,", pause );
 		Assert.Contains( "[1500] Timer stopped!\n[1500] pauseDialog\n", output );
@@ -150,14 +150,14 @@ public class StoryTests
 		s.At( 2200, "button Info" ).At( 2260, "button Info" ).At( 2300, "quit" );
 		string output = Player.Run( "", s.ToString(), home );
 		Assert.Contains( "[1309] playDialog : Story1_1_Pad_SENTENCE_01\n", output );
-		Assert.Contains( "  Avatar_Closed 800,-300,", MenuTests.Dump( output, 1400 ) );
-		Assert.Matches( @"\n  Avatar_Closed (8[5-9]\d|9\d\d)\.\d+,-300,", MenuTests.Dump( output, 1440 ) );
+		Assert.Contains( "  Avatar_Closed 800,-300,", Player.Dump( output, 1400 ) );
+		Assert.Matches( @"\n  Avatar_Closed (8[5-9]\d|9\d\d)\.\d+,-300,", Player.Dump( output, 1440 ) );
 		Assert.Contains( "[1500] Timer stopped!\n", output );
-		Assert.Contains( "      CONTINUE 860,-480,", MenuTests.Dump( output, 1560 ) );
+		Assert.Contains( "      CONTINUE 860,-480,", Player.Dump( output, 1560 ) );
 		Assert.Contains( "[1600] resumeDialog\n", output );
 		Assert.Equal( 6, Regex.Matches( output, @"\[20[1-4]\d\] audio: play weapon_plasma1 " ).Count );
 		// The stick up aims up the level: the shots fly up from the avatar.
-		Assert.Contains( "\n  bullets_plasma_blue1 873.32,-80,0 ", MenuTests.Dump( output, 2030 ) );
+		Assert.Contains( "\n  bullets_plasma_blue1 873.32,-80,0 ", Player.Dump( output, 2030 ) );
 		Assert.Contains( "[2050] audio: play weapon_swap volume 0.6\n", output );
 		Assert.Contains( "[2060] audio: play weapon_swap volume 0.6\n", output );
 		Assert.Contains( "[2214] video: play Hint_Move_Pad\n", output );
@@ -187,7 +187,7 @@ public class StoryTests
 		Assert.Contains( "[1415] startGame Level : 11\n", output );
 		Assert.Matches( @"(?s)\[1701\] audio: play weapon_plasma1 .*\[1710\] audio: play weapon_swap .*\[1721\] audio: play weapon_laser1 .*"
 			+ @"\[1761\] audio: play EMPStrike .*\[1800\] audio: play weapon_swap .*\[1811\] audio: play weapon_plasma1 ", output );
-		Assert.Contains( "    skill_button 397,-346,", MenuTests.Dump( output, 1990 ) );
+		Assert.Contains( "    skill_button 397,-346,", Player.Dump( output, 1990 ) );
 		Assert.Contains( "[2001] _chapterNum : 2 // Main.ROOT.currentAvatarConfSet.storyLevelCompleted: 10\n", output );
 		Assert.DoesNotContain( "_chapterNum : 3", output );
 		Assert.Contains( "[2115] startGame Level : 7\n", output );
