@@ -91,13 +91,19 @@ public class MenuTests
 		{
 			Assert.Contains( pref + "\n", prefs );
 		}
-		// With the pad, the page's BACK tile carries the pad's B icon.
-		output = Player.Run( "", Pad + "900 axis GPadHorizontal 1\n902 axis GPadHorizontal 0\n910 button Valid\n940 dump\n", home );
+		// With the pad, the page's BACK tile carries the pad's B icon. WINDOW_MODE toggled, Cancel, No: on the main menu
+		// Cancel then asks nothing more, and Valid opens NEW_GAME.
+		output = Player.Run( "", Pad + "900 axis GPadHorizontal 1\n902 axis GPadHorizontal 0\n910 button Valid\n940 dump\n"
+			+ "940 axis GPadVertical 1\n942 axis GPadVertical 0\n950 button Valid\n960 button Cancel\n990 button Cancel\n"
+			+ "1020 button Cancel\n1070 button Valid\n1100 dump\n", home );
+		Assert.Single( Regex.Matches( output, "NewHintAvailable" ) );
+		Assert.DoesNotContain( "Exception", output );
+		Assert.Contains( "      START ", Player.Dump( output, 1100 ) );
 		Assert.Matches( @"audio: play \w+ volume 0.96\n\[\d+\] START MAIN MENU\n\[\d+\] audio: play MenuOpen volume 0.4\n", output );
 		string page = Player.Dump( output, 940 );
 		Assert.Contains( "GUICamera 800,-450,", page );
 		Assert.Contains( "      APPLY ", page );
-		Assert.Matches( @"MenuHex_frontHex [\d,.-]+ renderer:on [^\n]+\n        MCE_xbox_B ", page );
+		Assert.Matches( @"MenuHex_frontHex [\d,.-]+ renderer:on [^\n]+\n        MCE_xbox_B [\d,.-]+ renderer:on ", page );
 		Assert.Contains( "Quality\t3\n", Prefs( home ) );
 	}
 
@@ -145,6 +151,10 @@ public class MenuTests
 	[Fact]
 	public void IntroSubtitlesShowEachLineFromItsStartAndClearItAtItsEnd()
 	{
+		// The 1280-wide film is fitted to the 1920x1080 screen, and its subtitle line with it.
+		string output = Player.Run( "", Click( 900, 640, 680 ) + Click( 930, 570, 610 ) + Click( 940, 1170, 390 ) + Click( 950, 960, 260 )
+			+ "1080 dump\n1081 quit\n" );
+		Assert.Contains( "\n    splashTF -400,-547.5,-1 renderer:on ", Player.Dump( output, 1080 ) );
 		Play.Scene();
 		Subtitles subs = new Subtitles();
 		subs.addLine( "CUTSCENE_01_SENTENCE_01" );

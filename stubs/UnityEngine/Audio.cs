@@ -72,8 +72,8 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Stand-in for UnityEngine.MovieTexture: a video placeholder, a blank 1x1 picture that plays for the number
-	/// of seconds its file holds as text (none: zero).</summary>
+	/// <summary>Stand-in for UnityEngine.MovieTexture: a video placeholder, a blank picture that plays for the number
+	/// of seconds its file holds as text (none: zero), of the frame size given beside them (none: 1280x720).</summary>
 	public sealed class MovieTexture : Texture
 	{
 		private float _startTime = -1f;
@@ -85,10 +85,13 @@ namespace UnityEngine
 		internal static MovieTexture FromFile( string p_file )
 		{
 			MovieTexture movie = new MovieTexture();
-			// Its picture is blank, 1x1 like the other blank art.
-			movie._width = movie._height = 1;
+			// "113.4 1280x720": the length, then the frame size the game lays the picture out against.
+			string[] fields = ( File.ReadAllText( p_file ).Trim() + " 1280x720" ).Split( ' ' );
 			float seconds;
-			movie.duration = float.TryParse( File.ReadAllText( p_file ).Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds ) ? seconds : 0f;
+			movie.duration = float.TryParse( fields[ 0 ], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds ) ? seconds : 0f;
+			string[] size = fields[ 1 ].Split( 'x' );
+			movie._width = int.Parse( size[ 0 ] );
+			movie._height = int.Parse( size[ 1 ] );
 			return movie;
 		}
 

@@ -27,6 +27,7 @@ namespace ZentaLix.Display
 				t.localScale = Vector3.Scale( t.localScale, go.transform.lossyScale );
 			}
 			t.parent = go.transform;
+			p_child.isVisible = true;
 		}
 
 		public virtual void removeChild( Object2D p_child )

@@ -375,6 +375,7 @@ namespace Transcripted.gui
             }
             else
             {
+                setGeneralButtons(null, null, null);
                 currentPage = mainPageNew;
             }
 
