@@ -17,10 +17,7 @@ public class ChallengeTests
 
 	private static string Home()
 	{
-		string home = Player.NewHome();
-		Directory.CreateDirectory( Path.Combine( home, ".unity_stub" ) );
-		File.WriteAllText( Path.Combine( home, ".unity_stub", "PlayerPrefs.txt" ), "Controller\tPAD\n" );
-		return home;
+		return Player.NewHome( "Controller\tPAD\n" );
 	}
 
 	private static string SavePath( string p_home )

@@ -10,13 +10,13 @@ using Xunit;
 /// PlayerPrefs; USER stands for the user's name in the save file names).</summary>
 public class LevelTests
 {
-	private static string Data( string p_name, [CallerFilePath] string p_here = "" )
+	public static string Data( string p_name, [CallerFilePath] string p_here = "" )
 	{
 		return Path.Combine( Path.GetDirectoryName( p_here ), "levels", p_name );
 	}
 
-	/// <summary>Runs the player on a copy of a saved home with one of the recorded scripts.</summary>
-	private static string Play( string p_home, string p_script, out string o_home )
+	/// <summary>Runs the player on a copy of a saved home with an input script.</summary>
+	public static string Replay( string p_home, string p_script, out string o_home )
 	{
 		o_home = Player.NewHome();
 		string from = Data( p_home );
@@ -26,7 +26,13 @@ public class LevelTests
 			Directory.CreateDirectory( Path.GetDirectoryName( to ) );
 			File.Copy( file, to );
 		}
-		return Player.Run( "", File.ReadAllText( Data( p_script ) ), o_home );
+		return Player.Run( "", p_script, o_home );
+	}
+
+	/// <summary>Runs the player on a copy of a saved home with one of the recorded scripts.</summary>
+	private static string Play( string p_home, string p_script, out string o_home )
+	{
+		return Replay( p_home, File.ReadAllText( Data( p_script ) ), out o_home );
 	}
 
 	private static AvatarConfSet Campaign( string p_home )
@@ -91,7 +97,7 @@ public class LevelTests
 	{
 		string home;
 		string output = Play( "after-story10", "story11-defence.txt", out home );
-		int start = FrameOf( output, "startGame Level : 11" ), end = FrameOf( output, "End Level : Story11" );
+		int start = Player.FrameOf( output, "startGame Level : 11" ), end = Player.FrameOf( output, "End Level : Story11" );
 		// 240 one-second ticks of 60 frames, counted from the level's start.
 		Assert.InRange( end - start, 240 * 60, 240 * 60 + 600 );
 		Assert.Contains( "] SCREEN_SCORE\n", output );
@@ -112,12 +118,5 @@ public class LevelTests
 		Assert.InRange( after.IndexOf( "] Continue Story : 11\n" ), 0, after.IndexOf( "] startGame Level : 11\n" ) );
 		Assert.Equal( 2, Count( output, "startGame Level : 11" ) );
 		Assert.Equal( 10, Campaign( home ).storyLevelCompleted );
-	}
-
-	private static int FrameOf( string p_output, string p_line )
-	{
-		Match m = Regex.Match( p_output, @"\[(\d+)\] " + Regex.Escape( p_line ) + "\n" );
-		Assert.True( m.Success, "no line " + p_line );
-		return int.Parse( m.Groups[ 1 ].Value );
 	}
 }

@@ -36,13 +36,6 @@ public class MenuTests
 		return Player.Run( "", input, p_home );
 	}
 
-	private static int FrameOf( string p_output, string p_line )
-	{
-		Match m = Regex.Match( p_output, @"\[(\d+)\] " + Regex.Escape( p_line ) + "\n" );
-		Assert.True( m.Success, "no line " + p_line );
-		return int.Parse( m.Groups[ 1 ].Value );
-	}
-
 	[Fact]
 	public void NewGameStoresTheDifficultiesPlaysTheIntroAndStartsStoryLevelOne()
 	{
@@ -50,7 +43,7 @@ public class MenuTests
 		string output = NewGame( home );
 		Assert.Contains( "video: play Cinematic1\n", output );
 		// The click at 1100 comes too early to skip; the one at 1200 skips, then the fade leads to level 1.
-		int start = FrameOf( output, "startGame Level : 1" );
+		int start = Player.FrameOf( output, "startGame Level : 1" );
 		Assert.InRange( start, 1201, 1260 );
 		AvatarConfSet slot = AvatarConfSet.Load( SaveFile( home, "Slot1.cjc" ) );
 		Assert.True( slot.isDifficultySetted && slot.hasSeenCutscene[ 0 ] );
@@ -68,7 +61,7 @@ public class MenuTests
 		NewGame( home );
 		string output = Player.Run( "", "900 dump\n" + Click( 901, 640, 680 ) + "960 quit\n", home );
 		Assert.Contains( "      CONTINUE 640,-400,", Player.Dump( output, 900 ) );
-		Assert.InRange( FrameOf( output, "startGame Level : 1" ), 904, 930 );
+		Assert.InRange( Player.FrameOf( output, "startGame Level : 1" ), 904, 930 );
 		Assert.DoesNotContain( "Cinematic1", output );
 	}
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Runs the player as a program, with an input script, and gives back what it printed. Each run gets a new
@@ -8,10 +9,15 @@ using Xunit;
 /// earlier one wrote.</summary>
 public static class Player
 {
-	public static string NewHome()
+	public static string NewHome( string p_playerPrefs = null )
 	{
 		string home = Path.Combine( Path.GetTempPath(), "player-" + Path.GetRandomFileName() );
 		Directory.CreateDirectory( home );
+		if ( p_playerPrefs != null )
+		{
+			Directory.CreateDirectory( Path.Combine( home, ".unity_stub" ) );
+			File.WriteAllText( Path.Combine( home, ".unity_stub", "PlayerPrefs.txt" ), p_playerPrefs );
+		}
 		return home;
 	}
 
@@ -44,5 +50,13 @@ public static class Player
 		Assert.True( at >= 0, "no dump at frame " + p_frame );
 		int end = p_output.IndexOf( "\n[", at + 1 );
 		return end < 0 ? p_output.Substring( at ) : p_output.Substring( at, end - at );
+	}
+
+	/// <summary>The frame of the first log line that reads p_line.</summary>
+	public static int FrameOf( string p_output, string p_line )
+	{
+		Match m = Regex.Match( p_output, @"\[(\d+)\] " + Regex.Escape( p_line ) + "\n" );
+		Assert.True( m.Success, "no line " + p_line );
+		return int.Parse( m.Groups[ 1 ].Value );
 	}
 }

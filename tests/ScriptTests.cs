@@ -78,9 +78,7 @@ public class ScriptTests
 	public void KeyboardLightsFollowTheAvatarsHPAndCarriedCubeInALevelAndStopOnQuit()
 	{
 		// Challenge 1 on a pad (main menu CHALLENGES, then START): fire with the aim turning while zigzagging, to the death.
-		string home = Player.NewHome();
-		Directory.CreateDirectory( Path.Combine( home, ".unity_stub" ) );
-		File.WriteAllText( Path.Combine( home, ".unity_stub", "PlayerPrefs.txt" ), "Controller\tPAD\n" );
+		string home = Player.NewHome( "Controller\tPAD\n" );
 		StringBuilder input = new StringBuilder( "1 joystick Xbox 360 Controller\n900 mouse 1040 560\n902 click\n1000 mouse 960 340\n1002 click\n1040 axis Fire 1\n" );
 		for ( int f = 1040; f < 12000; f += 10 )
 		{

@@ -10,14 +10,6 @@ public class StartTests
 {
 	private const string MainMenuItems = "NEW_GAME OPTIONS PROFILES CHALLENGES HOW_TO_PLAY EXTRAS QUIT";
 
-	private static string Home( string p_playerPrefs )
-	{
-		string home = Player.NewHome();
-		Directory.CreateDirectory( Path.Combine( home, ".unity_stub" ) );
-		File.WriteAllText( Path.Combine( home, ".unity_stub", "PlayerPrefs.txt" ), p_playerPrefs );
-		return home;
-	}
-
 	private static void AssertMainMenu( string p_dump )
 	{
 		foreach ( string item in MainMenuItems.Split( ' ' ) ) Assert.Contains( "      " + item + " ", p_dump );
@@ -64,7 +56,7 @@ public class StartTests
 	[Fact]
 	public void APadOpensPagesCancelReturnsAndQuitSavesAndEnds()
 	{
-		string home = Home( "Controller\tPAD\n" );
+		string home = Player.NewHome( "Controller\tPAD\n" );
 		// Focus starts on NEW_GAME; each push of the stick down moves it one item along the page's links.
 		string input = "1 joystick Xbox 360 Controller\n900 button Valid\n930 dump\n935 button Cancel\n960 dump\n"
 			+ "970 axis GPadVertical -1\n972 axis GPadVertical 0\n980 button Valid\n1010 dump\n1015 button Cancel\n"
@@ -94,7 +86,7 @@ public class StartTests
 	[Fact]
 	public void TheMenuMusicAndTheClickEffectPlayAtThePlayerPrefsLevels()
 	{
-		string home = Home( "music_volume_level\t2\nsound_volume_level\t5\n" );
+		string home = Player.NewHome( "music_volume_level\t2\nsound_volume_level\t5\n" );
 		string output = Player.Run( "", "900 mouse 640 560\n902 click\n904 quit\n", home );
 		// Music: base 0.8 times level 2 of 5; effects: base 1 times level 5 of 5.
 		Assert.Matches( @"\[666\] audio: play \w+ volume 0.32\n\[666\] START MAIN MENU\n\[666\] audio: play MenuOpen volume 1\n", output );

@@ -61,13 +61,6 @@ public class StoryTests
 		return new Script().Click( 898, 640, 680 ).Click( 998, 960, 260 ).At( 1300, "click" );
 	}
 
-	private static int FrameOf( string p_output, string p_line )
-	{
-		Match m = Regex.Match( p_output, @"\[(\d+)\] " + Regex.Escape( p_line ) + "\n" );
-		Assert.True( m.Success, "no line " + p_line );
-		return int.Parse( m.Groups[ 1 ].Value );
-	}
-
 	[Fact]
 	public void TheTutorialAdvancesAsTheAvatarMovesShootsAndCollectsThenSavesAndOpensTheBriefing()
 	{
@@ -105,13 +98,13 @@ public class StoryTests
 		int last = 0;
 		foreach ( string com in comms )
 		{
-			int at = FrameOf( output, "playDialog : Story1_" + com + "_SENTENCE_01" );
+			int at = Player.FrameOf( output, "playDialog : Story1_" + com + "_SENTENCE_01" );
 			Assert.True( at > last, "Story1_" + com + " out of order" );
 			last = at;
 		}
 		Assert.Equal( 2, Regex.Matches( output, "Switch intercept DNA CUBE\n" ).Count );
-		Assert.True( FrameOf( output, "audio: play portail_open volume 0.6" ) < FrameOf( output, "audio: play PopUpWin volume 0.6" ) );
-		Assert.True( FrameOf( output, "audio: play PopUpWin volume 0.6" ) < FrameOf( output, "playDialog : BRIEF_LEVEL_02_STEP_01_SENTENCE_01" ) );
+		Assert.True( Player.FrameOf( output, "audio: play portail_open volume 0.6" ) < Player.FrameOf( output, "audio: play PopUpWin volume 0.6" ) );
+		Assert.True( Player.FrameOf( output, "audio: play PopUpWin volume 0.6" ) < Player.FrameOf( output, "playDialog : BRIEF_LEVEL_02_STEP_01_SENTENCE_01" ) );
 		AvatarConfSet set = AvatarConfSet.Load( MenuTests.SaveFile( home, "Slot1.cjc" ) );
 		Assert.Equal( 1, set.storyLevelCompleted );
 		Assert.True( set.levelStoryStates[ "Story1" ].completed );
@@ -139,9 +132,7 @@ public class StoryTests
 	[Fact]
 	public void APadMovesAimsFiresSwitchesPausesAndOpensTheHint()
 	{
-		string home = Player.NewHome();
-		Directory.CreateDirectory( Path.Combine( home, ".unity_stub" ) );
-		File.WriteAllText( Path.Combine( home, ".unity_stub", "PlayerPrefs.txt" ), "Controller\tPAD\n" );
+		string home = Player.NewHome( "Controller\tPAD\n" );
 		// Valid on NEW_GAME, then on START; Valid skips the intro; Story1 starts at 1229.
 		Script s = new Script().At( 1, "joystick Xbox 360 Controller" ).At( 900, "button Valid" ).At( 960, "button Valid" ).At( 1200, "button Valid" );
 		s.At( 1400, "dump" ).Hold( "GPadHorizontal", 1, 1401, 1420 ).At( 1440, "dump" );
@@ -178,9 +169,9 @@ public class StoryTests
 		s.At( 1800, "axis Mouse ScrollWheel -0.1" ).At( 1801, "axis Mouse ScrollWheel 0" ).At( 1810, "click" ).At( 1811, "click" ).At( 1850, "button Echap" );
 		// Leaving the level goes to the lab; REPLAY_SAMPLES there (chapter 2); NEXT_CHAPTER, locked before level 11; LEVEL7.
 		s.Click( 1898, 860, 470 ).At( 1990, "dump" ).Click( 1998, 700, 240 ).Click( 2048, 1450, 240 ).Click( 2098, 690, 630 ).At( 2200, "quit" );
-		AvatarConfSet before = AvatarConfSet.Load( Levels( "after-story10/Application Support/Transcripted/Saves/Set0/USER_Slot1.cjc" ) );
+		AvatarConfSet before = AvatarConfSet.Load( LevelTests.Data( "after-story10/Application Support/Transcripted/Saves/Set0/USER_Slot1.cjc" ) );
 		string home;
-		string output = Replay( "after-story10", s.ToString(), out home );
+		string output = LevelTests.Replay( "after-story10", s.ToString(), out home );
 
 		Assert.Contains( "[901] playDialog : BRIEF_LEVEL_11_STEP_01_SENTENCE_01\n", output );
 		Assert.Contains( "[1001] playDialog : BRIEF_LEVEL_11_STEP_01_SENTENCE_02\n", output );
@@ -199,32 +190,12 @@ public class StoryTests
 		Assert.Equal( before.researchPoints - 16500, set.researchPoints );
 	}
 
-	/// <summary>A file of LevelTests' recorded plays (tests/levels).</summary>
-	private static string Levels( string p_path, [System.Runtime.CompilerServices.CallerFilePath] string p_here = "" )
-	{
-		return Path.Combine( Path.GetDirectoryName( p_here ), "levels", p_path );
-	}
-
-	/// <summary>The player on a copy of one of the homes a play of the earlier levels left.</summary>
-	private static string Replay( string p_home, string p_script, out string o_home )
-	{
-		string from = Levels( p_home );
-		o_home = Player.NewHome();
-		foreach ( string file in Directory.GetFiles( from, "*", SearchOption.AllDirectories ) )
-		{
-			string to = Path.Combine( o_home, Path.GetRelativePath( from, file ).Replace( "USER_", Environment.UserName + "_" ) );
-			Directory.CreateDirectory( Path.GetDirectoryName( to ) );
-			File.Copy( file, to );
-		}
-		return Player.Run( "", p_script, o_home );
-	}
-
 	/// <summary>A level won by one of LevelTests' recorded scripts, then what follows its score screen.</summary>
 	private static string AfterAWin( string p_home, string p_script, string p_then )
 	{
-		string script = File.ReadAllText( Levels( p_script ) );
+		string script = File.ReadAllText( LevelTests.Data( p_script ) );
 		string home;
-		return Replay( p_home, Regex.Replace( script, @"\d+ quit\n", "" ) + p_then, out home );
+		return LevelTests.Replay( p_home, Regex.Replace( script, @"\d+ quit\n", "" ) + p_then, out home );
 	}
 
 	[Fact]

@@ -44,7 +44,7 @@ namespace UnityEngine
 		{
 			_startTime = Time.time - ( _pausedAt >= 0f ? _pausedAt : 0f );
 			_pausedAt = -1f;
-			Engine.Log( "audio: play " + ( clip == null ? "nothing" : clip.name ) + " volume " + volume.ToString( "0.##", System.Globalization.CultureInfo.InvariantCulture ) );
+			LogPlay( clip, volume );
 		}
 
 		public void Pause()
@@ -68,7 +68,12 @@ namespace UnityEngine
 
 		public void PlayOneShot( AudioClip p_clip, float p_volume )
 		{
-			Engine.Log( "audio: play " + ( p_clip == null ? "nothing" : p_clip.name ) + " volume " + ( volume * p_volume ).ToString( "0.##", System.Globalization.CultureInfo.InvariantCulture ) );
+			LogPlay( p_clip, volume * p_volume );
+		}
+
+		private static void LogPlay( AudioClip p_clip, float p_volume )
+		{
+			Engine.Log( "audio: play " + ( p_clip == null ? "nothing" : p_clip.name ) + " volume " + Engine.Format( p_volume ) );
 		}
 	}
 

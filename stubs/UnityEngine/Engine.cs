@@ -188,7 +188,7 @@ namespace UnityEngine
 			p_lines.Insert( at, line );
 		}
 
-		private static string Format( float p_value )
+		internal static string Format( float p_value )
 		{
 			return p_value.ToString( "0.##", CultureInfo.InvariantCulture );
 		}
