@@ -299,7 +299,7 @@ namespace ZentaLix.Display.GUI
 					// The offset inside the sprite, divided by the scaled atlas size, gives a UV
 					// offset. v is subtracted from uvRect.y as the pointer moves down.
 					float u = uvRect.x + ((_worldMousePosition.x - _currElemWorldPosition.x + guiElem.pivotOffset.x) / ( guiElem.scaleX * guiElem.atlas.width ));
-					float v = uvRect.y - ((-_worldMousePosition.y + _currElemWorldPosition.y - guiElem.pivotOffset.y) / ( guiElem.scaleY * guiElem.atlas.height ));
+					float v = uvRect.y - ((-_worldMousePosition.y + _currElemWorldPosition.y + guiElem.pivotOffset.y) / ( guiElem.scaleY * guiElem.atlas.height ));
 
 					// GetPixel needs the atlas texture to be readable; any non-zero alpha counts
 					// as a hit.
