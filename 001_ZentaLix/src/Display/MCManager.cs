@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 namespace ZentaLix.Display
 {
@@ -302,10 +303,10 @@ namespace ZentaLix.Display
 					foreach( XmlNode uv_node in uvs_list )
 					{
 						uv = new Rect(
-							float.Parse( uv_node.Attributes[ "x" ].Value ),
-							float.Parse( uv_node.Attributes[ "y" ].Value ),
-							float.Parse( uv_node.Attributes[ "width" ].Value ),
-							float.Parse( uv_node.Attributes[ "height" ].Value ) );
+							float.Parse( uv_node.Attributes[ "x" ].Value, CultureInfo.InvariantCulture ),
+							float.Parse( uv_node.Attributes[ "y" ].Value, CultureInfo.InvariantCulture ),
+							float.Parse( uv_node.Attributes[ "width" ].Value, CultureInfo.InvariantCulture ),
+							float.Parse( uv_node.Attributes[ "height" ].Value, CultureInfo.InvariantCulture ) );
 						uvsInAtlas.Add( uv_node.Attributes[ "path" ].Value, uv );
 					}
 				}
@@ -592,21 +593,21 @@ namespace ZentaLix.Display
 				uvNode.SetAttributeNode( attr );
 				
 				attr = xmlDoc.CreateAttribute( "x" );
-				// Values are written with the current culture's number format, and buildAtlas
+				// Values are written with the invariant culture's number format, and buildAtlas
 				// reads them back with float.Parse under the same rule.
-				attr.Value = "" + uv.x;
+				attr.Value = uv.x.ToString( CultureInfo.InvariantCulture );
 				uvNode.SetAttributeNode( attr );
 
 				attr = xmlDoc.CreateAttribute( "y" );
-				attr.Value = "" + uv.y;
+				attr.Value = uv.y.ToString( CultureInfo.InvariantCulture );
 				uvNode.SetAttributeNode( attr );
 
 				attr = xmlDoc.CreateAttribute( "width" );
-				attr.Value = "" + uv.width;
+				attr.Value = uv.width.ToString( CultureInfo.InvariantCulture );
 				uvNode.SetAttributeNode( attr );
 
 				attr = xmlDoc.CreateAttribute( "height" );
-				attr.Value = "" + uv.height;
+				attr.Value = uv.height.ToString( CultureInfo.InvariantCulture );
 				uvNode.SetAttributeNode( attr );
 			}
 
