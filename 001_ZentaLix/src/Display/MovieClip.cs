@@ -164,6 +164,10 @@ namespace ZentaLix.Display {
 				atlasNM = mcpAsset.normalMaps.atlas;
 				currentAnimNM = animationsNM[ mcpAsset.defaultAnim ];
 				mcpAsset.material.SetTexture( "_BumpMap", mcpAsset.normalMaps.atlas );
+			} else {
+				animationsNM = null;
+				atlasNM = null;
+				currentAnimNM = null;
 			}
 			
 			totalFrames = currentAnim.totalFrames;
@@ -199,6 +203,10 @@ namespace ZentaLix.Display {
 				atlasNM = mcpAsset.normalMaps.atlas;
 				currentAnimNM = animationsNM[ mcpAsset.defaultAnim ];
 				mcpAsset.material.SetTexture( "_BumpMap", mcpAsset.normalMaps.atlas );
+			} else {
+				animationsNM = null;
+				atlasNM = null;
+				currentAnimNM = null;
 			}
 			
 			go.active = true;
