@@ -223,11 +223,14 @@ namespace Transcripted
 			_isFading [p_target] = true;
 			m_Callback [p_target] = callback;
 
-			// Fading to the current colour calls back at once but leaves _isFading set, so update
-			// calls it no second time only because the slot was taken from m_Callback there.
+			// Fading to the current colour calls back at once and ends the fade; the slot is
+			// cleared before the call, as in update.
 			if ( newScreenOverlayColor == m_CurrentScreenOverlayColor[p_target] && m_Callback [p_target] != null)
 			{
-				m_Callback [p_target] ();
+				SimpleDelegate del = m_Callback [p_target];
+				m_Callback [p_target] = null;
+				_isFading [p_target] = false;
+				del ();
 				return;
 			}
 
