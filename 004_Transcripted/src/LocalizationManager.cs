@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using FileHelpers;
 using UnityEngine;
 
@@ -156,9 +157,9 @@ namespace Transcripted
 				// that are present in briefTexts.
 				if (briefExcelCSV.duration.Length > 0)
 				{
-					// float.Parse follows the current culture, so a duration written as "2.5" can
-					// fail or be misread under a culture that uses a comma for decimals.
-					briefAudioDurations.Add(briefExcelCSV.id, float.Parse(briefExcelCSV.duration));
+					// The duration is parsed with the invariant culture, so a duration written as
+					// "2.5" reads the same under every system culture.
+					briefAudioDurations.Add(briefExcelCSV.id, float.Parse(briefExcelCSV.duration, CultureInfo.InvariantCulture));
 					briefAudioPaths.Add(briefExcelCSV.id, briefExcelCSV.audioPath);
 					// The prefix before "_SENTENCE" groups sentences of one brief under a shared
 					// key. An id without "_SENTENCE" makes IndexOf return -1 and Substring throw,
@@ -231,7 +232,7 @@ namespace Transcripted
 				// Unvoiced coms exist in comTexts alone.
 				if (comExcelCSV.duration.Length > 0)
 				{
-					comAudioDurations.Add(comExcelCSV.id, float.Parse(comExcelCSV.duration));
+					comAudioDurations.Add(comExcelCSV.id, float.Parse(comExcelCSV.duration, CultureInfo.InvariantCulture));
 					comAudioPaths.Add(comExcelCSV.id, comExcelCSV.audioPath);
 					// Unlike briefs, the portrait is stored per line rather than per group.
 					comClipPortrait.Add(comExcelCSV.id, comExcelCSV.portrait);
@@ -619,10 +620,10 @@ namespace Transcripted
 				// keyed by it.
 				subTexts.Add(cutsceneExcelCSV.id, text);
 				// Both timestamps are parsed on every row, so an empty or non-numeric timing cell
-				// throws. float.Parse uses the current culture, so the decimal separator in the
-				// table has to match it.
-				subStartTS.Add(cutsceneExcelCSV.id, float.Parse(text2));
-				subEndTS.Add(cutsceneExcelCSV.id, float.Parse(text3));
+				// throws. float.Parse uses the invariant culture, so the table uses a dot as the
+				// decimal separator.
+				subStartTS.Add(cutsceneExcelCSV.id, float.Parse(text2, CultureInfo.InvariantCulture));
+				subEndTS.Add(cutsceneExcelCSV.id, float.Parse(text3, CultureInfo.InvariantCulture));
 			}
 			UnityEngine.Debug.Log("Loading Cutscenes is done / " + array.Length + " rows found");
 		}

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.IO;
+using System.Globalization;
 
 using FileHelpers;
 
@@ -274,10 +275,9 @@ namespace Transcripted
 					// gives "B1". If an id with a duration lacks "_SENTENCE", IndexOf returns -1
 					// and Substring throws.
 					briefId = id.Substring(0, id.IndexOf("_SENTENCE"));
-					// The number is written with the current culture, and fhReadBriefCSV reads it
-					// back with float.Parse in the same culture, so both must run under the same
-					// culture.
-					c.duration = dicoDurations[id].ToString();
+					// The number is written with the invariant culture, as LocalizationManager reads
+					// it back.
+					c.duration = dicoDurations[id].ToString(CultureInfo.InvariantCulture);
 					c.audioPath = dicoAudio[id];
 					c.portrait = dicoPortrait[briefId];
 				}
@@ -304,7 +304,7 @@ namespace Transcripted
 				}
 				// A duration that was never set may be null rather than empty, and Length would
 				// throw on it.
-				if (c.duration.Length > 0) UnityEngine.Debug.Log(c.id + " => " + c.text_en + " // duration : " + float.Parse(c.duration));
+				if (c.duration.Length > 0) UnityEngine.Debug.Log(c.id + " => " + c.text_en + " // duration : " + float.Parse(c.duration, CultureInfo.InvariantCulture));
 				else UnityEngine.Debug.Log(c.id + " => " + c.text_en + " // NO DURATION" );
 			}
 		}	
@@ -338,7 +338,7 @@ namespace Transcripted
 				
 				if (dicoDurations.ContainsKey(id))
 				{
-					c.duration = dicoDurations[id].ToString();
+					c.duration = dicoDurations[id].ToString(CultureInfo.InvariantCulture);
 					c.audioPath = dicoAudio[id];
 					// Unlike briefs, the portrait here is looked up by the sentence id itself.
 					c.portrait = dicoPortrait[id];
@@ -363,7 +363,7 @@ namespace Transcripted
 					firstLine = false;
 					continue;
 				}
-				if (c.duration.Length > 0) UnityEngine.Debug.Log(c.id + " => " + c.text_en + " // duration : " + float.Parse(c.duration));
+				if (c.duration.Length > 0) UnityEngine.Debug.Log(c.id + " => " + c.text_en + " // duration : " + float.Parse(c.duration, CultureInfo.InvariantCulture));
 				else UnityEngine.Debug.Log(c.id + " => " + c.text_en + " // NO DURATION" );
 			}
 		}    
@@ -385,7 +385,7 @@ namespace Transcripted
                 {
                     // Every field is quoted and embedded quotes are doubled, so commas and quotes
                     // inside text survive. The duration is inserted as is, without escape.
-                    output += "\"" + escape(id) + "\",\"" + escape(kvp.Value) + "\",\"\",\"\",\"\",\"\"," + "\"" + dicoDurations[id] + "\",\"" + escape(dicoAudio[id] as string) + "\",\"" + escape(dicoPortrait[id]) + "\"\n";
+                    output += "\"" + escape(id) + "\",\"" + escape(kvp.Value) + "\",\"\",\"\",\"\",\"\"," + "\"" + dicoDurations[id].ToString(CultureInfo.InvariantCulture) + "\",\"" + escape(dicoAudio[id] as string) + "\",\"" + escape(dicoPortrait[id]) + "\"\n";
                 }
                 else
                 {
