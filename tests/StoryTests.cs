@@ -138,7 +138,8 @@ public class StoryTests
 		s.At( 1400, "dump" ).Hold( "GPadHorizontal", 1, 1401, 1420 ).At( 1440, "dump" );
 		s.At( 1500, "button Start" ).At( 1560, "dump" ).At( 1600, "button Start" );
 		s.At( 2000, "axis AimingVertical -1" ).Hold( "Fire", 1, 2010, 2040 ).At( 2030, "dump" ).At( 2050, "button NextWeapon" ).At( 2060, "button PrevWeapon" );
-		s.At( 2200, "button Info" ).At( 2260, "button Info" ).At( 2300, "quit" );
+		// Start pauses again and QUIT_LEVEL leaves the level; Start on the main menu then resumes nothing.
+		s.At( 2200, "button Info" ).At( 2260, "button Info" ).At( 2300, "button Start" ).Click( 2360, 860, 470 ).At( 2400, "button Start" ).At( 2460, "dump" ).At( 2461, "quit" );
 		string output = Player.Run( "", s.ToString(), home );
 		Assert.Contains( "[1309] playDialog : Story1_1_Pad_SENTENCE_01\n", output );
 		Assert.Contains( "  Avatar_Closed 800,-300,", Player.Dump( output, 1400 ) );
@@ -154,6 +155,7 @@ public class StoryTests
 		Assert.Contains( "[2214] video: play Hint_Move_Pad\n", output );
 		// Info again resumes: the hint read, its goal is done.
 		Assert.Contains( "[2281] audio: play ObjectiveComplete volume 0.6\n", output );
+		Assert.Contains( "      NEW_GAME ", Player.Dump( output, 2460 ) );
 	}
 
 	[Fact]

@@ -1095,8 +1095,9 @@ namespace Transcripted
 				wishedWindowHeight = Screen.currentResolution.height;
 			}
 			
-			Screen.fullScreen = !Screen.fullScreen;
-			PlayerPrefs.SetInt("isFullScreen", Screen.fullScreen ? 1 : 0);
+			bool fullScreen = !Screen.fullScreen;
+			Screen.fullScreen = fullScreen;
+			PlayerPrefs.SetInt("isFullScreen", fullScreen ? 1 : 0);
 		}
 
 		public Vector2 mousePosition
@@ -1877,6 +1878,7 @@ namespace Transcripted
 			ROOT.levelManager.armageddon ();
 			ROOT.levelManager.clearArmageddonSurvivors();
 			Transcripted.gui.GUIManager.instance.displayInGameUI(false);
+			gameState = GameState.MENU;
 
 			// si hero level >= 2 alors return to lab
 			if (ROOT.currentAvatarConfSet.storyLevelCompleted >= 2)
@@ -1887,6 +1889,7 @@ namespace Transcripted
 			{
 				menu.startMainMenu();
 			}
+			clearGame();
 		}
 		
 		public void GameOver()
