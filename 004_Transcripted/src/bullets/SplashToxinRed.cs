@@ -113,7 +113,7 @@ namespace Transcripted.bullets
 			} else if(_lifeCount<_lifeDuration-_cloudFadeOut) {
 				p_cloudIntensity = 1.0f;
 			} else {
-				p_cloudIntensity = 1.0f-(_lifeCount-(_lifeDuration-_cloudFadeOut))/_cloudFadeOut;
+				p_cloudIntensity = 1.0f-(_lifeCount-(_lifeDuration-_cloudFadeOut))/(float)_cloudFadeOut;
 			}
 			
 			for(int i=0; i<puffCount;i++) {
