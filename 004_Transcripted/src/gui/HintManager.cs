@@ -355,7 +355,7 @@ namespace Transcripted.gui
         {
             // No hint is unlocked while one is on screen, or when the avatar is dead or the level
             // is ending. The caller gets false and may try again later.
-            if (isHintActive)
+            if (isHintActive || Main.ROOT.isHintActive)
             {
                 return false;
             }
@@ -503,8 +503,8 @@ namespace Transcripted.gui
                 }
             }
 
-            // Sets the flag on Main.ROOT. The local isHintActive field that testHint checks is not
-            // set here.
+            // Sets the flag on Main.ROOT, which testHint checks along with the local isHintActive
+            // field.
             Main.ROOT.isHintActive = true;
             displayMovie();
         }
