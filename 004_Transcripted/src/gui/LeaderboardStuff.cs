@@ -88,6 +88,7 @@ namespace Transcripted.gui
             // Invariant culture keeps the commas whatever the player's locale: 1234567 becomes
             // "1,234,567". The two zero placeholders force at least two digits, so 5 becomes "05".
             _scoreTF.text = score.ToString("0,0", CultureInfo.InvariantCulture);
+            _friendGlobalRankTF.text = friendGlobalRank > -1 ? "#" + friendGlobalRank : "";
         }
 
         /// <summary>
@@ -266,7 +267,7 @@ namespace Transcripted.gui
 				
 				_loading.isVisible = true;
 			}
-			else
+			else if(_loading != null)
 			{
 				_loading.isVisible = false;
 			}
@@ -348,12 +349,12 @@ namespace Transcripted.gui
 		/// </summary>
 		public void onLeaderboardPrevPage(GUIEvent e)
 		{
-			SteamLeaderboard.instance.leaderboards["Challenge_" + Main.ROOT.menu.challengeSelectionPage.currentChallengeNum].prev(OnReceiveScores);
+			SteamLeaderboard.instance.leaderboards[Main.isAWDemo ? "Cyberel" : "Challenge_" + Main.ROOT.menu.challengeSelectionPage.currentChallengeNum].prev(OnReceiveScores);
 		}//-- onLeaderboardPrevPage
 		
 		public void onLeaderboardNextPage(GUIEvent e)
 		{
-			SteamLeaderboard.instance.leaderboards["Challenge_" + Main.ROOT.menu.challengeSelectionPage.currentChallengeNum].next(OnReceiveScores);
+			SteamLeaderboard.instance.leaderboards[Main.isAWDemo ? "Cyberel" : "Challenge_" + Main.ROOT.menu.challengeSelectionPage.currentChallengeNum].next(OnReceiveScores);
 		}//-- onLeaderboardNextPage
 		
 		void OnReceiveScores(SteamLeaderboardDatas p_data)
