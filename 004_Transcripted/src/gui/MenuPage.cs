@@ -37,6 +37,8 @@ namespace Transcripted.gui
 			// Clears the previous page before loading, so calling this twice does not pile up
 			// items or titles.
 			clear();
+			items.Clear();
+			titles.Clear();
 			
 			// The layout text is read from Resources under "XML/", and the call fails if that
 			// asset does not exist.
