@@ -116,6 +116,11 @@ public class MenuTests
 		Assert.Contains( "Quality\t-1\nQuality_bloom\t0\nQuality_noise\t1\n", prefs );
 		Player.Run( "", "700 quit\n", home );
 		Assert.Equal( prefs, Prefs( home ) );
+		// DISPLAY_ADVANCED, glow off, its BACK; DISPLAY_ADVANCED again left untouched keeps the glow off: BACK asks, Yes.
+		home = Player.NewHome();
+		Player.Run( "", Click( 900, 1040, 680 ) + Click( 920, 470, 240 ) + Click( 940, 940, 750 ) + Click( 950, 470, 240 ) + Click( 970, 470, 240 )
+			+ Click( 990, 470, 240 ) + Click( 1010, 1320, 240 ) + Click( 1050, 877, 460 ) + "1100 quit\n", home );
+		Assert.Contains( "Quality\t-2\nQuality_bloom\t0\n", Prefs( home ) );
 	}
 
 	[Fact]

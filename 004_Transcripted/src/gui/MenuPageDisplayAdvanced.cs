@@ -143,6 +143,7 @@ internal class MenuPageDisplayAdvanced : MenuPage
 			_currentQualitySetting.animated_background = QualityManager.instance.quality_settings.animated_background;
 			_currentQualitySetting.hd_textures = QualityManager.instance.quality_settings.hd_textures;
 		}
+		checkCustom();
 		
 		_mi_bloom_text.text = _currentQualitySetting.bloom ? LocalizationManager.instance.menuTexts["MENU_PAGE_DISPLAY_ADVANCED_ON"] : LocalizationManager.instance.menuTexts["MENU_PAGE_DISPLAY_ADVANCED_OFF"];
 		_mi_noise_text.text = _currentQualitySetting.noise ? LocalizationManager.instance.menuTexts["MENU_PAGE_DISPLAY_ADVANCED_ON"] : LocalizationManager.instance.menuTexts["MENU_PAGE_DISPLAY_ADVANCED_OFF"];
