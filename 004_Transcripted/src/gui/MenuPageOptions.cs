@@ -343,6 +343,7 @@ namespace Transcripted.gui
                 // of stepping.
                 _currentQuality = 2;
                 _mi_quality_text.text = LocalizationManager.instance.menuTexts[_qualityText[_currentQuality]];
+                QualityManager.instance.advanced_quality_settings = null;
                 return;
             }
 
@@ -386,6 +387,7 @@ namespace Transcripted.gui
                 {
                     _currentQuality++;
                     _mi_quality_text.text = LocalizationManager.instance.menuTexts[_qualityText[_currentQuality]];
+                    QualityManager.instance.advanced_quality_settings = null;
                     break;
                 }
             }
