@@ -106,9 +106,9 @@ namespace Transcripted.pickUps {
 					// pushed back toward the centre.
 					if (dC.magnitude > levelRef.levelRadius - padding.x) {
 						var mirroredPosition = Vector2.ClampMagnitude (dC, levelRef.levelRadius) + levelRef.levelCenter;
-						// The direction points from the clamped position toward the world origin,
+						// The direction points from the clamped position toward the level centre,
 						// with a speed between 1 and 6.
-						var dirV2 = -mirroredPosition.normalized*(UnityEngine.Random.value * 5 + 1);
+						var dirV2 = (levelRef.levelCenter - mirroredPosition).normalized*(UnityEngine.Random.value * 5 + 1);
 						this._vx = dirV2.x;
 						this._vy = dirV2.y;
 					}
