@@ -204,11 +204,11 @@ public class StoryTests
 	public void TheScoreScreensContinuePlaysTheChapterCutsceneAfterTheFifthLevelAndOtherwiseOpensTheBriefing()
 	{
 		// CONTINUE (1320, 240) on the score screen of Story5: chapter 1's cutscene, skipped, then the briefing of level 6.
-		string output = AfterAWin( "after-story4", "story5-boss.txt", "12158 mouse 1320 240\n12160 click\n12360 click\n12660 button Misc\n12760 quit\n" );
-		Assert.Contains( "[11868] SCREEN_SCORE\n", output );
-		Assert.Contains( "[12161] video: play Cinematic2\n", output );
-		Assert.Contains( "[12402] playDialog : BRIEF_LEVEL_06_STEP_01_SENTENCE_01\n", output );
-		Assert.Contains( "[12661] playDialog : BRIEF_LEVEL_06_STEP_02_SENTENCE_01\n", output );
+		string output = AfterAWin( "after-story4", "story5-boss.txt", "5318 mouse 1320 240\n5320 click\n5520 click\n5820 button Misc\n5920 quit\n" );
+		Assert.Contains( "[5028] SCREEN_SCORE\n", output );
+		Assert.Contains( "[5321] video: play Cinematic2\n", output );
+		Assert.Contains( "[5562] playDialog : BRIEF_LEVEL_06_STEP_01_SENTENCE_01\n", output );
+		Assert.Contains( "[5821] playDialog : BRIEF_LEVEL_06_STEP_02_SENTENCE_01\n", output );
 		// After Story2 no cutscene: the briefing of level 3.
 		output = AfterAWin( "after-story1", "story2-lost-then-won.txt", "9700 mouse 1320 240\n9702 click\n9800 quit\n" );
 		Assert.Contains( "[9187] SCREEN_SCORE\n", output );

@@ -164,9 +164,9 @@ namespace Transcripted.pickUps {
 				   // A still pickup spawned in the outer quarter of the radius is pushed toward
 				   // the centre at a speed from 1 to 6.
 				   if (relativePos.magnitude > l.levelRadius * 0.75f) {
-					   // Clamping and adding the centre back turns this into an absolute position,
+					   // The clamped offset from the centre stays relative to the centre,
 					   // and its normalized value gives the direction.
-					   relativePos = Vector2.ClampMagnitude(relativePos, l.levelRadius)+l.levelCenter;
+					   relativePos = Vector2.ClampMagnitude(relativePos, l.levelRadius);
 						Vector2 vel = -relativePos.normalized * (Random.value * 5f + 1f);
 						_vx = vel.x;
 						_vy = vel.y;
