@@ -41,6 +41,7 @@ namespace Transcripted.scripting
 
             base.Do(p_opponent);
 
+            bool firstStep = !this.isTarget;
             if (!this.isTarget)
             {
                 p_opponent.canLeaveLevel = true;
@@ -79,9 +80,9 @@ namespace Transcripted.scripting
             // Radians to degrees, less 90 so the sprite faces its heading.
             p_opponent.rotation = (_currentAngle) / Mathf.PI * 180 - 90;
 
-            // Also true on the first step if the start point rounds to just outside radius + 50,
-            // which would end the move at once.
-            if (distance > (levelRadius + 50) * (levelRadius + 50))
+            // Skipped on the first step, where the start point may round to just outside
+            // radius + 50 and would end the move at once.
+            if (!firstStep && distance > (levelRadius + 50) * (levelRadius + 50))
             {
                 p_opponent.canLeaveLevel = false;
                 this.done = true;
