@@ -93,8 +93,8 @@ namespace Transcripted.scripting
 						p_opponent.invulnerable = true;
 					}
 					ray = Main.ROOT.levelManager.opponentRayPool.create();
-					float angle_x = Mathf.Acos( angle );
-					float angle_y = Mathf.Asin( angle );
+					float angle_x = Mathf.Cos( angle );
+					float angle_y = Mathf.Sin( angle );
 					ray.init( p_opponent.rayCollideWith, p_opponent, angle_x, angle_y,
 								_rayConfSet.raySkin,
 								_rayConfSet.damages, 

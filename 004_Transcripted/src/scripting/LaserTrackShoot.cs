@@ -137,10 +137,9 @@ namespace Transcripted.scripting {
 
                     // Making the beam appear and following the opponent
                     ray = Main.ROOT.levelManager.opponentRayPool.create();
-                    // The angle is passed through Acos and Asin, which give NaN for values outside
-                    // minus 1 to 1.
-                    float angle1 = Mathf.Acos(angle);
-                    float angle2 = Mathf.Asin(angle);
+                    // The ray direction is given as the cosine and sine of the angle.
+                    float angle1 = Mathf.Cos(angle);
+                    float angle2 = Mathf.Sin(angle);
 
                     ray.init(p_opponent.rayCollideWith, p_opponent, angle1, angle2, _rayConfSet.raySkin, _rayConfSet.damages, _rayConfSet.width, _duration, new List<string>() { "FX_aimingBeam1", "FX_aimingBeam2" });
 
