@@ -158,11 +158,14 @@ namespace Transcripted.scripting
 					}
 					else
 					{
-						// When line of sight is blocked, _noLOSAction must be set; with the null
-						// default this throws.
-						_noLOSAction.init();
-						_noLOSAction.Do(p_opponent);
-						this._isNoLOSActionActive = true;
+						// When line of sight is blocked, the fallback action runs if one was
+						// given; with the null default the chaser keeps only the base move.
+						if (_noLOSAction != null)
+						{
+							_noLOSAction.init();
+							_noLOSAction.Do(p_opponent);
+							this._isNoLOSActionActive = true;
+						}
 					}
 				}
 			}
