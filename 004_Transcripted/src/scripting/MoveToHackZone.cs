@@ -74,7 +74,7 @@ namespace Transcripted.scripting
 						}
 					}
 					
-					if(_targetZone == null)
+					if(_targetZone == null && _noLOSAction != null)
 					{
 						//No accessible HZ.
 						_noLOSAction.init();
