@@ -77,12 +77,16 @@ namespace Transcripted.scripting
 						p_opponent.vy+=ay;
 						
 					}
-					else
+					else if(_noLOSAction != null)
 					{
 						//No LOS.
 						_noLOSAction.init();
 						_noLOSAction.Do(p_opponent);
 						_isNoLOSActionActive = true;
+					}
+					else
+					{
+						done = true;
 					}
 				}
 				else
