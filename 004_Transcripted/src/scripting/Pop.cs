@@ -74,19 +74,20 @@ namespace Transcripted.scripting
                 }
             }
 
-            // In this branch the play mode is not restored, so the opponent stays on ONCE.
+            // In this branch the previous play mode is restored as well.
             if ( _popDuration == 0 && p_opponent.clip.currentFrame == p_opponent.clip.totalFrames )
             {
                 p_opponent.turnCollidableOn();
                 done = true;
                 p_opponent.clip.gotoAndPlay( _oldAnimation );
+                p_opponent.clip.playMode = _oldPlayMode;
                 p_opponent.isDepop = false;
                 return;
             }
 
             // Counting starts on the first frame. A duration of 300 ends on the 300th Do call.
             ++_currentDuration;
-            if ( _currentDuration >= _popDuration )
+            if ( _popDuration != 0 && _currentDuration >= _popDuration )
             {
                 _currentDuration = 0;
                 p_opponent.turnCollidableOn();
