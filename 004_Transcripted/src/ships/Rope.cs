@@ -74,8 +74,8 @@ namespace Transcripted.ships
 					ropeMaterial = rope.renderer.sharedMaterial;
 				}
 				// The watched renderer is the segment at the lower end in level y; with equal
-				// start and end y none is picked, and update then fails on the null renderer.
-				if ((p_startY < p_endY && i == 0) || (p_startY > p_endY && i == rope_seg_number - 1)) {
+				// start and end y the first segment is picked.
+				if ((p_startY <= p_endY && i == 0) || (p_startY > p_endY && i == rope_seg_number - 1)) {
 					ropeRenderer = rope.GetComponent<Renderer>();
 				}
 			}			
