@@ -569,8 +569,10 @@ namespace Transcripted.steam
                                 {
                                     Debug.Log("No leaderboard : " + request.leaderboardName + " found to use : " + request.type);
                                 }
-                                // With no handle for the name the switch ends without a call, so
-                                // isRequestInProgress stays true and no callback will clear it.
+                                // With no handle for the name no call is made, so the head is
+                                // dropped and the in-progress flag cleared here.
+                                isRequestInProgress = false;
+                                requests.RemoveAt(0);
                                 break;
                             }
 
@@ -589,6 +591,12 @@ namespace Transcripted.steam
 
                     case ELeaderboardRequest.UPDATE_SCORE:
                         {
+                            if (!leaderboards.ContainsKey(request.leaderboardName))
+                            {
+                                isRequestInProgress = false;
+                                requests.RemoveAt(0);
+                                break;
+                            }
                             SteamManager.SteamInterface.Stats.UploadLeaderboardScore(leaderboards[request.leaderboardName].leaderBoard, ManagedSteam.SteamTypes.LeaderboardUploadScoreMethod.KeepBest, request.score, new int[1]);
                         }
                         break;
