@@ -5,7 +5,7 @@ using System.Linq;
 using Transcripted.save;
 using Xunit;
 
-/// <summary>Issue 7: the challenge pages and a challenge played to the avatar's death, the leaderboard page, the
+/// <summary>The challenge pages and a challenge played to the avatar's death, the leaderboard page, the
 /// achievements and Steam's lifecycle, against the Steam stand-in's files under the home folder. Pixels are on the
 /// 1920x1080 screen, origin bottom left: main menu CHALLENGES 1040 560, QUIT 640 320; challenge page PREV 470 540,
 /// NEXT 1450 540, START 960 340, LEADERBOARD and the end page's CONTINUE 1320 240; leaderboard page filter arrows

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Transcripted.config;
 using Xunit;
 
-/// <summary>Issue 6, jobs 2 to 4: story levels played by the player with recorded input scripts, each started on the
+/// <summary>Story levels played by the player with recorded input scripts, each started on the
 /// saves a play of the earlier levels left (tests/levels/after-storyN: the campaign's save files, Steam user and
 /// PlayerPrefs; USER stands for the user's name in the save file names).</summary>
 public class LevelTests

@@ -7,7 +7,7 @@ using Transcripted.config;
 using Transcripted.save;
 using Xunit;
 
-/// <summary>Issue 5: the menus that change things (new game, continue, options, profiles), run from the start with the
+/// <summary>The menus that change things (new game, continue, options, profiles), run from the start with the
 /// mouse on the 1920x1080 screen; a page item at (x, y) of its 1280x720 layout stands at pixel (320 + x, 900 - y).</summary>
 public class MenuTests
 {

@@ -8,7 +8,7 @@ using Xunit;
 
 #pragma warning disable SYSLIB0011
 
-/// <summary>Issue 5: the save files under the home folder, their Steam cloud copies, and saves of another layout.</summary>
+/// <summary>The save files under the home folder, their Steam cloud copies, and saves of another layout.</summary>
 public class SaveTests
 {
 	private static string Cloud( string p_home, string p_name )

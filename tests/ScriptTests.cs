@@ -10,7 +10,7 @@ using Transcripted.dormefen;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 8: the loose engine scripts (activation, keyboard lights, test and benchmark scripts) and the game's
+/// <summary>The loose engine scripts (activation, keyboard lights, test and benchmark scripts) and the game's
 /// tool scripts, each started as the engine starts it: in its scene, or alone with `--script`.</summary>
 public class ScriptTests
 {

@@ -3,7 +3,7 @@ using System.IO;
 using Transcripted.save;
 using Xunit;
 
-/// <summary>Issue 4: the game starts from the launcher, its menu is driven with the mouse and with a pad, the Steam
+/// <summary>The game starts from the launcher, its menu is driven with the mouse and with a pad, the Steam
 /// launcher's language reaches the menus, and sound and music follow the volume levels. The screen is 1920x1080
 /// (the desktop resolution), so the main menu's items stand at the pixels below (origin bottom left).</summary>
 public class StartTests

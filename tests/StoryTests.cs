@@ -7,7 +7,7 @@ using Transcripted.config;
 using Transcripted.gui;
 using Xunit;
 
-/// <summary>Issue 6, the tutorial and what lies between levels: Story1 played to its end, pause and hints, the briefing,
+/// <summary>The tutorial and what lies between levels: Story1 played to its end, pause and hints, the briefing,
 /// lab and replays, and the avatar's controls; run from the start with the mouse on the 1920x1080 screen, or a pad.</summary>
 public class StoryTests
 {
