@@ -1,5 +1,5 @@
 /* Stand-in for the AlienFXPlugin keyboard-lighting library (native, called through DllImport by
- * 003_part AlienFXManager). There is no device: it keeps the zone masks staged and prints every
+ * src/AlienFXManager.cs). There is no device: it keeps the zone masks staged and prints every
  * call on standard output. */
 #include <stdio.h>
 

@@ -1,5 +1,5 @@
 /* Stand-in for the SerialKeyActivation licence library (native, called through DllImport by
- * 003_part ActivationManager, ActivationCleaner and UpdateManager). It stands for a licence server
+ * src/ActivationManager.cs, ActivationCleaner.cs and UpdateManager.cs). It stands for a licence server
  * that ALWAYS refuses: it stores no key, accepts no serial key and no access key, creates no
  * activation key, and every internet activation or update check ends in "no server" (result 1,
  * NoServerRegistryKey). It holds no key, no checksum and no way to pass. */

@@ -1,5 +1,5 @@
 /* Stand-in for the SteamWrapperPlugin Steam launcher plug-in (native, called through DllImport by
- * 003_part MySteamPlugin). Steam is on unless the environment variable STEAM_STUB is "off"; the
+ * src/MySteamPlugin.cs). Steam is on unless the environment variable STEAM_STUB is "off"; the
  * store language comes from STEAM_STUB_LANGUAGE (default "english"). Strings are returned in
  * malloc'd memory, which .NET frees after marshalling. */
 #include <stdlib.h>
