@@ -12,7 +12,7 @@ public class TestVector2MemoryAllocation : MonoBehaviour {
 		{
 			// Times building a hundred million Vector2 values; as structs they are not heap
 			// allocated.
-			position = new Vector2((float)i, (float)i);
+			position = new Vector2(i, i);
 		}
 		Debug.Log("TOTAL TIME : " + (Time.realtimeSinceStartup - t));
 	}

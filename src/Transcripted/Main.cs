@@ -1140,8 +1140,8 @@ namespace Transcripted
 				(appWidth < _minResolutionWidth && lowResolution == false) ||
 				appWidth != Screen.width ||
 				appWidth == 0 ||
-				((float)appWidth / (float)appHeight) > 1.79f ||
-				((float)appWidth / (float)appHeight) < 1.76f
+				(appWidth / (float)appHeight) > 1.79f ||
+				(appWidth / (float)appHeight) < 1.76f
 			)
 			{
 				appWidth = Screen.width;

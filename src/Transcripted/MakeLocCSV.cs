@@ -380,12 +380,12 @@ namespace Transcripted
 
             foreach (KeyValuePair<string, string> kvp in dico)
             {
-                id = kvp.Key as string;
+                id = kvp.Key;
                 if (dicoDurations.ContainsKey(id))
                 {
                     // Every field is quoted and embedded quotes are doubled, so commas and quotes
                     // inside text survive. The duration is inserted as is, without escape.
-                    output += "\"" + escape(id) + "\",\"" + escape(kvp.Value) + "\",\"\",\"\",\"\",\"\"," + "\"" + dicoDurations[id].ToString(CultureInfo.InvariantCulture) + "\",\"" + escape(dicoAudio[id] as string) + "\",\"" + escape(dicoPortrait[id]) + "\"\n";
+                    output += "\"" + escape(id) + "\",\"" + escape(kvp.Value) + "\",\"\",\"\",\"\",\"\"," + "\"" + dicoDurations[id].ToString(CultureInfo.InvariantCulture) + "\",\"" + escape(dicoAudio[id]) + "\",\"" + escape(dicoPortrait[id]) + "\"\n";
                 }
                 else
                 {

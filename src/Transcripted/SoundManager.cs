@@ -326,12 +326,12 @@ namespace Transcripted
 			set
 			{
 				this._sound_volume = value;
-				this.sounds_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
-				this.weapon_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
-				this.puzzle_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
-				this.explosion_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
-				this.boss_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
-				this.soundsLong_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
+				this.sounds_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
+				this.weapon_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
+				this.puzzle_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
+				this.explosion_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
+				this.boss_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
+				this.soundsLong_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
 			}
 		}
 
@@ -344,12 +344,12 @@ namespace Transcripted
 			set
 			{
 				this._sound_volume_level = value;
-				this.sounds_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
-				this.weapon_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
-				this.puzzle_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
-				this.explosion_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
-				this.boss_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
-				this.soundsLong_channel.volume = this._sound_volume * (float)this._sound_volume_level * 0.2f;
+				this.sounds_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
+				this.weapon_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
+				this.puzzle_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
+				this.explosion_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
+				this.boss_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
+				this.soundsLong_channel.volume = this._sound_volume * this._sound_volume_level * 0.2f;
 			}
 		}
 
@@ -366,7 +366,7 @@ namespace Transcripted
 			set
 			{
 				this._music_volume_level = value;
-				this.music_channel.volume = this._music_volume * (float)this._music_volume_level * 0.2f;
+				this.music_channel.volume = this._music_volume * this._music_volume_level * 0.2f;
 			}
 		}
 
@@ -476,7 +476,7 @@ namespace Transcripted
 			if (this._sprayVolume < 1f)
 			{
 				this._sprayVolume += 0.1f;
-				this.spray_channel.volume = this._sprayVolume * (float)this._sound_volume_level * 0.2f;
+				this.spray_channel.volume = this._sprayVolume * this._sound_volume_level * 0.2f;
 			}
 		}
 
@@ -975,7 +975,7 @@ namespace Transcripted
 			// Effective music volume is the product of four terms: base volume, the player's level
 			// in steps of 0.2, and the dialog and music fade factors. Example: 0.8 base at level 5
 			// with dialog factor 0.2 and music factor 1 gives 0.8 * 1.0 * 0.2 * 1 = 0.16.
-			float num = this._music_volume * ((float)this._music_volume_level * 0.2f) * this._fadeDialogFactor * this._fadeMusicFactor;
+			float num = this._music_volume * (this._music_volume_level * 0.2f) * this._fadeDialogFactor * this._fadeMusicFactor;
 			// The volume is written only when it differs, so an idle frame leaves the AudioSource
 			// untouched.
 			if (this.music_channel.volume != num)
@@ -1010,7 +1010,7 @@ namespace Transcripted
 			if (!this._sprayWasPlayed)
 			{
 				this._sprayVolume -= 0.1f;
-				this.spray_channel.volume = this._sprayVolume * (float)this._sound_volume_level * 0.2f;
+				this.spray_channel.volume = this._sprayVolume * this._sound_volume_level * 0.2f;
 			}
 			if (this._sprayVolume <= 0f)
 			{
@@ -1022,7 +1022,7 @@ namespace Transcripted
 			this._sprayWasPlayed = false;
 			// The dialog channel follows the louder of the music and effects volumes, so speech
 			// stays audible when either slider is up.
-			float num = Mathf.Max(this._music_volume * (float)this._music_volume_level * 0.2f, this._sound_volume * (float)this._sound_volume_level * 0.2f);
+			float num = Mathf.Max(this._music_volume * this._music_volume_level * 0.2f, this._sound_volume * this._sound_volume_level * 0.2f);
 			float num2 = 0.15f;
 			// The dialog volume is never set below 0.15, even when both sliders are at zero, so
 			// dialog can still be heard.

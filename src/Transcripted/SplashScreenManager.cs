@@ -146,7 +146,7 @@ namespace Transcripted
             {
                 // FIT scales to screen width, e.g. a 1280-wide texture on a 1920 screen gives
                 // scale 1.5, so the subtitle y becomes 365 * 1.5 = 547.5.
-                float scale = (float)Screen.width / (float) splashTex.width;
+                float scale = Screen.width / (float) splashTex.width;
 
                 width = splashTex.width * scale;
                 height = splashTex.height * scale;

@@ -42,8 +42,8 @@ namespace Transcripted.bullets
             // A zero direction (dx = dy = 0) divides by zero and gives NaN velocity; for any other
             // input the speed is normalised, so (3,4) at velocity 15 gives vx 9 and vy 12.
             float distance = (float)Mathf.Sqrt(p_dx * p_dx + p_dy * p_dy);
-            vx = (float)velocity * p_dx / distance;
-            vy = (float)velocity * p_dy / distance;
+            vx = velocity * p_dx / distance;
+            vy = velocity * p_dy / distance;
             setPosition(p_shooterX, p_shooterY);
             clip.go.active = true;
             clip.go.renderer.enabled = true;

@@ -57,7 +57,7 @@ namespace Transcripted.bullets
 			clip.setScale(collideRadius /75f);
 			
 			// fading according to life
-			clip.alpha  = (float)(_lifeDuration - _lifeCount) / (float)_lifeDuration;
+			clip.alpha  = (_lifeDuration - _lifeCount) / (float)_lifeDuration;
 
 			for (int i = 0; i < 5; i++)
 			{

@@ -78,7 +78,7 @@ namespace Transcripted.bullets
 				_puffClips[i].x = UnityEngine.Random.value*radius*2-radius;
 				_puffClips[i].y = UnityEngine.Random.value*radius*2-radius;
 				
-				float percent = (float)i/(float)puffCount;
+				float percent = i/(float)puffCount;
 				_puffCurrentLife[i] = percent * _puffMaxLife;
 				
 				float t_scale;

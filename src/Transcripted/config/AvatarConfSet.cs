@@ -114,15 +114,15 @@ namespace Transcripted.config
 		/** Make it serializable : store all fields*/
 		public void GetObjectData(SerializationInfo info, StreamingContext ctxt) {
 			info.AddValue("skillLevels", skillLevels);
-			info.AddValue("puzzleDifficulty", (DifficultySetting)puzzleDifficulty);
-			info.AddValue("shootDifficulty", (DifficultySetting)shootDifficulty);
-			info.AddValue("isDifficultySetted", (bool)isDifficultySetted);
-			info.AddValue("researchPoints", (int)researchPoints);
+			info.AddValue("puzzleDifficulty", puzzleDifficulty);
+			info.AddValue("shootDifficulty", shootDifficulty);
+			info.AddValue("isDifficultySetted", isDifficultySetted);
+			info.AddValue("researchPoints", researchPoints);
 			
 			info.AddValue("levelStoryStates", levelStoryStates);
 			
-			info.AddValue("storyLevelCompleted", (int)storyLevelCompleted);
-			info.AddValue("currentStoryLevel", (int)currentStoryLevel);
+			info.AddValue("storyLevelCompleted", storyLevelCompleted);
+			info.AddValue("currentStoryLevel", currentStoryLevel);
 			
 			// Save my current state
 			Main.ROOT.hintManager.saveHintStates(this);
@@ -131,7 +131,7 @@ namespace Transcripted.config
 			info.AddValue("newLabelStates", newLabelStates);
 			info.AddValue("newLabelSkillStates", newLabelSkillStates);
 			
-			info.AddValue("hasSeenCutscene", (bool[])hasSeenCutscene);
+			info.AddValue("hasSeenCutscene", hasSeenCutscene);
 		}
 		
 		#endregion Serialize and deserialize

@@ -94,7 +94,7 @@ namespace Transcripted.decor
 			_gradientBorders = new GameObject[_borderNumEffective];
 			// Scales the gradient texture height by the same ratio that maps border texture height
 			// to _borderHeight, so both bands keep matching proportions.
-			_gradientBorderHeight = ((float) _borderHeight/(float) tex[0].height) * ((Texture2D) Resources.Load ("Decor/borders_gradient")).height;
+			_gradientBorderHeight = (_borderHeight/(float) tex[0].height) * ((Texture2D) Resources.Load ("Decor/borders_gradient")).height;
 
 
 			// init material datas

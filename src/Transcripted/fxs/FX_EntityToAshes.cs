@@ -55,7 +55,7 @@ namespace Transcripted.fxs {
 				_currentDuration++;
 				// Brightness goes 0 to 0.7 across the flash; with the default 10 ticks, tick 5
 				// gives 0.35.
-				float c = Mathf.SmoothStep(0f, 0.7f, (float)_currentDuration / (float)_flashDuration);
+				float c = Mathf.SmoothStep(0f, 0.7f, _currentDuration / (float)_flashDuration);
 				color = new Color(c, c, c, 1);
 				if (_currentDuration >= _flashDuration) {
 					_flashIsOver = true;
@@ -66,7 +66,7 @@ namespace Transcripted.fxs {
 			} else {
 				_currentDuration++;
 				// Eased 0 to 1 and passed to the material's "_Burn" property.
-				_burnValue = Mathf.SmoothStep(0f, 1f, (float)_currentDuration / (float)_duration);
+				_burnValue = Mathf.SmoothStep(0f, 1f, _currentDuration / (float)_duration);
 				go.renderer.material.SetFloat("_Burn", _burnValue);
 				// Dust spawns only in the first half of the burn, four particles per tick: smoke
 				// and grain on each side.

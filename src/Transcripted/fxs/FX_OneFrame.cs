@@ -133,7 +133,7 @@ namespace Transcripted.fxs
 			if(!_fadeInOk)
 			{
 				_currentDuration++;
-				float n = (float)_currentDuration/(float)_fadeInDuration;
+				float n = _currentDuration/(float)_fadeInDuration;
 				float scale = Mathf.Lerp(_initScale, _displayScale, n);
 				alpha = Mathf.Lerp(_initAlpha, _displayAlpha, n);
 				setScale(scale);
@@ -154,7 +154,7 @@ namespace Transcripted.fxs
 				_currentDuration++;
 				// n runs from 1 down to 0, so Lerp(end, display, n) starts at the display values
 				// and reaches the end values on the last step.
-				float n = 1f - (float)_currentDuration/(float)_fadeOutDuration;
+				float n = 1f - _currentDuration/(float)_fadeOutDuration;
 				float scale = Mathf.Lerp(_endScale, _displayScale, n);
 				alpha = Mathf.Lerp(_endAlpha, _displayAlpha, n);
 				setScale(scale);

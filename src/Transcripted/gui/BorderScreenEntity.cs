@@ -272,10 +272,10 @@ namespace Transcripted.gui
 			this.tempVector = vector - BorderScreenEntity.vpCenterToWorld;
 			// The arrow points from the view centre toward the marker's own clamped position, not
 			// the raw target. Y is flipped to match clip space.
-			this._arrow.rotation = -(float)(System.Math.Atan2((double)(-(double)this.tempVector.y), (double)this.tempVector.x) * 180.0 / 3.1415926535897931);
+			this._arrow.rotation = -(float)(System.Math.Atan2((double)(-(double)this.tempVector.y), this.tempVector.x) * 180.0 / 3.1415926535897931);
 			this._count++;
 			// Pulses the scale between 0.9 and 1.1. One cycle takes 2π·5 ≈ 31 updates.
-			this._clip.setScale(1f + 0.1f * (float)System.Math.Sin((double)((float)this._count / 5f)));
+			this._clip.setScale(1f + 0.1f * (float)System.Math.Sin((double)(this._count / 5f)));
 		}
 
 		public override void destroy()

@@ -184,8 +184,8 @@ namespace Transcripted.gui
 				currentFocusDuration ++;
 				
 				// SmoothStep clamps its input, so frame 10 of 10 lands exactly on focusSize/2.
-				float nSize = Mathf.SmoothStep(( focusSize + 200 )/2f, focusSize/2f , (float)currentFocusDuration/(float)focusInDuration);
-				float nAlpha = Mathf.SmoothStep(0 , 1 , (float)currentFocusDuration/(float)focusInDuration);
+				float nSize = Mathf.SmoothStep(( focusSize + 200 )/2f, focusSize/2f , currentFocusDuration/(float)focusInDuration);
+				float nAlpha = Mathf.SmoothStep(0 , 1 , currentFocusDuration/(float)focusInDuration);
 				
 				corner_tl.x = - nSize;
 				corner_tl.y = - nSize;
@@ -240,8 +240,8 @@ namespace Transcripted.gui
 				currentFocusDuration ++;
 				
 				// Fading out, the corners widen by 25 units while the alpha drops to 0.
-				float nSize = Mathf.SmoothStep( focusSize/2f , ( focusSize + 50 )/2f, (float)currentFocusDuration/(float)focusOutDuration);
-				float nAlpha = Mathf.SmoothStep(1 , 0, (float)currentFocusDuration/(float)focusOutDuration);
+				float nSize = Mathf.SmoothStep( focusSize/2f , ( focusSize + 50 )/2f, currentFocusDuration/(float)focusOutDuration);
+				float nAlpha = Mathf.SmoothStep(1 , 0, currentFocusDuration/(float)focusOutDuration);
 				
 				corner_tl.x = - nSize;
 				corner_tl.y = - nSize;

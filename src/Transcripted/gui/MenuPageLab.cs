@@ -94,7 +94,7 @@ namespace Transcripted.gui {
             _xbox_Y.init("MCE_xbox_Y");
             UIDisplayList.root.addChild(_xbox_Y);
             _xbox_Y.setPosition(_xbox_B.x + 35, _xbox_B.y + 50);
-            _xbox_Y.z = (float)UIDisplayList.GUI_DEPTH;
+            _xbox_Y.z = UIDisplayList.GUI_DEPTH;
             _xbox_Y.go.layer = UIDisplayList.GUI_LAYER;
 
             TextField textInfos = new TextField();

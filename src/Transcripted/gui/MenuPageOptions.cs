@@ -190,7 +190,7 @@ namespace Transcripted.gui
             _mi_controller_text.setPosition(_mi_controller_left.uic.x, -_mi_controller_right.uic.y + 10);
             _mi_controller_text.align = Align.CENTER;
 
-            _mi_controller_text.text = ((int)Controller.CURRENT_CONTROLLER == (int)ControllerType.MOUSE) ? LocalizationManager.instance.menuTexts["MENU_PAGE_OPTIONS_MOUSE"] : LocalizationManager.instance.menuTexts["MENU_PAGE_OPTIONS_GAMEPAD"];
+            _mi_controller_text.text = (Controller.CURRENT_CONTROLLER == (int)ControllerType.MOUSE) ? LocalizationManager.instance.menuTexts["MENU_PAGE_OPTIONS_MOUSE"] : LocalizationManager.instance.menuTexts["MENU_PAGE_OPTIONS_GAMEPAD"];
 
             // CHECK WINDOW MODE AND RESOLUTION
             if (Screen.fullScreen)
@@ -478,7 +478,7 @@ namespace Transcripted.gui
                 _currentController = ControllerType.MOUSE;
             }
 
-            _mi_controller_text.text = ((int)_currentController == (int)ControllerType.MOUSE) ? LocalizationManager.instance.menuTexts["MENU_PAGE_OPTIONS_MOUSE"] : LocalizationManager.instance.menuTexts["MENU_PAGE_OPTIONS_GAMEPAD"];
+            _mi_controller_text.text = (_currentController == (int)ControllerType.MOUSE) ? LocalizationManager.instance.menuTexts["MENU_PAGE_OPTIONS_MOUSE"] : LocalizationManager.instance.menuTexts["MENU_PAGE_OPTIONS_GAMEPAD"];
         }
 
         // APPLY OPTIONS

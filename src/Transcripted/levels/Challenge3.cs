@@ -541,10 +541,10 @@ namespace Transcripted.levels
 				// drops, 5% are a table pickup and 95% are a DNA piece.
 				if (UnityEngine.Random.value < this.hostilesDropRate) {
 					if (UnityEngine.Random.value < 0.05f) {
-						PickUp dnaCollect = (PickUp)pickUpPool.create();
+						PickUp dnaCollect = pickUpPool.create();
 						dnaCollect.init(LevelManager.TABLE_A.draw(), p_opponentDestroyed.x, p_opponentDestroyed.y, 0, 0, true);
 					} else {
-						DNA dnaCollect = (DNA)dnaPool.create();
+						DNA dnaCollect = dnaPool.create();
 						// The 0.9999 factor keeps the index below _maxColorValue + 1. For example,
 						// with _maxColorValue = 4, value 0.99999 gives (int)(3.9999) + 1 = 4, so
 						// the index is always 1..4. Index 0 is never picked.

@@ -415,7 +415,7 @@ namespace Transcripted.levels
 			{
 				if(UnityEngine.Random.value < 0.05f)
 				{
-					PickUp pickUp = pickUpPool.create() as PickUp;
+					PickUp pickUp = pickUpPool.create();
 					pickUp.init(LevelManager.TABLE_A.draw(),
 					            p_opponentDestroyed.x,
 					            p_opponentDestroyed.y,
@@ -423,7 +423,7 @@ namespace Transcripted.levels
 				}
 				else
 				{
-					DNA billeColor = dnaPool.create() as DNA;
+					DNA billeColor = dnaPool.create();
 					DNA_Color color;
 					// About 5% of orbs are white. The rest pick an index from 1 to _maxColorValue:
 					// with 4, value 0.999 gives (int)(3.996)+1 = 4. The 0.9999 factor keeps

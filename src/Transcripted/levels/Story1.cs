@@ -261,7 +261,7 @@ namespace Transcripted.levels
             _opponentGroups.Add(oneEyeBlobList);
             _opponentGroups.Add(otherEntityList);
 
-            portal = addPrefab<Cocoon>() as Cocoon;
+            portal = addPrefab<Cocoon>();
             portal.x = 800;
             // The portal and the end obstacle sit at the very bottom, past the 8300 level height.
             // The obstacle stops the way until both switches are on.
@@ -273,61 +273,61 @@ namespace Transcripted.levels
             Rope temp;
             // Each rope runs across the whole level width. The init arguments read as start x,
             // start y, end x, end y, and the opposite sides slant the rope.
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init(0, 970, (int)levelSize.x, 1150, false);
             ropes.Add(temp);
 
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init((int)levelSize.x, 1000, 0, 1095, false);
             ropes.Add(temp);
 
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init(0, 1110, (int)levelSize.x, 1240, false);
             ropes.Add(temp);
 
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init(0, 1300, (int)levelSize.x, 1250, false);
             ropes.Add(temp);
 
             spawnObstacle(new ObstacleSquare1(), 600, 1500);
 
             spawnObstacle(new ObstacleSquare1(), 850, 2600);
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init((int)levelSize.x, 2900, 0, 3150, false);
             ropes.Add(temp);
 
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init(0, 2700, (int)levelSize.x, 2950, false);
             ropes.Add(temp);
 
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init((int)levelSize.x, 3020, 0, 2780, false);
             ropes.Add(temp);
 
             spawnObstacle(new ObstacleSquare1(), 1000, 4100);
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init((int)levelSize.x, 4800, 0, 4650, false);
             ropes.Add(temp);
 
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init(0, 4900, (int)levelSize.x, 4500, false);
             ropes.Add(temp);
 
             spawnObstacle(new ObstacleSquare1(), 700, 5200);
 
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init(0, 6100, (int)levelSize.x, 6300, false);
             ropes.Add(temp);
 
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init((int)levelSize.x, 6150, 0, 6450, false);
             ropes.Add(temp);
 
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init(0, 6250, (int)levelSize.x, 6600, false);
             ropes.Add(temp);
 
-            temp = addPrefab<Rope>() as Rope;
+            temp = addPrefab<Rope>();
             temp.init((int)levelSize.x, 7000, 0, 6900, false);
             ropes.Add(temp);
 
@@ -404,7 +404,7 @@ namespace Transcripted.levels
             if (numKills == 1)
             {
                 PickUp temp;
-                temp = pickUpPool.create() as PickUp;
+                temp = pickUpPool.create();
                 temp.init(PickUpType.XP1, p_opponentDestroyed.x, p_opponentDestroyed.y, 0.0f, 0.0f, true);
                 Main.ROOT.hintManager.testHint(Transcripted.gui.HintNameEnum.BONUS_XP);
                 Main.ROOT.communicationManager.pop("Story1_6B", 2);
@@ -412,7 +412,7 @@ namespace Transcripted.levels
             else if (numKills == 2)
             {
                 PickUp temp;
-                temp = pickUpPool.create() as PickUp;
+                temp = pickUpPool.create();
                 temp.init(PickUpType.WEAPON, p_opponentDestroyed.x, p_opponentDestroyed.y, 0.0f, 0.0f, true);
                 Main.ROOT.hintManager.testHint(Transcripted.gui.HintNameEnum.BONUS_WEAPON);
                 Main.ROOT.communicationManager.pop("Story1_6C", 2);
@@ -420,7 +420,7 @@ namespace Transcripted.levels
             else if (numKills == 3)
             {
                 PickUp temp;
-                temp = pickUpPool.create() as PickUp;
+                temp = pickUpPool.create();
                 temp.init(PickUpType.ENERGY, p_opponentDestroyed.x, p_opponentDestroyed.y, 0.0f, 0.0f, true);
                 Main.ROOT.hintManager.testHint(Transcripted.gui.HintNameEnum.BONUS_ENERGY);
             }
@@ -428,7 +428,7 @@ namespace Transcripted.levels
             {
                 DNA temp; DNA_Color color;
 
-                temp = dnaPool.create() as DNA;
+                temp = dnaPool.create();
                 // Random.value can be exactly 1, so the factor 0.9999 keeps the index below
                 // _maxColorValue. With _maxColorValue = 3 the index is 0..2 before +1, so 1..3.
                 // Index 0 of the colour array is never picked.
@@ -500,7 +500,7 @@ namespace Transcripted.levels
                         Main.ROOT.hintManager.testHint(Transcripted.gui.HintNameEnum.CONTROLS_MOVE_PAD); // Pad
                         Transcripted.gui.GoalManager.instance.popGoal("GOAL_HINT_PAD", checkHintOpened);
 
-                        FX_OneFrame temp = Main.ROOT.fxOneFramePool.create() as FX_OneFrame;
+                        FX_OneFrame temp = Main.ROOT.fxOneFramePool.create();
                         temp.init("FX_Hint_Y", 800, Main.ROOT.camManager.camCenterY, 30, 90, 30, 0.0f, 0.0f, 0.0f, 0.0f, 0.7f, 1.5f, 1, 0, 0, 0.8f, 0);
                     }
                     else
@@ -508,7 +508,7 @@ namespace Transcripted.levels
                         Main.ROOT.hintManager.testHint(Transcripted.gui.HintNameEnum.CONTROLS_MOVE_MOUSE); // Mouse
                         Transcripted.gui.GoalManager.instance.popGoal("GOAL_HINT_MOUSE", checkHintOpened);
 
-                        FX_OneFrame temp = Main.ROOT.fxOneFramePool.create() as FX_OneFrame;
+                        FX_OneFrame temp = Main.ROOT.fxOneFramePool.create();
                         temp.init("FX_Hint_Tab", 800, Main.ROOT.camManager.camCenterY, 30, 90, 30, 0.0f, 0.0f, 0.0f, 0.0f, 0.7f, 1.5f, 1, 0, 0, 0.8f, 0);
                     }
                 }
@@ -714,7 +714,7 @@ namespace Transcripted.levels
             // bursts and removes the fake cube, and nulls it so clear() does not destroy it twice.
             if (_levelPhase == 9 && Main.ROOT.avatar.isDNACollectorUnlocked)
             {
-                FX_ExplosionWave temp = Main.ROOT.levelManager.fxExplosionPool.create() as FX_ExplosionWave;
+                FX_ExplosionWave temp = Main.ROOT.levelManager.fxExplosionPool.create();
                 temp.init(_fakeDNA, 3);
 
                 float tempValue = 7;
@@ -724,7 +724,7 @@ namespace Transcripted.levels
                 for (int i = 0; i < 30; i++)
                 {
                     FX temp2; float _x, _y;
-                    temp2 = Main.ROOT.levelManager.fxPool.create() as FX;
+                    temp2 = Main.ROOT.levelManager.fxPool.create();
                     _x = 1 - UnityEngine.Random.value * 2;
                     _y = 1 - UnityEngine.Random.value * 2;
                     temp2.init("FX_RedSpark", _fakeDNA.x + 20 - UnityEngine.Random.value * 40, _fakeDNA.y + 20 - UnityEngine.Random.value * 40, _x, _y, tempValue, 1);
@@ -949,7 +949,7 @@ namespace Transcripted.levels
             // Loops backwards because items are removed from the list while looping.
             for (int i = armageddonSurvivors.Count - 1; i > -1; i--)
             {
-                BaseEntity temp = armageddonSurvivors[i] as BaseEntity;
+                BaseEntity temp = armageddonSurvivors[i];
                 temp.HP = 0;
                 temp.destroy();
                 armageddonSurvivors.Remove(temp);

@@ -206,10 +206,10 @@ namespace Transcripted.levels
 			{
 				// 5% des loots sont encore des weapons / boosters
 				if(Random.value < .05f){
-					PickUp pickUp = (PickUp)pickUpPool.create();
+					PickUp pickUp = pickUpPool.create();
 					pickUp.init(LevelManager.TABLE_A.draw(),p_opponentDestroyed.x,p_opponentDestroyed.y,0,0,true);
 				}else{
-					DNA dna = (DNA)dnaPool.create();
+					DNA dna = dnaPool.create();
 					// Picks an index from 1 to _maxColorValue; the .9999 factor keeps Random.value
 					// of 1 from going one past the top.
 					DNA_Color dna_color = (DNA_Color)DNA_Puzzle.DNA_Color_Array.GetValue((int) ((Random.value*_maxColorValue * .9999f) + 1));

@@ -160,7 +160,7 @@ namespace Transcripted.levels
 			// of the enemy's own colour.
 			if (p_opponentDestroyed is Suicide)
 			{
-				DNA dna = (DNA)dnaPool.create();
+				DNA dna = dnaPool.create();
 				DNA_Color col = ((Suicide)p_opponentDestroyed).dna_color;
 				dna.init(p_opponentDestroyed.x, p_opponentDestroyed.y, col, 0, 0);
 				
@@ -177,7 +177,7 @@ namespace Transcripted.levels
 					if (UnityEngine.Random.value < 0.05f)
 					{
 					
-						PickUp un = (PickUp)pickUpPool.create();
+						PickUp un = pickUpPool.create();
 						un.init(LevelManager.TABLE_A.draw(), p_opponentDestroyed.x, p_opponentDestroyed.y, 0.0f, 0.0f, true);
 														
 					}
@@ -204,7 +204,7 @@ namespace Transcripted.levels
 								break;
 						}
 
-						DNA dna = (DNA)dnaPool.create();
+						DNA dna = dnaPool.create();
 						DNA_Color col;
 						if ( UnityEngine.Random.value < p_defaultChance )
 						{
@@ -232,7 +232,7 @@ namespace Transcripted.levels
 			// to avoid and the spawn-at-origin flag are not used.
 			DNA_Color col = (DNA_Color)DNA_Puzzle.DNA_Color_Array.GetValue( (int)(UnityEngine.Random.value * 0.9999f * _maxColorValue) + 1);
 			
-			DNA_Puzzle bille = (DNA_Puzzle)billePool.create();
+			DNA_Puzzle bille = billePool.create();
 			bille.init(col, DNA_Effect.NONE, 0, 0);
 			spawnedBilleNum++;
 			return bille;

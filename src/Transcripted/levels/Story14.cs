@@ -328,7 +328,7 @@ namespace Transcripted.levels
 			{
 				// Below 25% completion, one-eyed blobs are spawned, and at or above it, cowards
 				// are. Sack blobs are added only past 50%.
-				if ((float)_completion / LevelManager._completionTarget < .25f)
+				if (_completion / LevelManager._completionTarget < .25f)
 				{
 					if (oneEyeBlobList.Count < _maxOneEye)
 					{
@@ -341,7 +341,7 @@ namespace Transcripted.levels
 				}
 			}
 
-			if (_timeTicksCount % 10 == 0 && (float)_completion / LevelManager._completionTarget > .5f && sackBlobList.Count < _maxSackBlob)
+			if (_timeTicksCount % 10 == 0 && _completion / LevelManager._completionTarget > .5f && sackBlobList.Count < _maxSackBlob)
 			{				
 				spawnSackBlob();
 			}

@@ -430,7 +430,7 @@ namespace Transcripted.levels
             {
                 // The integer overload of Random.Range excludes the maximum, so the angle is a
                 // whole number from 0 to 359.
-                spawnSatMob((int)Random.Range(0, 360));
+                spawnSatMob(Random.Range(0, 360));
             }
 
         }

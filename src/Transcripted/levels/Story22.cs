@@ -211,9 +211,9 @@ namespace Transcripted.levels {
 			Obstacle _obstacle = spawnObstacle(new ObstacleLarge(), 820, 70);
 			_obstacle.rotation = 180;
 			
-			spawnOpponent((OpponentShip)new TurretLaser(100,150,- (float)System.Math.PI*5/6, true, (float)System.Math.PI*2/3,0.006f, true), turretList, 800, 730);
-			spawnOpponent((OpponentShip)new TurretLaser(100,150,- (float)System.Math.PI*5/6, false, (float)System.Math.PI*2/3, 0.006f,true), turretList, 720, 870);
-			spawnOpponent((OpponentShip)new TurretLaser(100,150,- (float)System.Math.PI/6, true, (float)System.Math.PI*2/3, 0.006f,true), turretList, 870, 890);
+			spawnOpponent(new TurretLaser(100,150,- (float)System.Math.PI*5/6, true, (float)System.Math.PI*2/3,0.006f, true), turretList, 800, 730);
+			spawnOpponent(new TurretLaser(100,150,- (float)System.Math.PI*5/6, false, (float)System.Math.PI*2/3, 0.006f,true), turretList, 720, 870);
+			spawnOpponent(new TurretLaser(100,150,- (float)System.Math.PI/6, true, (float)System.Math.PI*2/3, 0.006f,true), turretList, 870, 890);
 			
 		}
 		
@@ -228,10 +228,10 @@ namespace Transcripted.levels {
 				// Only 5% of successful drops are table-A pickups; the rest are DNA in a puzzle
 				// colour.
 				if (Random.value < 0.05f) {
-					PickUp newPickUp = pickUpPool.create() as PickUp;
+					PickUp newPickUp = pickUpPool.create();
 					newPickUp.init(LevelManager.TABLE_A.draw(), p_opponentDestroyed.x, p_opponentDestroyed.y, 0, 0, true);
 				}else{
-					DNA newDNA = dnaPool.create() as DNA;
+					DNA newDNA = dnaPool.create();
 					// Random.value can be 1.0, so the 0.9999 factor keeps the index within
 					// _maxColorValue; with 4 colours the index runs 1..4, and +1 skips array slot
 					// 0.
@@ -306,7 +306,7 @@ namespace Transcripted.levels {
 			// The enzyme respawns only after it has died and _enzymeDelayDuration script ticks
 			// have passed; the first one cannot appear before tick 6.
 			if (_timeTicksCount > 5 && enzymeList.Count == 0 && _enzymeDelayCounter == 0) {
-				spawnOpponent((OpponentShip) new Enzyme(1, 9999, 8, false), enzymeList, 900, 900);
+				spawnOpponent(new Enzyme(1, 9999, 8, false), enzymeList, 900, 900);
 				_isEnzymeAlive = true;
 			}
 			
@@ -339,71 +339,71 @@ namespace Transcripted.levels {
 		}
 		private void spawnBigBlob() {
 			if (bigBlobList.Count < _maxBigBlob) {
-				spawnOpponent((OpponentShip) new BigBlob(null), bigBlobList, getValidAngle());
+				spawnOpponent(new BigBlob(null), bigBlobList, getValidAngle());
 			}
 		}
 		private void spawnChasingBlob() {
 			if (chasingBlobList.Count < _maxChasing) {
-				spawnOpponent((OpponentShip) new ChasingBlob(null), chasingBlobList, getValidAngle());
+				spawnOpponent(new ChasingBlob(null), chasingBlobList, getValidAngle());
 			}
 		}
 		private void spawnOneEyeBlob()
 		{
 			if (oneEyeBlobList.Count < _maxOneEye){
-				spawnOpponent((OpponentShip) new OneEyeBlob(null), oneEyeBlobList, getValidAngle());
+				spawnOpponent(new OneEyeBlob(null), oneEyeBlobList, getValidAngle());
 			}
 		}
 		private void spawnCowardBlob()
 		{
 			if (cowardBlobList.Count < _maxCoward) {
-				spawnOpponent((OpponentShip) new CowardBlob(), cowardBlobList, getValidAngle());
+				spawnOpponent(new CowardBlob(), cowardBlobList, getValidAngle());
 			}
 		}
 		private void spawnSackBlob()
 		{
 			if ( sackBlobList.Count < _maxSackBlob) {
-				spawnOpponent((OpponentShip) new SackBlob(null), sackBlobList, getValidAngle());
+				spawnOpponent(new SackBlob(null), sackBlobList, getValidAngle());
 			}
 		}
 		private void spawnMitosis(float p_x, float p_y) {
 			if( mitosisList.Count < _maxMitosis) {
-				spawnOpponent((OpponentShip) new MitosisBlob(null, 666,666), mitosisList, p_x, p_y);
+				spawnOpponent(new MitosisBlob(null, 666,666), mitosisList, p_x, p_y);
 			}
 		}
 		private void spawnToxicShooter()
 		{
 			if (toxicShooterList.Count < _maxToxicShooter) {
-				spawnOpponent((OpponentShip) new ToxicShooter(null), toxicShooterList, getValidAngle());
+				spawnOpponent(new ToxicShooter(null), toxicShooterList, getValidAngle());
 			}
 		}
 		private void spawnToxicBlob() {
 			if (toxicBlobList.Count < _maxToxicBlob) {
-				spawnOpponent((OpponentShip) new ToxicBlob(null), toxicBlobList, getValidAngle());
+				spawnOpponent(new ToxicBlob(null), toxicBlobList, getValidAngle());
 			}
 		}
 		private void spawnDart()
 		{
 			if (dartList.Count < _maxDart) {
-				spawnOpponent((OpponentShip) new Dart(null), dartList, getValidAngle());
+				spawnOpponent(new Dart(null), dartList, getValidAngle());
 			}
 		}
 		private void spawnSuperShooter() {
 			if (superShooterlList.Count < _maxSuperShooter) {
-				spawnOpponent((OpponentShip) new SuperShooter(null), superShooterlList, getValidAngle());
+				spawnOpponent(new SuperShooter(null), superShooterlList, getValidAngle());
 			}
 		}
 		private void spawnStickyBlob() {
 			if (stickyBlobList.Count < _maxSticky) {
-				spawnOpponent((OpponentShip) new StickyBlob(null), stickyBlobList, getValidAngle());
+				spawnOpponent(new StickyBlob(null), stickyBlobList, getValidAngle());
 			}
 		}
 		protected override void onSackDestroyed(OpponentShip p_opponentDestroyed)
 		{
 			// A destroyed sack splits into three mitosis blobs that ignore _maxMitosis, spreading
 			// left, right and downward.
-			spawnOpponent((OpponentShip) new MitosisBlob(null, 9,9), mitosisList, p_opponentDestroyed.x+20, p_opponentDestroyed.y + 10);
-			spawnOpponent((OpponentShip) new MitosisBlob(null, -9,9), mitosisList, p_opponentDestroyed.x-20, p_opponentDestroyed.y + 10);
-			spawnOpponent((OpponentShip) new MitosisBlob(null, 0,-12), mitosisList, p_opponentDestroyed.x, p_opponentDestroyed.y - 20);
+			spawnOpponent(new MitosisBlob(null, 9,9), mitosisList, p_opponentDestroyed.x+20, p_opponentDestroyed.y + 10);
+			spawnOpponent(new MitosisBlob(null, -9,9), mitosisList, p_opponentDestroyed.x-20, p_opponentDestroyed.y + 10);
+			spawnOpponent(new MitosisBlob(null, 0,-12), mitosisList, p_opponentDestroyed.x, p_opponentDestroyed.y - 20);
 		}
 		
 	}

@@ -213,13 +213,13 @@ namespace Transcripted.levels
 					if (UnityEngine.Random.value < 0.05f)
 					{
 						
-						PickUp un = (PickUp)pickUpPool.create();
+						PickUp un = pickUpPool.create();
 						un.init(LevelManager.TABLE_A.draw(), p_opponentDestroyed.x, p_opponentDestroyed.y, 0.0f, 0.0f, true);
 					}
 					else
 					{
 			
-						DNA dna = (DNA)dnaPool.create();
+						DNA dna = dnaPool.create();
 						DNA_Color col = (DNA_Color)DNA_Puzzle.DNA_Color_Array.GetValue( (int)(UnityEngine.Random.value * 0.9999f * _maxColorValue) + 1);
 						dna.init(p_opponentDestroyed.x, p_opponentDestroyed.y, col, 0, 0);
 						
@@ -344,7 +344,7 @@ namespace Transcripted.levels
 		
 		private void spawnMitosis(float p_x, float p_y)
 		{
-			if(mitosisList.Count < _maxMitosis) spawnOpponent(new MitosisBlob(null,666,666) as OpponentShip, mitosisList, p_x, p_y);
+			if(mitosisList.Count < _maxMitosis) spawnOpponent(new MitosisBlob(null,666,666), mitosisList, p_x, p_y);
 		}
 		
 		private void spawnToxicShooter()
@@ -374,7 +374,7 @@ namespace Transcripted.levels
 		
 		private void spawnStickyBlob()
 		{
-			if(stickyBlobList.Count < _maxSticky) spawnOpponent(new StickyBlob() as OpponentShip, stickyBlobList, getValidAngle());
+			if(stickyBlobList.Count < _maxSticky) spawnOpponent(new StickyBlob(), stickyBlobList, getValidAngle());
 		}
 		
 		/// <summary>

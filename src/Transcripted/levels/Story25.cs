@@ -308,11 +308,11 @@ namespace Transcripted.levels {
                 // pick-up and the rest become DNA. With the 0.9 rate set in the constructor, that
                 // is roughly 4.5% pick-ups and 85.5% DNA per kill.
                 if ((UnityEngine.Random.value < 0.05f)) {
-                    Transcripted.pickUps.PickUp pickUp = this.pickUpPool.create() as Transcripted.pickUps.PickUp;
+                    Transcripted.pickUps.PickUp pickUp = this.pickUpPool.create();
                     pickUp.init(Transcripted.levels.LevelManager.TABLE_A.draw(), p_opponentDestroyed.x, p_opponentDestroyed.y, 0, 0, true);
                 }
                 else {
-                    Transcripted.pickUps.DNA pickUp = this.dnaPool.create() as Transcripted.pickUps.DNA;
+                    Transcripted.pickUps.DNA pickUp = this.dnaPool.create();
                     // Random.value is in [0,1), so scaling by 0.9999 keeps the product below
                     // _maxColorValue, giving an index of 1.._maxColorValue (1..4 on EASY/MEDIUM,
                     // 1..5 on HARD). Index 0 of DNA_Color_Array is never drawn here.
@@ -379,7 +379,7 @@ namespace Transcripted.levels {
                             fx_nameB = "dna_arc3";
                             break;
                     }
-                    Transcripted.fxs.FX fx_B = Transcripted.Main.ROOT.levelManager.fxPool.create() as Transcripted.fxs.FX;
+                    Transcripted.fxs.FX fx_B = Transcripted.Main.ROOT.levelManager.fxPool.create();
                     fx_B.init(fx_nameB, this.sphere.x, (this.sphere.y + 150), 0, 0, 0, 1);
                     fx_B.rotation = -90;
                     fx_B.scaleY = 1.5f;
@@ -406,7 +406,7 @@ namespace Transcripted.levels {
                             fx_nameL = "dna_arc3";
                             break;
                     }
-                    Transcripted.fxs.FX fx_L = Transcripted.Main.ROOT.levelManager.fxPool.create() as Transcripted.fxs.FX;
+                    Transcripted.fxs.FX fx_L = Transcripted.Main.ROOT.levelManager.fxPool.create();
                     fx_L.init(fx_nameL, (this.sphere.x - 90), (this.sphere.y - 120), 0, 0, 0, 1);
                     fx_L.rotation = 135;
                     fx_L.scaleY = 1.5f;
@@ -433,7 +433,7 @@ namespace Transcripted.levels {
                             fx_nameR = "dna_arc3";
                             break;
                     }
-                    Transcripted.fxs.FX fx_R = Transcripted.Main.ROOT.levelManager.fxPool.create() as Transcripted.fxs.FX;
+                    Transcripted.fxs.FX fx_R = Transcripted.Main.ROOT.levelManager.fxPool.create();
                     fx_R.init(fx_nameR, (this.sphere.x + 90), (this.sphere.y - 120), 0, 0, 0, 1);
                     fx_R.rotation = 45;
                     fx_R.scaleY = 1.5f;
@@ -474,11 +474,11 @@ namespace Transcripted.levels {
                     float arc_Y = (1000 
                             - (((float)(System.Math.Sin(arc_angle)) 
                                 * arc_radius)));
-                    Transcripted.fxs.FX_OneFrame arc_fx = Transcripted.Main.ROOT.fxOneFramePool.create() as Transcripted.fxs.FX_OneFrame;
+                    Transcripted.fxs.FX_OneFrame arc_fx = Transcripted.Main.ROOT.fxOneFramePool.create();
                     // Range(1, 8) yields 1..7, matching the FX_BigArc1..7 names built here.
                     int rand = UnityEngine.Random.Range(1, 8);
                     arc_fx.init(("FX_BigArc" + rand), arc_X, arc_Y, 1, 1, 4, 0, 0, 0, (((arc_angle / 3.14f) * 180) - 90), 1, 1, 1, 0, 0, 1, 0);
-                    arc_fx = Transcripted.Main.ROOT.fxOneFramePool.create() as Transcripted.fxs.FX_OneFrame;
+                    arc_fx = Transcripted.Main.ROOT.fxOneFramePool.create();
                     rand = UnityEngine.Random.Range(1, 8);
                     arc_fx.init(("FX_BigArc" + rand), arc_X, arc_Y, 4, 1, 5, 0, 0, 0, (((arc_angle / 3.14f) * 180) - 90), 1, 1, 1, 0, 0, 1, 0);
                     // (int)(value*4) is 0..3, so the next burst comes after 1..4 decremented
@@ -522,10 +522,10 @@ namespace Transcripted.levels {
                     // Marking the sphere dead before the flares leaves only the two stacked blue
                     // flares at its spot.
                     this.sphere.isDead = true;
-                    Transcripted.fxs.FX_OneFrame fx = Transcripted.Main.ROOT.fxOneFramePool.create() as Transcripted.fxs.FX_OneFrame;
+                    Transcripted.fxs.FX_OneFrame fx = Transcripted.Main.ROOT.fxOneFramePool.create();
                     fx.init("MCE_HugeFlare", this.sphere.x, this.sphere.y, 5, 1, 40, 0, 0, 0, 0, 1, 8, 4, 0, 0, 1, 0);
                     fx.color = new UnityEngine.Color(0.2f, 0.2f, 1);
-                    fx = Transcripted.Main.ROOT.fxOneFramePool.create() as Transcripted.fxs.FX_OneFrame;
+                    fx = Transcripted.Main.ROOT.fxOneFramePool.create();
                     fx.init("MCE_HugeFlare", this.sphere.x, this.sphere.y, 40, 1, 40, 0, 0, 0, 0, 1, 5, 2, 0, 0, 1, 0);
                     fx.color = new UnityEngine.Color(0.2f, 0.2f, 1);
                 }

@@ -186,19 +186,19 @@ namespace Transcripted.levels
 			// open room for new ones.
 			if(_timeTicksCount % 2 == 0 && bigBlobList.Count < _maxBigBlob )
 			{
-				spawnOpponent( new BigBlob(null), bigBlobList, (int)UnityEngine.Random.Range(0,360));
+				spawnOpponent( new BigBlob(null), bigBlobList, UnityEngine.Random.Range(0,360));
 			}
 			
 			if(_timeTicksCount % 4 == 0 && chasingBlobList.Count < _maxChasing )
 			{
-				spawnOpponent( new ChasingBlob(null), chasingBlobList, (int)UnityEngine.Random.Range(0,360));
+				spawnOpponent( new ChasingBlob(null), chasingBlobList, UnityEngine.Random.Range(0,360));
 			}
 			
 			// One-eye blobs appear only on HARD after half the completion target, every fifth
 			// tick, up to three.
 			if( Main.ROOT.currentAvatarConfSet.shootDifficulty == DifficultySetting.HARD && completion/LevelManager.completionTarget > 0.5f && _timeTicksCount %5 == 0 && oneEyeBlobList.Count < _maxOneEye)
 			{
-				spawnOpponent( new OneEyeBlob(null), oneEyeBlobList, (int)UnityEngine.Random.Range(0,360));
+				spawnOpponent( new OneEyeBlob(null), oneEyeBlobList, UnityEngine.Random.Range(0,360));
 			}
 		}
 		

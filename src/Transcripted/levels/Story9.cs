@@ -225,7 +225,7 @@ namespace Transcripted.levels
             // On spawn de plus en plus de blob, mais pas plus que _maxBigBlob
             if (this._timeTicksCount % 3 == 0 && this.bigBlobList.Count < this._maxBigBlob)
             {
-                spawnOpponent(new BigBlob(), this.bigBlobList, (int)UnityEngine.Random.Range(0, 360));
+                spawnOpponent(new BigBlob(), this.bigBlobList, UnityEngine.Random.Range(0, 360));
             }
 
             // On ajoute un laser sur le moment du dialog
@@ -237,7 +237,7 @@ namespace Transcripted.levels
             // Coward
             if (this._timeTicksCount % 12 == 0 && this.cowardBlobList.Count < this._maxCoward)
             {
-                spawnOpponent(new CowardBlob(), this.cowardBlobList, (int)UnityEngine.Random.Range(0, 360));
+                spawnOpponent(new CowardBlob(), this.cowardBlobList, UnityEngine.Random.Range(0, 360));
             }
 
             // Le chasing blob
@@ -247,15 +247,15 @@ namespace Transcripted.levels
                 {
                     if (this.chasingBlobList.Count < this._maxChasing)
                     {
-                        spawnOpponent(new ChasingBlob(), this.chasingBlobList, (int)UnityEngine.Random.Range(0, 360));
-                        spawnOpponent(new ChasingBlob(), this.chasingBlobList, (int)UnityEngine.Random.Range(0, 360));
+                        spawnOpponent(new ChasingBlob(), this.chasingBlobList, UnityEngine.Random.Range(0, 360));
+                        spawnOpponent(new ChasingBlob(), this.chasingBlobList, UnityEngine.Random.Range(0, 360));
                     }
                 }
                 else
                 {
                     if (this.chasingBlobList.Count < this._maxChasing)
                     {
-                        spawnOpponent(new ChasingBlob(), this.chasingBlobList, (int)UnityEngine.Random.Range(0, 360));
+                        spawnOpponent(new ChasingBlob(), this.chasingBlobList, UnityEngine.Random.Range(0, 360));
                     }
                 }
             }
@@ -288,7 +288,7 @@ namespace Transcripted.levels
             // Evenements aleatoires: On rajouter un satellite
             if (this._timeTicksCount % 60 == 0)
             {
-                spawnSatMob((int)UnityEngine.Random.Range(0, 360));
+                spawnSatMob(UnityEngine.Random.Range(0, 360));
             }
         }
 

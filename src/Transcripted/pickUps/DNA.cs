@@ -251,12 +251,12 @@ namespace Transcripted.pickUps {
 			// cube bursts and is marked over.
 			if (isUnstable && clip.FPS <= unstableFPS) {
 
-				float percent = ((float)unstableDurationCount / (float)unstableIncreaseDuration);
+				float percent = (unstableDurationCount / (float)unstableIncreaseDuration);
 
 				if (percent < 1) {
 					// The animation speeds up linearly; at count 250, percent is 0.5 and FPS is
 					// 105.
-					clip.FPS = (int) UnityEngine.Mathf.Lerp((float) normalFPS, (float) unstableFPS, percent);
+					clip.FPS = (int) UnityEngine.Mathf.Lerp(normalFPS, (float) unstableFPS, percent);
 
 					if (percent > 0.75F) {
 

@@ -43,7 +43,7 @@ namespace Transcripted.scripting
 				if( _durationCount > 0 ){
 					--_durationCount;
 				}
-				if ((dist < (float)STOP_THRESHOLD) || (_durationCount == 0))
+				if ((dist < STOP_THRESHOLD) || (_durationCount == 0))
 				{
 					base.done = true;
 				}

@@ -54,12 +54,12 @@ namespace Transcripted.scripting
 				//FROM
 				while( ! isTarget )
 				{
-					float angleRad1 = UnityEngine.Random.value * 2 * (float)Mathf.PI;
+					float angleRad1 = UnityEngine.Random.value * 2 * Mathf.PI;
 					p_opponent.x = (float)(lx + Math.Cos(angleRad1)*(diko+50));
 					p_opponent.y = (float)(ly - Math.Sin(angleRad1)*(diko+50));
 					
 					//TO
-					float angleRad2 = angleRad1+(float)Mathf.PI*0.75f + UnityEngine.Random.value * (float)Mathf.PI * 0.5f;
+					float angleRad2 = angleRad1+(float)Mathf.PI*0.75f + UnityEngine.Random.value * Mathf.PI * 0.5f;
 					
 					_to = new Vector2((float)(lx + Math.Cos(angleRad2)*(diko+50)),(float)(ly - Math.Sin(angleRad2)*(diko+50)));
 					if(computeLOS(p_opponent, _to, p_opponent.roundColliders[0].radius))

@@ -114,10 +114,10 @@ namespace Transcripted.scripting
                 case DartState.CHARGE:
                     // Speed falls linearly from 20 to 0 over chargeDuration frames, and the
                     // animation slows from 90 FPS to 30 with it.
-                    p_opponent.vx = chargeSpeed * (float)Math.Cos(angle) * (1f - (float)chargeCounter / (float)chargeDuration);
-                    p_opponent.vy = chargeSpeed * (float)Math.Sin(angle) * (1f - (float)chargeCounter / (float)chargeDuration);
-                    _dart.clip.FPS = 30 + (int)((1f - (float)chargeCounter / (float)chargeDuration) * 60f);
-                    _dart.lightClip.FPS = 30 + (int)((1f - (float)chargeCounter / (float)chargeDuration) * 60f);
+                    p_opponent.vx = chargeSpeed * (float)Math.Cos(angle) * (1f - chargeCounter / (float)chargeDuration);
+                    p_opponent.vy = chargeSpeed * (float)Math.Sin(angle) * (1f - chargeCounter / (float)chargeDuration);
+                    _dart.clip.FPS = 30 + (int)((1f - chargeCounter / (float)chargeDuration) * 60f);
+                    _dart.lightClip.FPS = 30 + (int)((1f - chargeCounter / (float)chargeDuration) * 60f);
 
                     chargeCounter ++;
 

@@ -57,7 +57,7 @@ namespace Transcripted.scripting
                     _currentDuration++;
                     // SmoothStep eases in and out. Example: with total 60 and start -200, frame 30
                     // is at -100.
-                    rope.slider.transform.localPosition = new UnityEngine.Vector3(UnityEngine.Mathf.SmoothStep(_startX, 0, (float)_currentDuration / (float)_totalDuration), 0, 0);
+                    rope.slider.transform.localPosition = new UnityEngine.Vector3(UnityEngine.Mathf.SmoothStep(_startX, 0, _currentDuration / (float)_totalDuration), 0, 0);
                 }
                 else
                 {

@@ -94,7 +94,7 @@ namespace Transcripted.scripting
                         }
                     }
 
-                    FX_Sticky fx = Main.ROOT.levelManager.fxStickyPool.create() as FX_Sticky;
+                    FX_Sticky fx = Main.ROOT.levelManager.fxStickyPool.create();
                     fx.init("FX_redimpactQuick", p_opponent, 0f, 0f);
                     fx.z = Main.fxAdditiveDepth;
 

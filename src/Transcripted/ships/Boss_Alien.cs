@@ -235,7 +235,7 @@ namespace Transcripted.ships
 					wakeCount++;
 					// Halfway, wakeCount 2700, gives the colour midway between calm and max,
 					// acceleration 0.25 and arc speed 1.1.
-					lightTargetColor = Color.Lerp(lightCalm, lightMax, (float)wakeCount/(float)maxPowerCount);
+					lightTargetColor = Color.Lerp(lightCalm, lightMax, wakeCount/(float)maxPowerCount);
 					acceleration = 0.1f + 0.3f*wakeCount/maxPowerCount;
 					arcRotSpeed = 0.1f + 2f*wakeCount/maxPowerCount;
 				}

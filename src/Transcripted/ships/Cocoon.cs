@@ -94,9 +94,9 @@ namespace Transcripted.ships
 				// 0.25 to 0.75 alpha and widens from 0.5 to 10.
 				if (openingValue < openingDuration) {
 					openingValue ++;
-					cocoonShellMat.SetFloat("_Burn", Mathf.SmoothStep( 0, 1, (float)openingValue/(float)openingDuration));
-					flareClip.alpha = ((float)openingValue/(float)openingDuration)*0.5f+0.25f;
-					flareClip.scaleX = ((float)openingValue/(float)openingDuration * 0.95f + 0.05f)*10;
+					cocoonShellMat.SetFloat("_Burn", Mathf.SmoothStep( 0, 1, openingValue/(float)openingDuration));
+					flareClip.alpha = (openingValue/(float)openingDuration)*0.5f+0.25f;
+					flareClip.scaleX = (openingValue/(float)openingDuration * 0.95f + 0.05f)*10;
 				}
 				else {
 					// The collider array is rebuilt without the centre blocker, which opens the

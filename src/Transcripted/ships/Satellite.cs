@@ -96,8 +96,8 @@ namespace Transcripted.ships
             // because the count starts at 0.
             if (_flashCount <= _flashDuration) {
                 _flashCount++;
-                satClip.color = Color.Lerp(_flashColor, _finalColor, (float)_flashCount / (float)_flashDuration);
-                _vortexClip.color = Color.Lerp(new Color(1, 1, 1, 0), new Color(0.3f, 0.3f, 0.3f, 1), (float)_flashCount / (float)_flashDuration);
+                satClip.color = Color.Lerp(_flashColor, _finalColor, _flashCount / (float)_flashDuration);
+                _vortexClip.color = Color.Lerp(new Color(1, 1, 1, 0), new Color(0.3f, 0.3f, 0.3f, 1), _flashCount / (float)_flashDuration);
             }
             // This runs after the container is moved and turned.
             satRayHolder.update();

@@ -96,7 +96,7 @@ namespace Transcripted.ships
             LevelManager lm = Main.ROOT.levelManager;
             if (isGrowing)
             {
-                transform.localScale = Vector3.Lerp(new Vector3(0.01f, 0.01f, 0.01f), _targetScale, (float)_count / (float)_growDuration);
+                transform.localScale = Vector3.Lerp(new Vector3(0.01f, 0.01f, 0.01f), _targetScale, _count / (float)_growDuration);
 
                 // The post-increment means the lerp reaches t=1 on the last grow frame. _count is
                 // not reset here, so the life phase starts counting from 9.
@@ -109,7 +109,7 @@ namespace Transcripted.ships
             {
                 // Alpha goes from 1 to 0 over 60 frames; isOver is set one frame after it reaches
                 // 0.
-                setAlpha(1 - ((float)_count / (float)_fadeDuration));
+                setAlpha(1 - (_count / (float)_fadeDuration));
 
                 if (_count++ >= _fadeDuration)
                 {

@@ -137,7 +137,7 @@ public class TurretPlasma : OpponentShip
 			_satellite.scaleX = _s;
 			_satellite.scaleY = _s;
 			
-			_satellite.rotation = (float)_offsetRot;
+			_satellite.rotation = _offsetRot;
 			
 			satelliteClip[i] = _satellite;
 			
@@ -194,7 +194,7 @@ public class TurretPlasma : OpponentShip
 				
 				_s = 0.3f + _s*0.3f;
 
-				satelliteClip[i].rotation = (float)_angularPosition;
+				satelliteClip[i].rotation = _angularPosition;
 				satelliteClip[i].scaleX = _s;
 				satelliteClip[i].scaleY = _s;
 			}

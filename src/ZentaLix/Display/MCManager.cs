@@ -55,7 +55,7 @@ namespace ZentaLix.Display
 			// entries from the list without skipping or overrunning any index.
 			for( i = l - 1; i > -1 ; i-- ){
 
-				MovieClip mc = clipList[ i ] as MovieClip;
+				MovieClip mc = clipList[ i ];
 				// Clips with no display or a disabled renderer are not advanced, so their frame
 				// position stays where it was while hidden.
 				if( mc.hasDisplay && mc.renderer.enabled ){
@@ -123,7 +123,7 @@ namespace ZentaLix.Display
 					allPath[ k ] = frame.path;
 					allWidth[ k ] = frame.width;
 					allHeight[ k ] = frame.height;
-					allPivotOffset[ k ] = new Vector2( (float)frame.pivotX, (float)frame.pivotY );
+					allPivotOffset[ k ] = new Vector2( (float)frame.pivotX, frame.pivotY );
 					k ++;
 				}
 				
@@ -333,7 +333,7 @@ namespace ZentaLix.Display
 				}
 				foreach( KeyValuePair<string,MCAnim> animEntry in mcProto.animations )
 				{
-					p_anim = animEntry.Value as MCAnim;
+					p_anim = animEntry.Value;
 					nbPacked = p_anim.tex.Length;
 					for( i = 0; i < nbPacked; i ++ )
 					{
@@ -407,7 +407,7 @@ namespace ZentaLix.Display
 					{
 						foreach( KeyValuePair<string,MCAnim> animEntry in mcProto.animations )
 						{
-							MCAnim anim = animEntry.Value as MCAnim;
+							MCAnim anim = animEntry.Value;
 							int nbTexInProto = 0;
 							// Collects the distinct rects of this animation; frames showing the
 							// same rect share one slot, e.g. paths A,B,A give indices 0,1,0 and
@@ -419,7 +419,7 @@ namespace ZentaLix.Display
 								{
 									ind = jsonRemove.IndexOf( _atlasUVs[ p_atlasId ][ anim.path[ ik ] ] );
 									if( ind > -1 ){
-										anim.frameIndexInAtlas[ ik ] = (int)ind;
+										anim.frameIndexInAtlas[ ik ] = ind;
 									}else{
 										jsonRemove.Add( _atlasUVs[ p_atlasId ][ anim.path[ ik ] ] );
 										anim.frameIndexInAtlas[ ik ] = nbTexInProto;
@@ -434,7 +434,7 @@ namespace ZentaLix.Display
 									ind = texArr.IndexOf( anim.tex[ ik ] );
 									int indInProto = jsonRemove.IndexOf( uvs[ ind ] );
 									if( indInProto > -1 ){
-										anim.frameIndexInAtlas[ ik ] = (int)indInProto;
+										anim.frameIndexInAtlas[ ik ] = indInProto;
 									}else{
 										jsonRemove.Add( uvs[ ind ] );
 										anim.frameIndexInAtlas[ ik ] = nbTexInProto;
@@ -460,7 +460,7 @@ namespace ZentaLix.Display
 				{
 					foreach( KeyValuePair<string,MCAnim> animEntry in mcProto.animations )
 					{
-						MCAnim p_anim2 = animEntry.Value as MCAnim;
+						MCAnim p_anim2 = animEntry.Value;
 						nbPacked = p_anim2.tex.Length;
 						for( int k = 0; k < nbPacked; k ++ ){
 							p_anim2.tex[ k ] = null;

@@ -9,7 +9,7 @@ public class TextInput : TextField
 		base._update (p_deltaTime);
 
 		// Keys are read only while this box has focus.
-		if ((object)this == (object)UIDisplayList.focused)
+		if (this == UIDisplayList.focused)
 		{
 			foreach (char c in UnityEngine.Input.inputString)
 			{
