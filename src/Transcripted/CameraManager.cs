@@ -70,14 +70,14 @@ namespace Transcripted
 			mainCam.camera.orthographicSize = 76f;
 			mainCam.camera.cullingMask = 1;
 			// Layers 0, 2, 12, 13 and 14 are drawn, and layers 9, 11 and 15 are always excluded.
-			mainCam.camera.cullingMask |= 1 << 2;
-			mainCam.camera.cullingMask |= 1 << 14;
-			mainCam.camera.cullingMask |= 1 << 12;
-			mainCam.camera.cullingMask |= 1 << 13;
+			mainCam.camera.cullingMask |= 1 << Main.ignoreRaycastLayer;
+			mainCam.camera.cullingMask |= 1 << Main.prefabEntityLayer;
+			mainCam.camera.cullingMask |= 1 << Main.prefabObstacleLayer;
+			mainCam.camera.cullingMask |= 1 << Main.avatarLayer;
 			
-			mainCam.camera.cullingMask &= ~(1 << 9);
-			mainCam.camera.cullingMask &= ~(1 << 11);
-			mainCam.camera.cullingMask &= ~(1 << 15);
+			mainCam.camera.cullingMask &= ~(1 << Main.bgLayer);
+			mainCam.camera.cullingMask &= ~(1 << Main.scalable2dGUILayer);
+			mainCam.camera.cullingMask &= ~(1 << Main.splashScreenLayer);
 
 			
 			// Clears only depth, so whatever was drawn by cameras of lower depth stays visible

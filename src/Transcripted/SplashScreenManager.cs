@@ -65,7 +65,7 @@ namespace Transcripted
             this._splashQuad = new Object2D();
             this._splashQuad.material = new Material(Resources.Load("Shaders/spriteAlphaVertexColor") as Shader);
 
-            this._splashQuad.go.layer = 15;
+            this._splashQuad.go.layer = Main.splashScreenLayer;
 
             this._splashTF = new TextField();
 
@@ -98,7 +98,7 @@ namespace Transcripted
 
             UIDisplayList.addChild (_splashTF);
 
-            _splashTF.go.layer = 15;
+            _splashTF.go.layer = Main.splashScreenLayer;
 
             // Parented to the quad so the text shows and hides with it; z -1 puts it in front of
             // the quad.

@@ -107,7 +107,7 @@ namespace Transcripted.fxs
 			// Reset on every init because pooled instances keep whatever the previous user
 			// assigned.
 			decelerationFactor = 1f;
-			go.layer = 0;
+			go.layer = Main.defaultLayer;
 		}
 		
 		

@@ -130,7 +130,7 @@ namespace Transcripted.gui
                 reticuleGO.renderer.material.SetTexture("_GlowTex", (Resources.Load("Textures/reticuleGlows") as Texture2D));
                 // Layer 11 matches the reticule camera's culling mask (1 << 11), so only this
                 // camera draws these meshes.
-                reticuleGO.layer = 11;
+                reticuleGO.layer = Main.scalable2dGUILayer;
 
                 reticuleGO.transform.parent = _camContainer.transform;
             }

@@ -551,7 +551,7 @@ namespace Transcripted.ships
             this.isDNACollectorUnlocked = true;
 
             this.physicsGo = new GameObject("avatarPhysicsCollider");
-            this.physicsGo.layer = 13;
+            this.physicsGo.layer = Main.avatarLayer;
             this.physicsGo.transform.parent = clip.go.transform;
             this.sphereCollider = this.physicsGo.AddComponent<SphereCollider>();
             this.sphereCollider.radius = 25f;

@@ -42,7 +42,7 @@ namespace Transcripted.ships
 
 			_HP = _maxHP = 5;
 			if (UnityEngine.Debug.isDebugBuild)
-				UnityEngine.Debug.Log("Tentacule  layer is Main.defaultLayer ? => " + (layer == 0) + "// is on collisionLayerMask" + ((layer & Main.collisionLayerMask) > 0));
+				UnityEngine.Debug.Log("Tentacule  layer is Main.defaultLayer ? => " + (layer == Main.defaultLayer) + "// is on collisionLayerMask" + ((layer & Main.collisionLayerMask) > 0));
 		}
 		
 		public override void update()

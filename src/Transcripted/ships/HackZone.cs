@@ -179,7 +179,7 @@ namespace Transcripted.ships
 
             _gauge = new RoundGauge("hackingGauge", 0, 360, Vector2.zero, 1f, true, 100);
 
-            _gauge.layer = 0;
+            _gauge.layer = Main.defaultLayer;
             _gauge.go.transform.parent = this.clip.go.transform;
             _gauge.localX = -188f;
             _gauge.localY = -188f;

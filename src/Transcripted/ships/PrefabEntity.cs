@@ -44,7 +44,7 @@ namespace Transcripted.ships
 			splashCollideWith = CollideType.AVATAR | CollideType.OPPONENT | CollideType.OBSTACLE | CollideType.SHIELD;
 			
 			// Layer 14 is the default collision layer for these entities.
-			defaultLayer = 14;
+			defaultLayer = Main.prefabEntityLayer;
 			
 			if(p_prefabPath!=null)
 			{
@@ -163,7 +163,7 @@ namespace Transcripted.ships
 				int layer = defaultLayer;
 				
 				// Layer 2 is Unity's built-in Ignore Raycast layer.
-				if (value) layer = 2;
+				if (value) layer = Main.ignoreRaycastLayer;
 				
 				_ignoreRaycast = value;
 				

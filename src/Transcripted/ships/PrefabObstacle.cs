@@ -13,7 +13,7 @@ namespace Transcripted.ships {
             : base(p_prefabPath)
         {
             collideTypes |= CollideType.OBSTACLE;
-            defaultLayer = 12;
+            defaultLayer = Main.prefabObstacleLayer;
             this.layer = this.defaultLayer;
 
 
