@@ -135,14 +135,14 @@ namespace ZentaLix.Display.GUI
 				_guiCam.transform.position = new Vector3(_guiCam.camera.pixelWidth / 2, -guiCamOrthographicSize, -300);
 			}
 			
-			// mousey holds the horizontal pixel and mousex the vertical one, measured from the
+			// mousex holds the horizontal pixel and mousey the vertical one, measured from the
 			// top. On a 600-pixel screen, an Input y of 100 gives 500.
-			float mousey = (Input.mousePosition.x);
-			float mousex = Screen.height-(Input.mousePosition.y);
+			float mousex = (Input.mousePosition.x);
+			float mousey = Screen.height-(Input.mousePosition.y);
 		
 			bool shiftKeyUp = false;
 	
-			_mousePosition = new Vector2(mousey, mousex);
+			_mousePosition = new Vector2(mousex, mousey);
 			// getTargets hit-tests against this world position.
 			_worldMousePosition = (Vector2)_guiCam.camera.ScreenToWorldPoint(Input.mousePosition);
 			
@@ -174,7 +174,7 @@ namespace ZentaLix.Display.GUI
 				for ( int i = c - 1; i > -1; i-- ) {
 					rme = rolled_over_list[ i ];
 					if ( rme != null && rme.go != null && !targets.Contains(rme) ) {
-						currentMouseEvent = new GUIMouseEvent( GUIMouseEvent.ROLL_OUT, mousey, mousex, ( targets.Count > 0 ) ? targets[0] : null, shiftKeyUp );
+						currentMouseEvent = new GUIMouseEvent( GUIMouseEvent.ROLL_OUT, mousex, mousey, ( targets.Count > 0 ) ? targets[0] : null, shiftKeyUp );
 						currentMouseEvent.target = rme;
 						rolled_over_list.Remove( rme );
 						rme.receiveEvent( currentMouseEvent );
@@ -185,7 +185,7 @@ namespace ZentaLix.Display.GUI
 			
 			foreach (UIComponent target in targets) {
 				if (!rolled_over_list.Contains( target )) {
-					currentMouseEvent = new GUIMouseEvent( GUIMouseEvent.ROLL_OVER, mousey, mousex, topTarget, shiftKeyUp );
+					currentMouseEvent = new GUIMouseEvent( GUIMouseEvent.ROLL_OVER, mousex, mousey, topTarget, shiftKeyUp );
 					currentMouseEvent.target = target;
 					rolled_over_list.Add( target );
 					target.receiveEvent(currentMouseEvent);
@@ -193,12 +193,12 @@ namespace ZentaLix.Display.GUI
 			}
 			
 			if (mousePressed && _dragged != null) {
-				GUIMouseEvent mouseevt = new GUIMouseEvent( GUIMouseEvent.DRAG, mousey, mousex, null, shiftKeyUp );
+				GUIMouseEvent mouseevt = new GUIMouseEvent( GUIMouseEvent.DRAG, mousex, mousey, null, shiftKeyUp );
 				mouseevt.target = _dragged;
 				// Delta from the position stored at the end of the previous update: x 100 then 104
 				// gives deltaX 4.
-				mouseevt.deltaX = mousey - lastMousePosition.x;
-				mouseevt.deltaY = mousex - lastMousePosition.y;
+				mouseevt.deltaX = mousex - lastMousePosition.x;
+				mouseevt.deltaY = mousey - lastMousePosition.y;
 				_dragged.receiveEvent(mouseevt);
 			}
 
@@ -209,7 +209,7 @@ namespace ZentaLix.Display.GUI
 				// Only the first target receives DOWN and becomes focused and dragged. With no
 				// targets, focus is just cleared.
 				foreach (UIComponent target in targets) {
-					currentMouseEvent = new GUIMouseEvent( GUIMouseEvent.DOWN, mousey, mousex, null, shiftKeyUp );
+					currentMouseEvent = new GUIMouseEvent( GUIMouseEvent.DOWN, mousex, mousey, null, shiftKeyUp );
 					currentMouseEvent.target = target;
 					_focused = target;
 					_dragged = target;
@@ -228,7 +228,7 @@ namespace ZentaLix.Display.GUI
 				// dispatch the click
 				if (targets.Count > 0 && targets[0] == _dragged) {
 					foreach (UIComponent target in targets) {
-						GUIMouseEvent clickevt = new GUIMouseEvent( GUIMouseEvent.CLICK, mousey, mousex, null, shiftKeyUp );
+						GUIMouseEvent clickevt = new GUIMouseEvent( GUIMouseEvent.CLICK, mousex, mousey, null, shiftKeyUp );
 						clickevt.target = _dragged;
 						target.receiveEvent(clickevt);
 						break;
@@ -237,13 +237,13 @@ namespace ZentaLix.Display.GUI
 				
 				// dispatch the mouse up
 				foreach (UIComponent target in targets) {
-					currentMouseEvent = new GUIMouseEvent( GUIMouseEvent.UP, mousey, mousex, null, shiftKeyUp );
+					currentMouseEvent = new GUIMouseEvent( GUIMouseEvent.UP, mousex, mousey, null, shiftKeyUp );
 						currentMouseEvent.target = _dragged;
 					target.receiveEvent(currentMouseEvent);
 				}
 				
 				if ( _dragged != null ) {
-					GUIMouseEvent mouseevt = new GUIMouseEvent( GUIMouseEvent.STOP_DRAG, mousey, mousex, null, shiftKeyUp );
+					GUIMouseEvent mouseevt = new GUIMouseEvent( GUIMouseEvent.STOP_DRAG, mousex, mousey, null, shiftKeyUp );
 					mouseevt.target = _dragged;
 					_dragged.receiveEvent(mouseevt);
 				}
