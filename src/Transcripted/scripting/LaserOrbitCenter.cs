@@ -93,9 +93,9 @@ namespace Transcripted.scripting
 						p_opponent.invulnerable = true;
 					}
 					ray = Main.ROOT.levelManager.opponentRayPool.create();
-					float angle_x = Mathf.Cos( angle );
-					float angle_y = Mathf.Sin( angle );
-					ray.init( p_opponent.rayCollideWith, p_opponent, angle_x, angle_y,
+					float dirX = Mathf.Cos( angle );
+					float dirY = Mathf.Sin( angle );
+					ray.init( p_opponent.rayCollideWith, p_opponent, dirX, dirY,
 								_rayConfSet.raySkin,
 								_rayConfSet.damages, 
 								_rayConfSet.width, 

@@ -138,10 +138,10 @@ namespace Transcripted.scripting {
                     // Making the beam appear and following the opponent
                     ray = Main.ROOT.levelManager.opponentRayPool.create();
                     // The ray direction is given as the cosine and sine of the angle.
-                    float angle1 = Mathf.Cos(angle);
-                    float angle2 = Mathf.Sin(angle);
+                    float dirX = Mathf.Cos(angle);
+                    float dirY = Mathf.Sin(angle);
 
-                    ray.init(p_opponent.rayCollideWith, p_opponent, angle1, angle2, _rayConfSet.raySkin, _rayConfSet.damages, _rayConfSet.width, _duration, new List<string>() { "FX_aimingBeam1", "FX_aimingBeam2" });
+                    ray.init(p_opponent.rayCollideWith, p_opponent, dirX, dirY, _rayConfSet.raySkin, _rayConfSet.damages, _rayConfSet.width, _duration, new List<string>() { "FX_aimingBeam1", "FX_aimingBeam2" });
 
                     if (_ignoredPrefabs != null && _ignoredPrefabs.Count > 0)
                         ray.ignoredPrefabs = _ignoredPrefabs;
