@@ -149,15 +149,7 @@ namespace Transcripted
 						}
 						else
 						{
-							_isFading[i] = false;
-							if(m_Callback[i] != null)
-							{
-								// The slot is cleared before the call, so a callback that starts a
-								// new fade keeps its own callback.
-								SimpleDelegate del = m_Callback[i];
-								m_Callback[i] = null;
-								del();
-							}
+							endFade(i);
 						}
 					}
 					else
@@ -213,6 +205,19 @@ namespace Transcripted
 			_fade[p_target].go.renderer.material.SetColor("_Color", m_CurrentScreenOverlayColor[p_target]);
 		}
 
+		static void endFade(int p_target)
+		{
+			_isFading[p_target] = false;
+			if(m_Callback[p_target] != null)
+			{
+				// The slot is cleared before the call, so a callback that starts a new fade keeps
+				// its own callback.
+				SimpleDelegate del = m_Callback[p_target];
+				m_Callback[p_target] = null;
+				del();
+			}
+		}
+
 		/// <summary>
 		/// The duration only sets the step size; zero or less applies the colour at once and the
 		/// next update ends the fade.
@@ -223,14 +228,10 @@ namespace Transcripted
 			_isFading [p_target] = true;
 			m_Callback [p_target] = callback;
 
-			// Fading to the current colour calls back at once and ends the fade; the slot is
-			// cleared before the call, as in update.
+			// Fading to the current colour ends the fade and calls back at once.
 			if ( newScreenOverlayColor == m_CurrentScreenOverlayColor[p_target] && m_Callback [p_target] != null)
 			{
-				SimpleDelegate del = m_Callback [p_target];
-				m_Callback [p_target] = null;
-				_isFading [p_target] = false;
-				del ();
+				endFade(p_target);
 				return;
 			}
 
