@@ -355,7 +355,7 @@ namespace Transcripted.gui
         {
             // No hint is unlocked while one is on screen, or when the avatar is dead or the level
             // is ending. The caller gets false and may try again later.
-            if (isHintActive || Main.ROOT.isHintActive)
+            if (Main.ROOT.isHintActive)
             {
                 return false;
             }
@@ -503,8 +503,7 @@ namespace Transcripted.gui
                 }
             }
 
-            // Sets the flag on Main.ROOT, which testHint checks along with the local isHintActive
-            // field.
+            // Sets the flag on Main.ROOT, which testHint checks.
             Main.ROOT.isHintActive = true;
             displayMovie();
         }
