@@ -42,7 +42,7 @@ namespace Transcripted.scripting
             base.Do(p_opponent);
 
             bool firstStep = !this.isTarget;
-            if (!this.isTarget)
+            if (firstStep)
             {
                 p_opponent.canLeaveLevel = true;
                 float angle = UnityEngine.Random.value * 2f * Mathf.PI;
