@@ -251,6 +251,14 @@ namespace Transcripted.gui
 			
         }//-- init
 		
+		/// <summary>
+		/// The board the page reads: "Cyberel" in the demo, otherwise the selected challenge's.
+		/// </summary>
+		private string boardName
+		{
+			get { return Main.isAWDemo ? "Cyberel" : "Challenge_" + Main.ROOT.menu.challengeSelectionPage.currentChallengeNum; }
+		}
+		
 		override public void update ()
 		{
 			base.update();
@@ -305,14 +313,7 @@ namespace Transcripted.gui
 					break;
             }
 			
-			if(Main.isAWDemo)
-			{
-				SteamLeaderboard.instance.GetScores("Cyberel", _filter, 1, rows.Length, OnReceiveScores);
-			}
-			else
-			{
-				SteamLeaderboard.instance.GetScores("Challenge_" + Main.ROOT.menu.challengeSelectionPage.currentChallengeNum, _filter, 1, rows.Length, OnReceiveScores);
-			}
+			SteamLeaderboard.instance.GetScores(boardName, _filter, 1, rows.Length, OnReceiveScores);
         }//-- nextFilter
 
         public void prevFilter(GUIEvent e)
@@ -333,14 +334,7 @@ namespace Transcripted.gui
 					break;
             }
 			
-			if(Main.isAWDemo)
-			{
-				SteamLeaderboard.instance.GetScores("Cyberel", _filter, 1, rows.Length, OnReceiveScores);
-			}
-			else
-			{
-				SteamLeaderboard.instance.GetScores("Challenge_" + Main.ROOT.menu.challengeSelectionPage.currentChallengeNum, _filter, 1, rows.Length, OnReceiveScores);
-			}
+			SteamLeaderboard.instance.GetScores(boardName, _filter, 1, rows.Length, OnReceiveScores);
         }//-- prevFilter
 		
 		/// <summary>
@@ -349,12 +343,12 @@ namespace Transcripted.gui
 		/// </summary>
 		public void onLeaderboardPrevPage(GUIEvent e)
 		{
-			SteamLeaderboard.instance.leaderboards[Main.isAWDemo ? "Cyberel" : "Challenge_" + Main.ROOT.menu.challengeSelectionPage.currentChallengeNum].prev(OnReceiveScores);
+			SteamLeaderboard.instance.leaderboards[boardName].prev(OnReceiveScores);
 		}//-- onLeaderboardPrevPage
 		
 		public void onLeaderboardNextPage(GUIEvent e)
 		{
-			SteamLeaderboard.instance.leaderboards[Main.isAWDemo ? "Cyberel" : "Challenge_" + Main.ROOT.menu.challengeSelectionPage.currentChallengeNum].next(OnReceiveScores);
+			SteamLeaderboard.instance.leaderboards[boardName].next(OnReceiveScores);
 		}//-- onLeaderboardNextPage
 		
 		void OnReceiveScores(SteamLeaderboardDatas p_data)
