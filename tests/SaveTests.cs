@@ -74,7 +74,7 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void AGlobalSaveWithoutTheOptionalKeysStillLoads()
+	public void AGlobalSaveWithoutTheOptionalKeysStillLoadsAndAFileOfAnotherTypeIsNotBuilt()
 	{
 		string home = Player.NewHome();
 		string local = MenuTests.SaveFile( home, "Save.cjc" );
@@ -88,5 +88,8 @@ public class SaveTests
 		Assert.Equal( 1, save.saveNum );
 		Assert.Equal( SteamId( home ), save.steam_user_id );
 		Assert.True( File.Exists( MenuTests.SaveFile( home, "Slot3.cjc" ) ) );
+		// A file that holds some other object is refused before that object is made.
+		using ( Stream stream = File.Create( local ) ) new BinaryFormatter().Serialize( stream, new System.Text.StringBuilder( "shared" ) );
+		Assert.Throws<SerializationException>( () => GlobalSave.Load( local ) );
 	}
 }

@@ -493,16 +493,30 @@ namespace Transcripted.save
 			{
 				Type typeToDeserialize = null;
 
+				string savedAssemblyName = assemblyName;
 				// For each assemblyName/typeName that you want to deserialize to
 				// a different type, set typeToDeserialize to the desired type.
 				assemblyName = System.Reflection.Assembly.GetExecutingAssembly().FullName;
-				// The following line of code returns the type.
-				typeToDeserialize = Type.GetType(String.Format("{0}, {1}", typeName, assemblyName));
+				// The following line of code returns the type; the collections come from the assembly the file names.
+				typeToDeserialize = Type.GetType(String.Format("{0}, {1}", typeName, assemblyName)) ?? Type.GetType(String.Format("{0}, {1}", typeName, savedAssemblyName));
 
+				// A save is made of the game's own types and the core library's generic collections of them; no other type is built.
+				if (!isSaveType(typeToDeserialize))
+				{
+					throw new SerializationException("Not a save type: " + typeName);
+				}
 				return typeToDeserialize;
 			}
 
 			return null;
+		}
+
+		private static bool isSaveType( Type p_type )
+		{
+			if (p_type == null) return false;
+			if (p_type.IsArray) return isSaveType(p_type.GetElementType());
+			if (p_type.IsPrimitive || p_type == typeof(string) || p_type.Assembly == typeof(VersionDeserializationBinder).Assembly) return true;
+			return p_type.IsGenericType && p_type.Namespace == "System.Collections.Generic" && p_type.Assembly == typeof(System.Collections.Generic.List<>).Assembly && Array.TrueForAll(p_type.GetGenericArguments(), isSaveType);
 		}
 	}
 	#endregion
