@@ -3308,7 +3308,7 @@ namespace Transcripted.levels
             {
                 if (this.rimFade > 0)
                 {
-                    if (this.rimState == rimFadeState.RIMLIGHT)
+                    if (this.rimState == rimFadeState.SPECULAR_COLOR)
                     {
                         // Holding DNA decays the fade by 10 percent per call, snapping to 1 below
                         // 1.05 and then to 0 below 0.05.
