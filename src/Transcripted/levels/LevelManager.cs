@@ -2721,6 +2721,10 @@ namespace Transcripted.levels
                     }
 
                     testZumaCollision(puzzle, initx, inity, puzzle.x, puzzle.y);
+                    // A bead put in a train, or taken by an interceptor and pooled, has left the projectiles.
+                    if(!projectiles.Contains(puzzle)) {
+                        puzzle = null;
+                    }
 
                     if(puzzle != null) {
                         GameObject target = null;
