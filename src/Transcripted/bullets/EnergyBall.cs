@@ -56,6 +56,7 @@ namespace Transcripted.bullets
         }
 
         public override void update () {
+            base.update();
             x += vx;
             y += vy;
             if ( _currentCount == 0 ) 

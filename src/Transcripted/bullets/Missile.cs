@@ -125,6 +125,7 @@ namespace Transcripted.bullets
 		
 		public override void update()
 		{
+			base.update();
 			_currentAngle += _radialSpeed;
 			
 			float prevVx = vx;

@@ -120,6 +120,7 @@ namespace Transcripted.bullets
 		
 		
 		public override void update() {
+			base.update();
 			_currentAngle += _radialSpeed;
 			
 			// vy is worked out from the vx already changed on this line, so the step is not an
