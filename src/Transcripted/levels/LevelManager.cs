@@ -2721,8 +2721,8 @@ namespace Transcripted.levels
                     }
 
                     testZumaCollision(puzzle, initx, inity, puzzle.x, puzzle.y);
-                    // A bead put in a train, or taken by an interceptor and pooled, has left the projectiles.
-                    if(!projectiles.Contains(puzzle)) {
+                    // A bead put in a train, or taken by an interceptor and pooled, no longer flies.
+                    if(!puzzle.isProjectileFlying) {
                         puzzle = null;
                     }
 
