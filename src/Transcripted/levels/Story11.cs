@@ -347,6 +347,10 @@ namespace Transcripted.levels {
 							white_dna_has_collided_with_chain = true;
 						}
 					}
+					// A bead put in the chain, or taken by an interceptor and pooled, no longer flies.
+					if (!projectile.isProjectileFlying) {
+						projectile = null;
+					}
 
 					// ON TESTE ICI SI LE PROJECTILES A ETE LANCE SUR UNE ENTITée
 					// ON RAMASSE la liste des objets pouvant intéragire
